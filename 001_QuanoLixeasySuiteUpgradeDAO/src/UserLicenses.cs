@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using QuanoLix.easySuite.CommonFunctions;
+using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.IOFunctions.EncryptDecrypt;
 
 namespace QuanoLix.easySuite.UpgradeDAO

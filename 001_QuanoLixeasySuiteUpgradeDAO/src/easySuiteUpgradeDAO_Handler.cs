@@ -10,6 +10,7 @@ using QuanoLix.easySuite.DALController;
 using QuanoLix.easySuite.Controllers.IOFunctions;
 using QuanoLix.easySuite.IOFunctions.EncryptDecrypt;
 using QuanoLix.easySuite.Controllers.CommonFunctions;
+using QuanoLix.easySuite.SystemDAO;
 
 #endregion
 
@@ -1334,12 +1335,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
         #endregion
         #region ConvertSpecialCharacters
-        public string ConvertSpecialCharacters(string stringText, bool forSaving)
+        public string ConvertSpecialCharacters(string stringText, bool useApostrophe)
         {
             string convertedText = stringText;
             if (convertedText != "true" && convertedText != "false")
             {
-                if (forSaving)
+                if (useApostrophe)
                 {
                     // Doubling apostrophes makes the text safe inside a single-quoted SQL literal,
                     // for example "O'Hara" becomes "O''Hara". The reverse step turns "''" back

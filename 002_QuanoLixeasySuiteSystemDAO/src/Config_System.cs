@@ -22,7 +22,7 @@ namespace QuanoLix.easySuite.SystemDAO
         /// This path is relative to the HKLM or HKCU root. The trailing backslash is accepted by
         /// OpenSubKey.
         /// </summary>
-        private readonly string SUBKEY_EOS = "SOFTWARE\\QuanoLix\\Easy Organizer Suite\\";
+        public const string SUBKEY_EOS = "SOFTWARE\\QuanoLix\\Easy Organizer Suite\\";
         private readonly string SUBKEY_VALUE_INSTALLDIRECTORY = "InstallDirectory";
         private readonly string SUBKEY_VALUE_USERDATADIRECTORY = "UserDataDirectory";
 
@@ -274,6 +274,23 @@ namespace QuanoLix.easySuite.SystemDAO
             {
                 directory_UserData = value;
             }
+        }
+
+        /// <summary>
+        /// The data subfolder under the program and user-data folders ("" when the registry names
+        /// none, so both data layers open the same database files).
+        /// </summary>
+        public string Directory_Data
+        {
+            get { return new easySuiteSQLDAO_Handler().GetRegistryKeyValue(SUBKEY_EOS, "DataDirectory"); }
+        }
+
+        /// <summary>
+        /// The licence files live in the user-data folder.
+        /// </summary>
+        public string Directory_UserLicense
+        {
+            get { return Directory_UserData; }
         }
 
         public string Directory_TrialFile

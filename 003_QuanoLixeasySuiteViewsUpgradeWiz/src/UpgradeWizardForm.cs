@@ -9,7 +9,7 @@ using QuanoLix.easySuite.Controllers.UpgradeController;
 using QuanoLix.easySuite.Controllers.ActivationController;
 using QuanoLix.easySuite.Controllers.CommonFunctions;
 using QuanoLix.easySuite.Controllers.EmailController;
-using QuanoLix.easySuite.Controllers.InternetController;
+using static QuanoLix.easySuite.Controllers.InternetController;
 using QuanoLix.easySuite.Views.UnhandledExceptionView;
 using System.Runtime.InteropServices;
 using System.Threading;

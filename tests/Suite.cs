@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace UpgradeTests
+{
+	/// <summary>
+	/// Lays out an installed suite through the installer stand-in. Every test shares one folder,
+	/// since Mono keeps the registry it has read for the life of the process.
+	/// </summary>
+	public static class Suite
+	{
+		public static readonly string Root = Path.Combine(Path.GetTempPath(), "upgrade-tests-" + Process.GetCurrentProcess().Id);
+		public static string ProgramDirectory { get { return Path.Combine(Root, "program") + "/"; } }
+		public static string UserDataDirectory { get { return Path.Combine(Root, "userdata") + "/"; } }
+
+		static Suite()
+		{
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+		}
+
+		public static string RepositoryFile(string name)
+		{
+			string folder = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(folder, "Upgrade.csproj")))
+			{
+				folder = Path.GetDirectoryName(folder.TrimEnd('/'));
+			}
+			return Path.Combine(folder, name);
+		}
+
+		/// <summary>Installs the suite at the given version and build.</summary>
+		public static void Install(string version = "3.0", string build = "150")
+		{
+			Run("bash", "\"" + RepositoryFile("stubs/install-suite.sh") + "\" \"" + Root + "\" " + version + " " + build);
+		}
+
+		public static void Run(string program, string arguments)
+		{
+			using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+			{
+				process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				Assert.Equal(0, process.ExitCode);
+			}
+		}
+	}
+}
