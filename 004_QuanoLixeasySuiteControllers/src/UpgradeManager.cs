@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
+using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
 
 namespace QuanoLix.easySuite.Controllers.UpgradeController
@@ -40,20 +41,94 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 			this.labelCurrentProcess = labelCurrentProcess;
 		}
 
+		#region Shared
+
+		public string GetProgramName()
+		{
+			return GetConfigValue("PROGRAMNAME");
+		}
+
+		public string GetProgramDirectory()
+		{
+			return new Config_System().Directory_Program;
+		}
+
+		public DialogResult DisplayMessage(string message, MessageBoxButtons buttons)
+		{
+			return MessageBox.Show(upgradeWizardForm, message, GetProgramName(), buttons);
+		}
+
+		public bool IsExistingFile(string path)
+		{
+			return File.Exists(path);
+		}
+
+		public bool IsExistingDirectory(string path)
+		{
+			return Directory.Exists(path);
+		}
+
+		public DirectoryInfo GetFolder(string path)
+		{
+			return new DirectoryInfo(path);
+		}
+
+		public void CreateDirectory(string path)
+		{
+			Directory.CreateDirectory(path);
+		}
+
+		public DataRow GetModuleDataRow(int moduleID)
+		{
+			return new Modules().Find(moduleID);
+		}
+
+		public string GetModuleName(int moduleID)
+		{
+			return GetModuleDataRow(moduleID)["MODULENAME"].ToString();
+		}
+
+		public string GetModuleDescription(int moduleID)
+		{
+			return GetModuleDataRow(moduleID)["MODULEDESCRIPTION"].ToString();
+		}
+
+		public string GetModuleVersion(int moduleID)
+		{
+			return GetModuleDataRow(moduleID)["MODULEVERSION"].ToString();
+		}
+
+		public string GetModuleBuild(int moduleID)
+		{
+			return GetModuleDataRow(moduleID)["MODULEBUILD"].ToString();
+		}
+
+		/// <summary>
+		/// A CONFIG value of the installed system database by key name, "" when there is none.
+		/// </summary>
+		private string GetConfigValue(string keyName)
+		{
+			DataRow configRow = new Configs().Find(keyName);
+			return configRow == null ? "" : configRow["KEYVALUE"].ToString();
+		}
+
+		#endregion
+
+		#region Status (Welcome page)
+
 		public bool IsUpgradeNeeded() { throw new NotImplementedException(); }
 		public bool isEligibleForUpgrade() { throw new NotImplementedException(); }
 		public bool IsEOSInstalled() { throw new NotImplementedException(); }
 		public void CloseEOS() { throw new NotImplementedException(); }
-		public string GetProgramName() { throw new NotImplementedException(); }
 		public string GetWebsiteHomeUrl() { throw new NotImplementedException(); }
-		public DialogResult DisplayMessage(string message, MessageBoxButtons buttons) { throw new NotImplementedException(); }
-		public bool IsExistingFile(string path) { throw new NotImplementedException(); }
-		public bool IsExistingDirectory(string path) { throw new NotImplementedException(); }
-		public DirectoryInfo GetFolder(string path) { throw new NotImplementedException(); }
-		public void CreateDirectory(string path) { throw new NotImplementedException(); }
+		public string GetFileName(string valueName) { throw new NotImplementedException(); }
+
+		#endregion
+
+		#region Upgrade steps
+
 		public int GetCurrentBuildNumber() { throw new NotImplementedException(); }
 		public decimal GetCurrentVersionNumber() { throw new NotImplementedException(); }
-		public string GetProgramDirectory() { throw new NotImplementedException(); }
 		public void SetRegistryKeyValue(string valueName, string value) { throw new NotImplementedException(); }
 		public string GetAutoBackupDirectory() { throw new NotImplementedException(); }
 		public bool BackupUserDataFiles() { throw new NotImplementedException(); }
@@ -68,6 +143,11 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		public bool UpgradeThreadCharts() { throw new NotImplementedException(); }
 		public string GetFile_Program() { throw new NotImplementedException(); }
 		public void RemoveFiles() { throw new NotImplementedException(); }
+
+		#endregion
+
+		#region Service agreement and licence info
+
 		public void Purchase() { throw new NotImplementedException(); }
 		public bool Verify(string activationKey, string confirmationCode) { throw new NotImplementedException(); }
 		public bool Activate(string activationKey, string confirmationCode) { throw new NotImplementedException(); }
@@ -77,22 +157,23 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		public string GetUserName() { throw new NotImplementedException(); }
 		public string GetUserEmail() { throw new NotImplementedException(); }
 		public bool VerifyConfirmationCode(string confirmationCode) { throw new NotImplementedException(); }
-		public string GetModuleVersion(int moduleID) { throw new NotImplementedException(); }
-		public string GetModuleBuild(int moduleID) { throw new NotImplementedException(); }
-		public string GetModuleName(int moduleID) { throw new NotImplementedException(); }
-		public string GetModuleDescription(int moduleID) { throw new NotImplementedException(); }
-		public DataRow GetModuleDataRow(int moduleID) { throw new NotImplementedException(); }
-		public string GetProductCode(int productCodeType) { throw new NotImplementedException(); }
-		public string GetUserVersion() { throw new NotImplementedException(); }
-		public string GetUserBuild() { throw new NotImplementedException(); }
-		public bool isUpgradeAvailable() { throw new NotImplementedException(); }
-		public bool IsNumber(string text) { throw new NotImplementedException(); }
-		public string GetWebsite_DownloadUpgrade() { throw new NotImplementedException(); }
-		public string GetFileName(string valueName) { throw new NotImplementedException(); }
 		public int GetPackage(string key) { throw new NotImplementedException(); }
 		public void SetUserLicenseInfo(bool setActivationKey, string activationKey, string confirmationCode) { throw new NotImplementedException(); }
 		public void SetUserSALicenseInfo(bool setActivationKey, string activationKey, string confirmationCode) { throw new NotImplementedException(); }
 		public void ClearUserLicenseInfo() { throw new NotImplementedException(); }
 		public DataRow GetUserDataRow() { throw new NotImplementedException(); }
+
+		#endregion
+
+		#region Newer version and download
+
+		public string GetUserVersion() { throw new NotImplementedException(); }
+		public string GetUserBuild() { throw new NotImplementedException(); }
+		public bool isUpgradeAvailable() { throw new NotImplementedException(); }
+		public bool IsNumber(string text) { throw new NotImplementedException(); }
+		public string GetWebsite_DownloadUpgrade() { throw new NotImplementedException(); }
+		public string GetProductCode(int productCodeType) { throw new NotImplementedException(); }
+
+		#endregion
 	}
 }
