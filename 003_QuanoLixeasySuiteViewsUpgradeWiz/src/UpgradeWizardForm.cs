@@ -788,6 +788,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
                 upgradeManager = new QuanoLix.easySuite.Controllers.UpgradeController.UpgradeManager(currentModuleID, this, progressBar, labelCurrentProcess);
                 SetLocation();
+                Form_Resize(sender, e); // fits the details panel again: font scaling resized the form before its panels
                 upgradeWizard = new UpgradeWizard_Welcome(currentModuleID, this);
 
                 SetVariables(upgradeWizard);

@@ -1,5 +1,8 @@
 using System;
 using System.Data;
+using System.Data.OleDb;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using QuanoLix.easySuite.SystemDAO;
@@ -116,12 +119,83 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		#region Status (Welcome page)
 
-		public bool IsUpgradeNeeded() { throw new NotImplementedException(); }
-		public bool isEligibleForUpgrade() { throw new NotImplementedException(); }
-		public bool IsEOSInstalled() { throw new NotImplementedException(); }
-		public void CloseEOS() { throw new NotImplementedException(); }
-		public string GetWebsiteHomeUrl() { throw new NotImplementedException(); }
-		public string GetFileName(string valueName) { throw new NotImplementedException(); }
+		/// <summary>
+		/// True when the installed module is older than the same module in the package's own system
+		/// database (the one beside Upgrade.exe): an older version, or the same version with an
+		/// older build. Nothing is needed when the suite is not installed.
+		/// </summary>
+		public bool IsUpgradeNeeded()
+		{
+			if (!IsEOSInstalled())
+			{
+				return false;
+			}
+			DataRow packageModule = GetPackageModuleDataRow(currentModuleID);
+			decimal installedVersion = Convert.ToDecimal(GetModuleVersion(currentModuleID), CultureInfo.InvariantCulture);
+			decimal packageVersion = Convert.ToDecimal(packageModule["MODULEVERSION"], CultureInfo.InvariantCulture);
+			if (installedVersion != packageVersion)
+			{
+				return installedVersion < packageVersion;
+			}
+			return Convert.ToInt32(GetModuleBuild(currentModuleID)) < Convert.ToInt32(packageModule["MODULEBUILD"]);
+		}
+
+		/// <summary>
+		/// True when a service agreement is stored for the user in the licence file.
+		/// </summary>
+		public bool isEligibleForUpgrade()
+		{
+			return !String.IsNullOrEmpty(new UserInfo().Load().ServiceAgreementActivationKey);
+		}
+
+		public bool IsEOSInstalled()
+		{
+			return IsExistingDirectory(GetProgramDirectory());
+		}
+
+		/// <summary>
+		/// Ends the suite program (CONFIG FILE_PROGRAM) if it is running, so its files can be replaced.
+		/// </summary>
+		public void CloseEOS()
+		{
+			foreach (Process process in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(GetConfigValue("FILE_PROGRAM"))))
+			{
+				process.Kill();
+				process.WaitForExit();
+			}
+		}
+
+		public string GetWebsiteHomeUrl()
+		{
+			return GetConfigValue("WEBSITE_HOME");
+		}
+
+		public string GetFileName(string valueName)
+		{
+			DataRow fileNameRow = new FileNames().Find(valueName);
+			return fileNameRow == null ? "" : fileNameRow["VALUE"].ToString();
+		}
+
+		/// <summary>
+		/// The module's row in the package's own system database, beside Upgrade.exe.
+		/// </summary>
+		private DataRow GetPackageModuleDataRow(int moduleID)
+		{
+			OleDbConnectionStringBuilder connectionString = new OleDbConnectionStringBuilder();
+			connectionString["Provider"] = "Microsoft.ACE.OLEDB.12.0";
+			connectionString["Data Source"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EOSSystem.accdb");
+			DataSet dataSet = new DataSet();
+			using (OleDbConnection dataConnection = new OleDbConnection(connectionString.ConnectionString))
+			{
+				OleDbDataAdapter dataAdapter = new OleDbDataAdapter();
+				dataAdapter.SelectCommand = new OleDbCommand("SELECT MODULEVERSION, MODULEBUILD FROM [MODULE] WHERE MODULEID = ?", dataConnection);
+				dataAdapter.SelectCommand.Parameters.Add("MODULEID", OleDbType.Integer).Value = moduleID;
+				dataConnection.Open();
+				dataAdapter.Fill(dataSet);
+				dataConnection.Close();
+			}
+			return dataSet.Tables[0].Rows[0];
+		}
 
 		#endregion
 

@@ -1,0 +1,98 @@
+using System.IO;
+using System.Windows.Forms;
+using QuanoLix.easySuite.Controllers.Logger;
+using QuanoLix.easySuite.Controllers.UpgradeController;
+using QuanoLix.easySuite.SystemDAO;
+using QuanoLix.easySuite.Views.UnhandledExceptionView;
+using QuanoLix.easySuite.Views.UpgradeWizard;
+using Xunit;
+
+namespace UpgradeTests
+{
+	public class WizardStatusTests
+	{
+		[Theory]
+		[InlineData("3.0", "150", true, "UpgradeWizard_Welcome", "Easy Organizer Suite is not installed.  The Upgrade Wizard cannot continue.")]
+		[InlineData("4.0", "200", false, "UpgradeWizard_Welcome", "You have the most current version of Easy Organizer Suite.")]
+		[InlineData("3.0", "150", false, "UpgradeWizard_ActivateServiceAgreement", "There is no Service Agreement available, and therefore Easy Organizer Suite cannot be upgraded.")]
+		public void WelcomeShowsTheStatusOfTheInstalledSuite(string version, string build, bool programFolderMissing, string page, string status)
+		{
+			Suite.Install(version, build);
+			if (programFolderMissing)
+			{
+				Directory.Delete(Suite.ProgramDirectory, true);
+			}
+			else
+			{
+				// The user's licence file holds contact details but no service agreement.
+				UserInfo userInfo = new UserInfo();
+				userInfo.UserName = "Pat Smith";
+				userInfo.Licenses = new LicenseInfo[0];
+				Assert.True(userInfo.Save());
+			}
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.Equal(page, run.Page.GetType().Name);
+				Assert.StartsWith(status, run.Do(f => f.labelCurrentProcess.Text));
+				Assert.Equal(page == "UpgradeWizard_Welcome" ? "&Finish" : "&Next >>", run.Do(f => f.buttonNext.Text));
+				Assert.True(run.Do(f => f.panelDetails.Left + f.buttonNext.Right <= f.ClientSize.Width), "the button lies inside the form");
+				Assert.Empty(run.Messages);
+			}
+		}
+
+		[Fact]
+		public void TheProblemPageShowsTheMessageAndFinishClosesTheWizard()
+		{
+			Suite.Install("4.0", "200");
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenProblem("There was a problem updating your program.", IUpgradeWizard.UpgradeWizardFormType.None, IUpgradeWizard.UpgradeWizardFormType.None));
+				Assert.Equal("Problem encountered.", run.Description);
+				Assert.Equal("There was a problem updating your program.", run.Do(f => f.labelCurrentProcess.Text));
+				run.Do(f => f.buttonNext.PerformClick());
+				Assert.True(run.Form.IsDisposed);
+			}
+		}
+
+		[Fact]
+		public void TheUnhandledExceptionDialogSaysTheProgramMustClose()
+		{
+			Suite.Install("4.0", "200");
+			using (WizardRun run = new WizardRun())
+			{
+				DialogResult result = run.Do(f => { using (UnhandledException dialog = new UnhandledException("Upgrade Wizard", "Upgrade.exe")) { return dialog.ShowDialog(f); } });
+				Assert.Equal(DialogResult.OK, result);
+				Assert.Equal("Upgrade.exe has encountered a problem it could not handle and needs to close. The problem has been written to the error log.", Assert.Single(run.Messages));
+			}
+		}
+
+		[Fact]
+		public void ErrorLoggerAppendsToTheUpgradeErrorLogAndNeverThrows()
+		{
+			Suite.Install("4.0", "200");
+			ErrorLogger errorLogger = new ErrorLogger();
+			errorLogger.LogError("Module.cs", "Step()", "first problem", "at Step()", new IOException("first problem"));
+			errorLogger.LogInfo("Module.cs", "Note()", "a note", "");
+			string log = File.ReadAllText(Suite.UserDataDirectory + "UpgradeErrorLog.txt");
+			Assert.Contains("ERROR Module.cs Step(): first problem", log);
+			Assert.Contains("at Step()", log);
+			Assert.True(log.IndexOf("first problem") < log.IndexOf("INFO Module.cs Note(): a note"));
+
+			// With no user-data folder the entry is lost, without an exception.
+			Directory.Delete(Suite.UserDataDirectory, true);
+			errorLogger.LogError("Module.cs", "Step()", "lost", "", null);
+		}
+
+		[Fact]
+		public void AnUpgradeIsNeededWhenTheInstalledVersionOrItsBuildIsOlder()
+		{
+			// The package brings 4.0 build 200. Versions compare as numbers, builds only within one version.
+			string[,] cases = { { "3.0", "150", "True" }, { "4.0", "199", "True" }, { "3.9", "999", "True" }, { "4.0", "200", "False" }, { "4.1", "100", "False" }, { "10.0", "1", "False" } };
+			for (int i = 0; i < cases.GetLength(0); i++)
+			{
+				Suite.Install(cases[i, 0], cases[i, 1]);
+				Assert.True(cases[i, 2] == new UpgradeManager(1).IsUpgradeNeeded().ToString(), cases[i, 0] + " build " + cases[i, 1]);
+			}
+		}
+	}
+}
