@@ -4,7 +4,8 @@
 // opened as a SQLite database (Provider, password and Jet keys are accepted and ignored), "?" and
 // "@NAME" parameters bind by position, BIT columns come back as System.Boolean and INTEGER columns as
 // System.Int32, as Access Yes/No and Long Integer fields do. SQL that the Access engine takes and
-// SQLite refuses is translated here (see AccessSql).
+// SQLite refuses is translated here (see AccessSql: TOP n, ISNULL(x), decimal "/"); Access's CDbl and
+// First are added to SQLite as functions.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Text.RegularExpressions;
@@ -26,6 +27,12 @@ namespace System.Data.OleDb
     public class OleDbConnection : IDisposable
     {
         internal SqliteConnection sqlite;
+
+        static OleDbConnection()
+        {
+            SqliteFunction.RegisterFunction(typeof(CDblFunction));
+            SqliteFunction.RegisterFunction(typeof(FirstFunction));
+        }
 
         public OleDbConnection(string connectionString)
         {
@@ -97,7 +104,8 @@ namespace System.Data.OleDb
                 object value = parameter.Value;
                 if (row != null && !string.IsNullOrEmpty(parameter.SourceColumn))
                 {
-                    value = row[parameter.SourceColumn, parameter.SourceVersion];
+                    // As in DbDataAdapter, a deleted row's values are read from its original version.
+                    value = row[parameter.SourceColumn, row.RowState == DataRowState.Deleted ? DataRowVersion.Original : parameter.SourceVersion];
                 }
                 command.Parameters.Add(new SqliteParameter { Value = value ?? DBNull.Value });
             }
@@ -237,7 +245,48 @@ namespace System.Data.OleDb
             List<string> literals = new List<string>();
             string text = Regex.Replace(sql, "'(?:[^']|'')*'", m => { literals.Add(m.Value); return "\u0001" + (literals.Count - 1) + "\u0001"; });
             text = Regex.Replace(text, @"@\w+", "?");
+            // SELECT TOP n ... -> SELECT ... LIMIT n
+            Match top = Regex.Match(text, @"\bSELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
+            if (top.Success)
+            {
+                text = Regex.Replace(text, @"\bSELECT\s+TOP\s+\d+\s", "SELECT ", RegexOptions.IgnoreCase);
+                text = text.TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[1].Value;
+            }
+            // Access "/" always divides as decimals; SQLite divides integers as integers.
+            text = text.Replace("/", "*1.0/");
+            // ISNULL(x) is a function in Access; in SQLite ISNULL is the postfix operator.
+            for (Match m = Regex.Match(text, @"\bISNULL\s*\(", RegexOptions.IgnoreCase); m.Success; m = Regex.Match(text, @"\bISNULL\s*\(", RegexOptions.IgnoreCase))
+            {
+                int end = m.Index + m.Length;
+                for (int depth = 1; depth > 0; end++) depth += text[end] == '(' ? 1 : text[end] == ')' ? -1 : 0;
+                text = text.Substring(0, m.Index) + "((" + text.Substring(m.Index + m.Length, end - m.Index - m.Length) + " IS NULL)" + text.Substring(end);
+            }
             return Regex.Replace(text, "\u0001(\\d+)\u0001", m => literals[int.Parse(m.Groups[1].Value)]);
+        }
+    }
+
+    /// <summary>Access's CDbl(x): the value as a double.</summary>
+    [SqliteFunction(Name = "CDbl", Arguments = 1, FuncType = FunctionType.Scalar)]
+    internal class CDblFunction : SqliteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            return args[0] is DBNull ? args[0] : Convert.ToDouble(args[0]);
+        }
+    }
+
+    /// <summary>Access's First(x) aggregate: the value of the group's first row.</summary>
+    [SqliteFunction(Name = "First", Arguments = 1, FuncType = FunctionType.Aggregate)]
+    internal class FirstFunction : SqliteFunction
+    {
+        public override void Step(object[] args, int stepNumber, ref object contextData)
+        {
+            if (contextData == null) contextData = args[0];
+        }
+
+        public override object Final(object contextData)
+        {
+            return contextData;
         }
     }
 }
