@@ -20,4 +20,13 @@ XML
 sqlite3 "$dir/program/EOSSystem.accdb" < "$root/data/EOSSystem.sql"
 sqlite3 "$dir/program/EOSSystem.accdb" "UPDATE MODULE SET MODULEVERSION = '$version', MODULEBUILD = '$build' WHERE MODULEID = 1;"
 sqlite3 "$dir/userdata/EOSUser.accdb" < "$root/data/EOSUser.sql"
+# The user's own changes to the shipped catalogue: a brand and a thread added, one of each changed and deleted.
+sqlite3 "$dir/userdata/EOSUser.accdb" <<'SQL'
+INSERT INTO BRAND VALUES (500001, 1, 'NW Cotton 12', 'Northwind Cotton 12', 201, 301, 403, 'Heavy cotton', 1, 0, 'ADD');
+INSERT INTO BRAND VALUES (2, 1, 'NW Rayon 40', 'Northwind Rayon Classic', 202, 303, 403, 'Rayon embroidery, 40 wt', 1, 0, 'CHANGE');
+INSERT INTO BRAND VALUES (4, 3, 'Fabrikam Silk 30', 'Fabrikam Silk', 204, 302, 401, 'Filament silk, 30 wt', 1, 1, 'DELETE');
+INSERT INTO THREAD VALUES (500001, 500001, 101, '1201', 'Poppy', 230, 40, 50, 0, '230,40,50', 0, 'ADD');
+INSERT INTO THREAD VALUES (1002, 1, 104, '1002', 'Forest Green', 30, 110, 50, 0, '30,110,50', 0, 'CHANGE');
+INSERT INTO THREAD VALUES (1005, 1, 108, '1005', 'Jet Black', 10, 10, 10, 0, '10,10,10', 1, 'DELETE');
+SQL
 echo "export MONO_REGISTRY_PATH=\"$dir/registry\""
