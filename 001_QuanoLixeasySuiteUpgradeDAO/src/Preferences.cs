@@ -182,10 +182,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataRow[] FindByModuleID(int moduleid)
         {
-            // This calls Load(int), which filters on KEYID, not MODULEID, so the lazy load fills
-            // the table by key id equal to the module number.
             if (currentDataTable == null)
-            { currentDataTable = Load(moduleid); }
+            { currentDataTable = LoadByModule(moduleid); }
 
             DataRow[] rows = null;
 
@@ -212,7 +210,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow row = null;
             if (currentDataTable == null)
-            { currentDataTable = Load(moduleid); }
+            { currentDataTable = LoadByModule(moduleid); }
             if (currentDataTable != null)
             {
                 DataColumnCollection dataColumns = currentDataTable.Columns;

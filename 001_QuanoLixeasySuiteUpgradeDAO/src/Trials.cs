@@ -274,9 +274,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return areaRow;
         }
         /// <summary>
-        /// With no table loaded, this calls Load(moduleid), which filters on TRIALID, so the loaded
-        /// rows are those whose trial id equals the module number, and the module filter below then
-        /// runs on them.
+        /// With no table loaded, all trials are read first, and the module filter below then runs
+        /// on them.
         /// </summary>
         public DataRow FindByModule(int moduleid)
         {
@@ -284,7 +283,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (currentDataTable == null)
             {
-                currentDataTable = Load(moduleid);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_TRIALMODULEID))

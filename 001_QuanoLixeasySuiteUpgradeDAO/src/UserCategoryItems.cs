@@ -112,7 +112,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
 
             systemDataTable = dhDC.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
-                FIELD_CATEGORYITEMISDELETED, categoryid);
+                FIELD_CATEGORYITEMISDELETED, FIELD_CATEGORYITEMCATEGORYID, categoryid);
 
             dhDC = null;
             userCurrentDataTable = null;

@@ -71,7 +71,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string sqlScript = getMainSelectScript();
             sqlScript = sqlScript + easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_COLUMNMAPPINGNAME + " = '" + CommonFormatFunctions.FormatStringForSave(name) + "'";
             System.Data.DataTable userDataTable = easySuiteUpgradeDAO_Handler.GetUserDataTable(sqlScript, TABLE_NAME);
-            systemDataTable = easySuiteUpgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_COLUMNID, FIELD_COLUMNISDELETED, FIELD_COLUMNMAPPINGNAME, name);
+            systemDataTable = easySuiteUpgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_COLUMNID, FIELD_COLUMNMAPPINGNAME, FIELD_COLUMNISDELETED, name);
 
             easySuiteUpgradeDAO_Handler = null;
             userDataTable = null;

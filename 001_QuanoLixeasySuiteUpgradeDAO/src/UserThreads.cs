@@ -104,7 +104,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             selectScript += upgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_THREADNAME + " = '" + commonFormatFunctions.FormatStringForSave(name) + "'";
             DataTable userDataTable = upgradeDAO_Handler.GetUserDataTable(selectScript, TABLE_NAME);
 
-            systemDataTable = upgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_THREADID, FIELD_THREADISDELETED, FIELD_THREADNAME, name);
+            systemDataTable = upgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_THREADID, FIELD_THREADNAME, FIELD_THREADISDELETED, name);
 
             upgradeDAO_Handler = null;
             userDataTable = null;
@@ -262,9 +262,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 DataTable userDataTable = upgradeDAO_Handler.GetUserDataTable(selectScript, TABLE_NAME);
 
-                // The thread id list is passed with the brand field name, so the merge filter
-                // compares these ids against THREADBRANDID.
-                systemDataTable = upgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_THREADID, FIELD_THREADISDELETED, FIELD_THREADBRANDID, threadIDList, ",");
+                systemDataTable = upgradeDAO_Handler.LoadUserData(systemDataTable, userDataTable, FIELD_THREADID, FIELD_THREADISDELETED, FIELD_THREADID, threadIDList, ",");
 
                 upgradeDAO_Handler = null;
                 userDataTable = null;

@@ -294,8 +294,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             easySuiteUpgradeDAO_Handler easySuiteFunctions = new easySuiteUpgradeDAO_Handler();
 
-            // Exists depends on Find, which returns null unless currentDataTable is set and has a
-            // USERNAME column, and Update then takes the insert path.
+            // Exists looks the name up in the user database; a name not stored yet takes the insert
+            // path.
             bool userFound = Exists(name);
 
             if (userFound == false)
@@ -353,8 +353,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         #region Find, Exists
 
         /// <summary>
-        /// Returns the first user row matching name, or null. The query result is only searched
-        /// when currentDataTable is non-null and has a USERNAME column.
+        /// Returns the first user row matching name, or null.
         /// </summary>
         public DataRow Find(string name)
         {
@@ -369,11 +368,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             DataTable userDataTable = easySuiteFunctions.GetUserDataTable(mainSelectScript, TABLE_NAME);
 
-            if (currentDataTable != null)
+            if (userDataTable != null)
             {
-                if (currentDataTable.Columns.Contains(FIELD_USERNAME))
+                if (userDataTable.Columns.Contains(FIELD_USERNAME))
                 {
-                    if (currentDataTable.Columns.Contains(FIELD_USERNAME))
+                    if (userDataTable.Columns.Contains(FIELD_USERNAME))
                     {
                         // The name is escaped for the DataTable.Select syntax by doubling
                         // apostrophes, not with ConvertSpecialCharacters, because this filter runs

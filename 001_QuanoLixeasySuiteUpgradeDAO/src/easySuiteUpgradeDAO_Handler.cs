@@ -889,7 +889,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             return systemDataTable;
         }
-        public DataTable LoadUserData(DataTable systemDataTable, DataTable userDataTable, string idFieldName, string isDeletedFieldName, string nameFieldName, string name)
+        public DataTable LoadUserData(DataTable systemDataTable, DataTable userDataTable, string idFieldName, string nameFieldName, string isDeletedFieldName, string name)
         {
             if (userDataTable != null)
             {

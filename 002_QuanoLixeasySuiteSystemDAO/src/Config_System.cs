@@ -658,15 +658,20 @@ namespace QuanoLix.easySuite.SystemDAO
         #region "Public Functions"
 
         /// <summary>
-        /// Copies the first configuration row into the fields. It throws if the table has no rows
-        /// or if any named column is missing. It always returns true when it finishes. The
-        /// directory fields are not loaded here, because their getters read the registry.
+        /// Copies the configuration values into the fields. CONFIG holds one row per setting, so
+        /// its rows are first turned into one row with a column per KEYNAME. It throws if any
+        /// named setting is missing. It always returns true when it finishes. The directory fields
+        /// are not loaded here, because their getters read the registry.
         /// </summary>
         public bool Load()
         {
             Configs configs = new Configs();
-            DataTable configDataTable = configs.Load();
-            DataRow configData = configDataTable.Rows[0];
+            DataTable configDataTable = new DataTable();
+            foreach (DataRow keyRow in configs.Load().Rows)
+            {
+                configDataTable.Columns.Add(keyRow[configs.FIELD_KEYNAME].ToString()).DefaultValue = keyRow[configs.FIELD_KEYVALUE];
+            }
+            DataRow configData = configDataTable.NewRow();
 
             // ToString turns a DBNull column into "", so the fields are never null after Load.
             this.companyName = configData[FIELD_COMPANYNAME].ToString();
