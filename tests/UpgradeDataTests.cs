@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Mono.Data.Sqlite;
+using QuanoLix.easySuite.IOFunctions;
+using QuanoLix.easySuite.IOFunctions.EncryptDecrypt;
+using QuanoLix.easySuite.UpgradeDAO;
+using Xunit;
+
+namespace UpgradeTests
+{
+	/// <summary>
+	/// One test per job of the upgrade data layer (001), on a suite installed by the installer
+	/// stand-in; its user database holds a brand and a thread added, changed and deleted.
+	/// </summary>
+	public class UpgradeDataTests
+	{
+		public UpgradeDataTests()
+		{
+			Suite.Install();
+		}
+
+		/// <summary>Runs SQL on the installed user database; each row comes back as its values joined by spaces.</summary>
+		public static string[] UserRows(string sql)
+		{
+			List<string> rows = new List<string>();
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + Suite.UserDataDirectory + "EOSUser.accdb"))
+			using (SqliteCommand command = new SqliteCommand(sql, connection))
+			{
+				connection.Open();
+				using (SqliteDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						object[] values = new object[reader.FieldCount];
+						reader.GetValues(values);
+						rows.Add(string.Join(" ", values));
+					}
+				}
+			}
+			return rows.ToArray();
+		}
+
+		public static int[] Ids(DataTable table, string idField)
+		{
+			return table.Rows.Cast<DataRow>().Select(row => Convert.ToInt32(row[idField])).ToArray();
+		}
+
+		[Fact]
+		public void CatalogueShowsTheUserChangesAndSavesOnlyTheNewOnes()
+		{
+			Brands brands = new Brands();
+			brands.Load();
+			Assert.Equal("Northwind Rayon Classic", brands.Find(2)["BRANDDISPLAYNAME"]);
+			Assert.Equal(true, brands.Find(4)["BRANDISDELETED"]);
+			Assert.Equal("Northwind Threads", brands.Find(500001)["BRANDMANUFACTURERNAME"]);
+			Threads threads = new Threads();
+			threads.Load();
+			Assert.Equal("Forest Green", threads.Find(1002)["THREADCOLOR"]);
+			Assert.Equal(true, threads.Find(1005)["ISDELETED"]);
+			Assert.Equal("Northwind Cotton 12", threads.Find(500001)["BRANDDISPLAYNAME"]);
+			Assert.Equal("Favorites", new ChartTypes().Find(3)["CHARTTYPENAME"]);
+
+			Manufacturers manufacturers = new Manufacturers();
+			manufacturers.Load();
+			Assert.True(manufacturers.Add("Adventure Works", "http://127.0.0.1:8765/aw", "Metallic") && manufacturers.Change(2, "Contoso Fibres", "http://127.0.0.1:8765/contoso", "Polyester")
+				&& manufacturers.Remove(3) && manufacturers.Save());
+			Categories categories = new Categories();
+			categories.Load();
+			Assert.True(categories.Add("STITCH", "Stitch type", 0) && categories.Change(2, "THREADTYPE", "Fibre", 0) && categories.Save());
+			CategoryItems items = new CategoryItems();
+			items.Load();
+			Assert.True(items.Add(1, "Teal", "Teals", 0, DateTime.Now, "", "") && items.Change(102, 1, "Amber", "Ambers", 0, DateTime.Now, "", "") && items.Remove(110) && items.Save());
+			Columns columns = new Columns();
+			columns.Load();
+			Assert.True(columns.Add(1, "NOTES", "Notes", 100, "Left") && columns.Change(2, 1, "THREADNAME", "Number", 70, "Left") && columns.Remove(20) && columns.Save());
+			threads = new Threads();
+			threads.Load();
+			Assert.True(threads.Add(1, 101, "1006", "Wine", 120, 10, 30, false, "120,10,30") && threads.Remove(3001) && threads.Save());
+
+			Assert.Equal(new[] { "2 Contoso Fibres False CHANGE", "3 Fabrikam Mills True CHANGE", "500004 Adventure Works False ADD" },
+				UserRows("SELECT MANUFACTURERID, MANUFACTURERNAME, MANUFACTURERISDELETED, CHANGECODE FROM MANUFACTURER"));
+			Assert.Equal(new[] { "2 Fibre CHANGE", "500005 Stitch type ADD" }, UserRows("SELECT CATEGORYID, CATEGORYDESCRIPTION, CHANGECODE FROM CATEGORY"));
+			Assert.Equal(new[] { "102 Amber False CHANGE", "110 Pink True CHANGE", "500404 Teal False ADD" },
+				UserRows("SELECT CATEGORYITEMID, CATEGORYITEMNAME, CATEGORYITEMISDELETED, CHANGECODE FROM CATEGORYITEM"));
+			Assert.Equal(new[] { "2 Number CHANGE", "20 Swatch DELETE", "500021 Notes ADD" }, UserRows("SELECT COLUMNID, COLUMNNAME, CHANGECODE FROM [COLUMN]"));
+			Assert.Equal(new[] { "3001 True CHANGE", "500002 False ADD" }, UserRows("SELECT THREADID, ISDELETED, CHANGECODE FROM THREAD WHERE THREADID IN (3001, 500002)"));
+
+			Assert.Equal("Contoso Fibres", new Manufacturers().Find(2)["MANUFACTURERNAME"]);
+			Assert.Equal("Adventure Works", new Manufacturers().Find(500004)["MANUFACTURERNAME"]);
+			Assert.Equal(true, new CategoryItems().Find(110)["CATEGORYITEMISDELETED"]);
+			Assert.Equal(true, new Columns().Find(20)["COLUMNISDELETED"]);
+			Assert.Equal("Wine", new Threads().Find(500002)["THREADCOLOR"]);
+		}
+
+		[Fact]
+		public void ThreadsAreFoundByBrandByListAndByColour()
+		{
+			Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 }, Ids(new Threads().LoadByBrand(1), "THREADID"));
+			Assert.Contains(500001, Ids(new Threads().LoadByBrands("2,500001"), "THREADID"));
+			DataTable list = new Threads().LoadByList("1002,1005,2001");
+			Assert.Equal("Forest Green", list.Select("THREADID = 1002")[0]["THREADCOLOR"]);
+			Assert.Equal(true, list.Select("THREADID = 1005")[0]["ISDELETED"]);
+
+			// Closest first, scored 1 - |channel difference| / 255 averaged over the three channels.
+			DataTable matches = new Threads().Load(0, "200,20,40", 80, 0, true, 1001);
+			Assert.Equal(new[] { 2001, 4001, 3002 }, Ids(matches, "THREADID").Take(3));
+			Assert.Equal((1 - 20 / 255.0 + 1 - 10 / 255.0 + 1 - 10 / 255.0) / 3, (double)matches.Rows[0]["PERCENTAGEMATCH"], 6);
+			Assert.Contains(500001, Ids(matches, "THREADID"));
+			Assert.DoesNotContain(1001, Ids(matches, "THREADID"));
+			DataTable best = new Threads().Load(0, "200,20,40", 80, 0, true, 1001, false, "", 2, true);
+			Assert.Equal(new[] { 2001, 4001 }, Ids(best, "THREADID").Take(2));
+			Assert.Equal(2, best.Select("PERCENTAGEMATCH IS NOT NULL").Length);
+		}
+
+		[Fact]
+		public void InventoriesKeepTheirThreadsAndMarkTheThreadsInStock()
+		{
+			Inventories inventories = new Inventories();
+			inventories.Load();
+			Assert.True(inventories.Add("Studio", "", "", DateTime.Now, "", "1") && inventories.Add("Travel kit", "", "", DateTime.Now, "", "2") && inventories.Save());
+			InventoryThreads inventoryThreads = new InventoryThreads();
+			inventoryThreads.Load();
+			Assert.True(inventoryThreads.Add(500001, 1, 1001, "2", "Drawer A", "") && inventoryThreads.Add(500001, 2, 2001, "1", "Drawer B", "")
+				&& inventoryThreads.Add(500002, 1, 1001, "3", "Bag", "") && inventoryThreads.Save());
+
+			DataRow scarlet = new InventoryThreads().LoadByInventory(500001).Rows[1];
+			Assert.Equal(new object[] { "Studio", "Northwind Rayon Classic", "Scarlet", "Red" },
+				new[] { scarlet["INVENTORYNAME"], scarlet["BRANDDISPLAYNAME"], scarlet["THREADCOLOR"], scarlet["COLORFAMILYDISPLAYNAME"] });
+
+			// Amounts of a thread kept in several inventories are summed.
+			DataTable threads = new easySuiteUpgradeDAO_Handler().SetInventoryForeignValues(new Threads().LoadWithoutForeignValues(), "THREADID", false);
+			DataRow cherry = threads.Select("THREADID = 1001")[0];
+			Assert.Equal(new object[] { true, "5", "Drawer A" }, new[] { cherry["ISININVENTORY"], cherry["INVENTORYAMOUNT"], cherry["INVENTORYLOCATION"] });
+			Assert.Equal(false, threads.Select("THREADID = 1002")[0]["ISININVENTORY"]);
+			DataTable inTravelKit = new ForeignInventoryValuesManager().SetInventoryForeignValues(new Threads().LoadWithoutForeignValues(), "THREADID", true, "500002,", false);
+			Assert.Equal(new[] { 1001 }, Ids(inTravelKit, "THREADID"));
+
+			inventories = new Inventories();
+			inventoryThreads = new InventoryThreads();
+			DataTable kept = inventoryThreads.Load();
+			Assert.True(inventories.Remove(inventories.Load(), kept, 500002) && inventories.Save() && inventoryThreads.Save(kept));
+			Assert.Equal(new[] { "500001" }, UserRows("SELECT INVENTORYID FROM INVENTORY"));
+			Assert.Equal(new[] { "1001 Drawer A", "2001 Drawer B" }, UserRows("SELECT INVENTORYTHREADTHREADID, INVENTORYTHREADLOCATION FROM INVENTORYTHREAD"));
+		}
+
+		[Fact]
+		public void FavoritesKeepTheirThreadPairsWithTheMatchInStock()
+		{
+			Inventories inventories = new Inventories();
+			inventories.Load();
+			inventories.Add("Studio", "", "", DateTime.Now, "", "1");
+			inventories.Save();
+			InventoryThreads inventoryThreads = new InventoryThreads();
+			inventoryThreads.Load();
+			inventoryThreads.Add(500001, 3, 3001, "4", "Shelf", "");
+			inventoryThreads.Save();
+
+			Favorites favorites = new Favorites();
+			favorites.Load();
+			Assert.True(favorites.Add("Autumn", "", "", DateTime.Now, "warm", "1") && favorites.Save());
+			FavoriteThreads favoriteThreads = new FavoriteThreads();
+			favoriteThreads.Load();
+			Assert.True(favoriteThreads.Add(500001, 1, 1001, 3, 3001) && favoriteThreads.Add(500001, 2, 2002, 4, 4001) && favoriteThreads.Save());
+			favorites = new Favorites();
+			favorites.Load();
+			Assert.True(favorites.Change(500001, "Fall", "", "", DateTime.Now, "warm", "1") && favorites.Save());
+
+			DataTable pairs = new FavoriteThreads().LoadByFavorite(500001);
+			Assert.Equal(new object[] { "Fall", "Cherry Red", "Contoso Polyester", "Tangerine", "Orange", true, "4" },
+				new[] { "FAVORITENAME", "THREADCOLOR", "MATCHBRANDDISPLAYNAME", "MATCHTHREADCOLOR", "MATCHCOLORFAMILYDISPLAYNAME", "ISININVENTORY", "INVENTORYAMOUNT" }.Select(f => pairs.Rows[0][f]));
+			Assert.Equal(new object[] { "Northwind Rayon Classic", "Garnet", false }, new[] { "BRANDDISPLAYNAME", "MATCHTHREADCOLOR", "ISININVENTORY" }.Select(f => pairs.Rows[1][f]));
+
+			favorites = new Favorites();
+			favorites.Load();
+			Assert.True(favorites.Remove(500001) && favorites.Save());
+			Assert.Empty(UserRows("SELECT * FROM FAVORITE"));
+			Assert.Equal(0, new FavoriteThreads().LoadByFavorite(500001).Rows.Count);
+		}
+
+		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' FILEPATH='' />"
+			+ "<THREADS><THREAD THREADTYPEID='1' THREADID='1001' MATCHTHREADTYPEID='2' MATCHTHREADID='2001' /><THREAD THREADTYPEID='2' THREADID='2002' MATCHTHREADTYPEID='' MATCHTHREADID='' /></THREADS>"
+			+ "<COLUMNS><COLUMN COLUMNID='1' COLUMNMAPPINGNAME='THREADTYPEDISPLAYNAME' COLUMNNAME='Brand' COLUMNWIDTH='120' COLUMNALIGNMENT='Left' />"
+			+ "<COLUMN COLUMNID='2' COLUMNMAPPINGNAME='THREADNAME' COLUMNNAME='Number' COLUMNWIDTH='70' COLUMNALIGNMENT='Left' /></COLUMNS></CHARTS>";
+
+		[Fact]
+		public void ChartFileIsReadIntoTheUserDatabaseAndWrittenBack()
+		{
+			string path = Suite.UserDataDirectory + "Rose.ptn";
+			new FileFunctions().SaveFile(path, CHART_XML, true);
+
+			DesignCharts charts = new DesignCharts();
+			DataTable chart = charts.Load(0, path);
+			Assert.True(charts.Save(chart, true));
+			int chartID = (int)chart.Rows[0]["CHARTID"];
+			DesignChartThreads threads = new DesignChartThreads();
+			DataTable chartThreads = threads.Load(chartID, 0, path, false);
+			Assert.Equal("Scarlet", chartThreads.Rows[0]["MATCHTHREADCOLOR"]);
+			Assert.True(threads.Change(2, chartID, 1, 1003, 1, 1004));
+			Assert.Equal(new object[] { "Royal Blue", "Snow White" }, new[] { chartThreads.Rows[1]["THREADCOLOR"], chartThreads.Rows[1]["MATCHTHREADCOLOR"] });
+			Assert.True(threads.Save(chartThreads, true));
+			DesignChartColumns columns = new DesignChartColumns();
+			Assert.True(columns.Save(columns.Load(chartID, 0, path), true, false));
+
+			Assert.Equal(new[] { "500001 Rose " + path }, UserRows("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART"));
+			Assert.Equal(new[] { "1 500001 1 1001 2 2001", "2 500001 1 1003 1 1004" }, UserRows("SELECT * FROM DESIGNCHARTTHREAD"));
+			Assert.Equal(new[] { "1 BRANDDISPLAYNAME", "2 THREADNAME" }, UserRows("SELECT COLUMNID, COLUMNMAPPINGNAME FROM DESIGNCHARTCOLUMN"));
+			Assert.DoesNotContain("CHART", File.ReadAllText(path));
+			XmlDocument file = new XmlDocument();
+			file.LoadXml(new FileFunctions().OpenFile(path, true, false));
+			Assert.Equal(path, file.SelectSingleNode("//CHART/@FILEPATH").Value);
+			Assert.Equal("1003", file.SelectNodes("//THREAD")[1].Attributes["THREADID"].Value);
+			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADNAME" }, file.SelectNodes("//COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
+			// Read again, the chart is known by its file path and keeps its id.
+			Assert.Equal(chartID, new DesignCharts().Load(0, path).Rows[0]["CHARTID"]);
+		}
+
+		[Fact]
+		public void PreferencesTrialsUsersAndTheLicenceFileAreKept()
+		{
+			Preferences preferences = new Preferences();
+			preferences.Load();
+			Assert.True(preferences.Add(2, "MATCHPERCENT", "85") && preferences.Add(3, "MATCHPERCENT", "70") && preferences.Save());
+			preferences = new Preferences();
+			preferences.Load();
+			Assert.True(preferences.Change(1, 2, "MATCHPERCENT", "90") && preferences.Save());
+			Assert.Equal("90", new Preferences().FindByModuleID(2, "MATCHPERCENT")["KEYVALUE"]);
+			Assert.Equal("70", new Preferences().FindByModuleID(3).Single()["KEYVALUE"]);
+
+			Trials trials = new Trials();
+			trials.Load();
+			Assert.True(trials.Add(2, 30, false, "EOTTrial.dat", false) && trials.Add(3, 30, false, "EODTrial.dat", false) && trials.Save());
+			trials = new Trials();
+			trials.Load();
+			Assert.True(trials.Change(2, 3, 12, false, "EODTrial.dat", true) && trials.Save());
+			Assert.Equal(new object[] { 12, true }, new[] { new Trials().FindByModule(3)["TRIALDAYSLEFT"], new Trials().FindByModule(3)["TRIALEXTENDED"] });
+
+			Users users = new Users();
+			users.Load();
+			Assert.True(users.Add("Pat O'Hara", "pat@mail.example", "Studio", "1 Main St", "Springfield", "IL", "62701", "US", "555-0101", "Shop", "PC1") && users.Save());
+			users = new Users();
+			users.Load();
+			Assert.True(users.Change("Pat O'Hara", "pat@new.example", "Studio", "1 Main St", "Springfield", "IL", "62701", "US", "555-0101", "Shop", "PC1") && users.Save());
+			Assert.Equal(new[] { "Pat O'Hara pat@new.example" }, UserRows("SELECT USERNAME, USEREMAIL FROM [USER]"));
+
+			// A trial licence row (no keys): its date is dropped because it has no key.
+			UserRows("INSERT INTO LICENSE (LICENSEID, MODULEID, PRODUCTACTIVATIONKEY, PRODUCTACTIVATIONDATE) VALUES (1, 2, '', '1/1/2011')");
+			DataTable licenses = new easySuiteUpgradeDAO_Handler().GetUserDataTable("SELECT * FROM LICENSE", "LICENSE");
+			Assert.True(new UserLicenses().Save(licenses));
+			string licenseFile = Directory.GetFiles(Suite.UserDataDirectory, "*.eth").Single();
+			Assert.Equal("UserLicense_Pat O'Hara", new SecureFileText(Path.GetFileNameWithoutExtension(licenseFile).Replace("fslash", "/").Replace("bslash", "\\"))["Text"]);
+			XmlDocument file = new XmlDocument();
+			file.LoadXml(new FileFunctions().OpenFile(licenseFile, true, false));
+			XmlNode license = file.SelectSingleNode("/LICENSES/LICENSE");
+			Assert.Equal(new[] { "2", "", "" }, new[] { "MODULEID", "PRODUCTACTIVATIONKEY", "PRODUCTACTIVATIONDATE" }.Select(name => license.Attributes[name].Value));
+		}
+
+		[Fact]
+		public void ReferenceListsComeFromTheSystemDatabase()
+		{
+			Assert.Equal("3.0", new Modules().Find(1)["MODULEVERSION"]);
+			Assert.Equal(2, new Modules().Find("Thread Organizer")["MODULEID"]);
+			Assert.Equal(2, new BundlePacks().Find(true).Length);
+			Assert.Equal("unzip.sh", new FileNames().Find("Unzip")["VALUE"]);
+			Assert.Equal("http://127.0.0.1:8766/activate", new WebsiteURLs().Find("Activate")["WEBSITEURLVALUE"]);
+			Assert.Equal(4, new ActivationKeyFormats().LoadByPackType(1).Rows.Count);
+			Assert.Equal("XXXXX-XXXXX-XXXXX-XXXXX", new ActivationKeyFormats().FindByPackAndKeyType(1, 2).Single()["ACTIVATIONKEYFORMATCONFIRMATIONCODE"]);
+		}
+	}
+}
