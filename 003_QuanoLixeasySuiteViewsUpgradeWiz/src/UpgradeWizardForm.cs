@@ -919,13 +919,13 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
         {
             EmailManager emailManager = new EmailManager();
             emailManager.To = this.labelEmailAddress.Text;
-            emailManager.From = this.currentUserEmail;
+            emailManager.From = upgradeManager.GetUserEmail();
             emailManager.Subject = "Alternative Activation Option - Email";
 
             String currentVersion = GetModuleVersion();
             String currentBuild = GetModuleBuild();
 
-            string message = "Activation Key: " + this.currentActivationKey + System.Environment.NewLine;
+            string message = "Activation Key: " + upgradeWizard.currentActivationKey + System.Environment.NewLine;
             message += "currentMode: " + this.currentMode + System.Environment.NewLine;
             message += "currentModuleID: " + this.currentModuleID + System.Environment.NewLine;
             message += "currentUserName: " + this.currentUserName + System.Environment.NewLine;

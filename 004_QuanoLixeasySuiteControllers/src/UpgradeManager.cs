@@ -120,7 +120,7 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		public bool isEligibleForUpgrade() { throw new NotImplementedException(); }
 		public bool IsEOSInstalled() { throw new NotImplementedException(); }
 		public void CloseEOS() { throw new NotImplementedException(); }
-		public string GetWebsiteHomeUrl() { throw new NotImplementedException(); }
+		public string GetWebsiteHomeUrl() { return GetConfigValue("WEBSITE_HOME"); }
 		public string GetFileName(string valueName) { throw new NotImplementedException(); }
 
 		#endregion
@@ -148,20 +148,209 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		#region Service agreement and licence info
 
-		public void Purchase() { throw new NotImplementedException(); }
-		public bool Verify(string activationKey, string confirmationCode) { throw new NotImplementedException(); }
-		public bool Activate(string activationKey, string confirmationCode) { throw new NotImplementedException(); }
-		public string GetServiceAgreementActivationKey(int moduleID) { throw new NotImplementedException(); }
-		public string GetServiceAgreementConfirmationCode(int moduleID) { throw new NotImplementedException(); }
-		public void SetServiceAgreementConfirmationCode(string confirmationCode) { throw new NotImplementedException(); }
-		public string GetUserName() { throw new NotImplementedException(); }
-		public string GetUserEmail() { throw new NotImplementedException(); }
-		public bool VerifyConfirmationCode(string confirmationCode) { throw new NotImplementedException(); }
-		public int GetPackage(string key) { throw new NotImplementedException(); }
-		public void SetUserLicenseInfo(bool setActivationKey, string activationKey, string confirmationCode) { throw new NotImplementedException(); }
-		public void SetUserSALicenseInfo(bool setActivationKey, string activationKey, string confirmationCode) { throw new NotImplementedException(); }
-		public void ClearUserLicenseInfo() { throw new NotImplementedException(); }
-		public DataRow GetUserDataRow() { throw new NotImplementedException(); }
+		// The licence data is the user's licence file (UserInfo: the Service Agreement, and a
+		// LicenseInfo for each module); the user is the first row of the user database's USER table.
+
+		/// <summary>
+		/// The key last sent for activation, which a confirmation code then confirms.
+		/// </summary>
+		private string currentActivationKey = "";
+
+		/// <summary>
+		/// Opens the Service Agreement purchase page in the browser. Mono on Linux looks up xdg-open
+		/// for a web address but does not start it, so there the opener is started by name.
+		/// </summary>
+		public void Purchase()
+		{
+			string website = GetConfigValue("WEBSITE_PURCHASESERVICEAGREEMENT");
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				System.Diagnostics.Process.Start("xdg-open", website);
+			}
+			else
+			{
+				System.Diagnostics.Process.Start(website);
+			}
+		}
+
+		/// <summary>
+		/// Checks the key's form; a key of the wrong form gets a message.
+		/// </summary>
+		public bool Verify(string activationKey, string confirmationCode)
+		{
+			bool verified = upgradeWizardForm.activationKeyManager.IsValidKey(activationKey);
+			if (!verified)
+			{
+				DisplayMessage("This is not a valid " + GetProgramName() + " Service Agreement Activation Key.", MessageBoxButtons.OK);
+			}
+			return verified;
+		}
+
+		/// <summary>
+		/// Activates the key with the activation website through the form's ActivationManager, whose
+		/// errorCode and errorMessage the page reads when this fails. An activated Service Agreement is
+		/// stored with the code the website sent.
+		/// </summary>
+		public bool Activate(string activationKey, string confirmationCode)
+		{
+			ActivationController.ActivationManager activationManager = upgradeWizardForm.activationManager;
+			currentActivationKey = activationKey;
+			bool activated = activationManager.Activate(activationKey, confirmationCode);
+			if (activated)
+			{
+				SetUserSALicenseInfo(true, activationKey, activationManager.confirmationCode);
+			}
+			return activated;
+		}
+
+		/// <summary>
+		/// The Service Agreement is the user's, not a module's, so every module gets the same key.
+		/// </summary>
+		public string GetServiceAgreementActivationKey(int moduleID)
+		{
+			return new UserInfo().Load().ServiceAgreementActivationKey ?? "";
+		}
+
+		public string GetServiceAgreementConfirmationCode(int moduleID)
+		{
+			return new UserInfo().Load().ServiceAgreementConfirmationCode ?? "";
+		}
+
+		public void SetServiceAgreementConfirmationCode(string confirmationCode)
+		{
+			SetUserSALicenseInfo(false, "", confirmationCode);
+		}
+
+		public string GetUserName()
+		{
+			DataRow userRow = GetUserDataRow();
+			return userRow == null ? "" : userRow["USERNAME"].ToString();
+		}
+
+		public string GetUserEmail()
+		{
+			DataRow userRow = GetUserDataRow();
+			return userRow == null ? "" : userRow["USEREMAIL"].ToString();
+		}
+
+		/// <summary>
+		/// Only the activation website can confirm a code: the form's ConfirmationCodeManager sends it
+		/// with the key last sent for activation (or the stored one). A confirmed code is stored with
+		/// its key; a refused one gets the website's message.
+		/// </summary>
+		public bool VerifyConfirmationCode(string confirmationCode)
+		{
+			ActivationController.ConfirmationCodeManager confirmationCodeManager = upgradeWizardForm.confirmationCodeManager;
+			string activationKey = currentActivationKey != "" ? currentActivationKey : GetServiceAgreementActivationKey(currentModuleID);
+			bool verified = confirmationCodeManager.Verify(activationKey, confirmationCode);
+			if (verified)
+			{
+				SetUserSALicenseInfo(true, activationKey, confirmationCode);
+			}
+			else
+			{
+				string message = confirmationCodeManager.errorMessage;
+				if (message == "")
+				{
+					message = "This is not a valid " + GetProgramName() + " Service Agreement Confirmation Code.";
+				}
+				DisplayMessage(message, MessageBoxButtons.OK);
+			}
+			return verified;
+		}
+
+		/// <summary>
+		/// The Service Agreement package (Gold 1, Silver 2, Bronze 3) whose key format the key has; 0
+		/// for none.
+		/// </summary>
+		public int GetPackage(string key)
+		{
+			return upgradeWizardForm.activationKeyManager.GetPackage(key);
+		}
+
+		/// <summary>
+		/// Stores the module's product licence: its code, and its key and activation date when
+		/// setActivationKey.
+		/// </summary>
+		public void SetUserLicenseInfo(bool setActivationKey, string activationKey, string confirmationCode)
+		{
+			UserInfo userInfo = LoadUserInfo();
+			LicenseInfo licenseInfo = userInfo.FindLicense(currentModuleID);
+			if (licenseInfo == null)
+			{
+				licenseInfo = new LicenseInfo();
+				licenseInfo.ModuleID = currentModuleID;
+				System.Collections.Generic.List<LicenseInfo> licenses = new System.Collections.Generic.List<LicenseInfo>(userInfo.Licenses);
+				licenses.Add(licenseInfo);
+				userInfo.Licenses = licenses.ToArray();
+			}
+			if (setActivationKey)
+			{
+				licenseInfo.ProductActivationKey = activationKey;
+				licenseInfo.ProductActivationDate = DateTime.Now.ToString();
+			}
+			licenseInfo.ProductConfirmationCode = confirmationCode;
+			userInfo.Save();
+		}
+
+		/// <summary>
+		/// Stores the user's Service Agreement: its code, and its key, package and activation date
+		/// when setActivationKey.
+		/// </summary>
+		public void SetUserSALicenseInfo(bool setActivationKey, string activationKey, string confirmationCode)
+		{
+			UserInfo userInfo = LoadUserInfo();
+			if (setActivationKey)
+			{
+				userInfo.ServiceAgreementPackage = GetPackage(activationKey).ToString();
+				userInfo.ServiceAgreementActivationKey = activationKey;
+				userInfo.ServiceAgreementActivationDate = DateTime.Now.ToString();
+			}
+			userInfo.ServiceAgreementConfirmationCode = confirmationCode;
+			userInfo.Save();
+		}
+
+		/// <summary>
+		/// Clears what the two setters store: the Service Agreement and the module's product licence.
+		/// </summary>
+		public void ClearUserLicenseInfo()
+		{
+			UserInfo userInfo = LoadUserInfo();
+			userInfo.ServiceAgreementPackage = "";
+			userInfo.ServiceAgreementActivationKey = "";
+			userInfo.ServiceAgreementActivationDate = "";
+			userInfo.ServiceAgreementConfirmationCode = "";
+			LicenseInfo licenseInfo = userInfo.FindLicense(currentModuleID);
+			if (licenseInfo != null)
+			{
+				licenseInfo.ProductActivationKey = "";
+				licenseInfo.ProductActivationDate = "";
+				licenseInfo.ProductConfirmationCode = "";
+			}
+			userInfo.Save();
+		}
+
+		/// <summary>
+		/// The user's row of the user database (USER), null when there is none.
+		/// </summary>
+		public DataRow GetUserDataRow()
+		{
+			DataTable userTable = new QuanoLix.easySuite.UpgradeDAO.Users().Load();
+			return userTable.Rows.Count == 0 ? null : userTable.Rows[0];
+		}
+
+		/// <summary>
+		/// The licence file's contents, with an empty module licence list when there is no file yet.
+		/// </summary>
+		private UserInfo LoadUserInfo()
+		{
+			UserInfo userInfo = new UserInfo().Load();
+			if (userInfo.Licenses == null)
+			{
+				userInfo.Licenses = new LicenseInfo[0];
+			}
+			return userInfo;
+		}
 
 		#endregion
 
