@@ -97,12 +97,12 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
         public string buttonText_Finish = "&Finish";
         public string buttonText_Skip = "&Skip";
 
-        public string defaultDownloadFolderName = @"C:\Temp\EasyOrganizerSuite\";
+        public string defaultDownloadFolderName = @"C:\Temp\EasyOrganizerSuite\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
         public UpgradeWizardFormType formType_From = UpgradeWizardFormType.None;
         public UpgradeWizardFormType formType_To = UpgradeWizardFormType.None;
 
         public string dashDelimiter = "-";
-        public string periodDelimiter = "-";
+        public string periodDelimiter = ".";
         public string specialDelimiter = "x;x";
         public string slashDelimiter = "-";
 
@@ -1262,9 +1262,9 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
                 hasProblem = upgradeManager.hasProblem;
                 if (!hasProblem)
                 {
-                    // Only the first element of each version string is compared. With user "3-2"
-                    // and latest "4-0", 3 < 4, so a newer version is reported. With "3-9" and
-                    // "3-10" the majors are equal, so no newer version is reported.
+                    // Only the first element of each version string is compared. With user "3.2"
+                    // and latest "4.0", 3 < 4, so a newer version is reported. With "3.9" and
+                    // "3.10" the majors are equal, so no newer version is reported.
                     string[] a = userVersion.Split(charPeriodDelimiter);
                     string[] b = upgradeManager.latestVersion.Split(charPeriodDelimiter);
 

@@ -134,7 +134,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
             if (upgradeManager != null)
             {
-                bool bool_fileExists = upgradeManager.IsExistingFile(fileNameToUnzip);
+                bool bool_fileExists = upgradeManager.IsExistingFile(System.AppDomain.CurrentDomain.BaseDirectory + fileNameToUnzip);
                 if (bool_fileExists)
                 {
                     System.Diagnostics.Process process = new System.Diagnostics.Process();

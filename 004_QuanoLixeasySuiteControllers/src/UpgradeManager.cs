@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
@@ -117,11 +118,11 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		#region Status (Welcome page)
 
 		public bool IsUpgradeNeeded() { throw new NotImplementedException(); }
-		public bool isEligibleForUpgrade() { throw new NotImplementedException(); }
+		public bool isEligibleForUpgrade() { return !String.IsNullOrEmpty(new UserInfo().Load().ServiceAgreementActivationKey); }
 		public bool IsEOSInstalled() { throw new NotImplementedException(); }
 		public void CloseEOS() { throw new NotImplementedException(); }
 		public string GetWebsiteHomeUrl() { throw new NotImplementedException(); }
-		public string GetFileName(string valueName) { throw new NotImplementedException(); }
+		public string GetFileName(string valueName) { return new FileNames().Find(valueName)["VALUE"].ToString(); }
 
 		#endregion
 
@@ -167,11 +168,59 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		#region Newer version and download
 
-		public string GetUserVersion() { throw new NotImplementedException(); }
-		public string GetUserBuild() { throw new NotImplementedException(); }
-		public bool isUpgradeAvailable() { throw new NotImplementedException(); }
-		public bool IsNumber(string text) { throw new NotImplementedException(); }
-		public string GetWebsite_DownloadUpgrade() { throw new NotImplementedException(); }
+		/// <summary>
+		/// The installed suite's version and build (its module row in the installed system database).
+		/// </summary>
+		public string GetUserVersion()
+		{
+			return GetModuleVersion(currentModuleID);
+		}
+
+		public string GetUserBuild()
+		{
+			return GetModuleBuild(currentModuleID);
+		}
+
+		/// <summary>
+		/// Asks the update website (CONFIG WEBSITE_CHECKFORUPDATES) for the latest version, which it
+		/// answers as plain text such as "4.0". Whether the user may take it is the service agreement
+		/// check. When the website can't be read, hasProblem and errorMessage tell why.
+		/// </summary>
+		public bool isUpgradeAvailable()
+		{
+			try
+			{
+				using (WebClient webClient = new WebClient())
+				{
+					latestVersion = webClient.DownloadString(GetConfigValue("WEBSITE_CHECKFORUPDATES")).Trim();
+				}
+				hasProblem = false;
+				errorMessage = "";
+				isUpgradeAllowed = isEligibleForUpgrade();
+			}
+			catch (WebException ex)
+			{
+				hasProblem = true;
+				errorMessage = ex.Message;
+			}
+
+			return !hasProblem;
+		}
+
+		public bool IsNumber(string text)
+		{
+			int number;
+			return int.TryParse(text, out number);
+		}
+
+		/// <summary>
+		/// The upgrade file's address (CONFIG WEBSITE_DOWNLOADUPDATE).
+		/// </summary>
+		public string GetWebsite_DownloadUpgrade()
+		{
+			return GetConfigValue("WEBSITE_DOWNLOADUPDATE");
+		}
+
 		public string GetProductCode(int productCodeType) { throw new NotImplementedException(); }
 
 		#endregion

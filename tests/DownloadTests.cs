@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+using QuanoLix.easySuite.Views.UpgradeWizard;
+using Xunit;
+
+namespace UpgradeTests
+{
+	/// <summary>
+	/// Check for a newer version, download and unzip an upgrade, through the real form, against the
+	/// website stand-in on 127.0.0.1:8765 (stubs/servers.sh).
+	/// </summary>
+	public class DownloadTests
+	{
+		private static readonly string DownloadFolder = new UpgradeWizard_Download().defaultDownloadFolderName;
+
+		/// <summary>
+		/// The pages run tools from BaseDirectory + name, as in the program, where it ends with a
+		/// separator; the test host's application base doesn't.
+		/// </summary>
+		static DownloadTests()
+		{
+			AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+		}
+
+		public DownloadTests()
+		{
+			Suite.Install();
+			if (Directory.Exists(DownloadFolder))
+			{
+				Directory.Delete(DownloadFolder, true);
+			}
+		}
+
+		private static void SetConfig(string keyName, string keyValue)
+		{
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + Suite.ProgramDirectory + "EOSSystem.accdb"))
+			{
+				connection.Open();
+				SqliteCommand command = new SqliteCommand("UPDATE CONFIG SET KEYVALUE = @value WHERE KEYNAME = @name", connection);
+				command.Parameters.AddWithValue("@value", keyValue);
+				command.Parameters.AddWithValue("@name", keyName);
+				command.ExecuteNonQuery();
+			}
+		}
+
+		/// <summary>Opens the Download page on the real form and clicks Next, recording the process label's texts.</summary>
+		private static List<string> Download(WizardRun run)
+		{
+			List<string> texts = new List<string>();
+			run.Do(f => f.upgradeWizard.OpenDownload());
+			run.Do(f => f.labelCurrentProcess.TextChanged += (s, e) => texts.Add(f.labelCurrentProcess.Text));
+			run.Do(f => f.buttonNext.PerformClick());
+			return texts;
+		}
+
+		[Fact]
+		public void OpenDownloadFetchesTheZipWithProgressAndUnzipUnpacksIt()
+		{
+			// Started from another folder than the wizard's, as README's command does.
+			string folder = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(Suite.Root);
+			using (WizardRun run = new WizardRun())
+			{
+				List<string> texts = Download(run);
+				Assert.Contains("100% complete", texts);
+				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Unzip, run.Page.currentFormType);
+				Assert.True(File.Exists(DownloadFolder + "upgrade.zip"));
+
+				run.Do(f => f.buttonNext.PerformClick());
+				Assert.True(File.Exists(DownloadFolder + "Upgrade.exe"));
+				Assert.True(File.Exists(DownloadFolder + "EOSSystem.accdb"));
+				// The upgrade program it then starts is a Windows program: here that start fails and ends on the Problem page.
+				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Problem, run.Page.currentFormType);
+				Assert.Equal("Cannot find the specified file", run.Do(f => f.labelCurrentProcess.Text));
+				Assert.Empty(run.Messages);
+			}
+			Directory.SetCurrentDirectory(folder);
+		}
+
+		[Fact]
+		public void AWrongAddressEndsOnTheProblemPage()
+		{
+			SetConfig("WEBSITE_DOWNLOADUPDATE", "http://127.0.0.1:8765/missing.zip");
+			using (WizardRun run = new WizardRun())
+			{
+				Download(run);
+				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Problem, run.Page.currentFormType);
+				Assert.Contains("The upgrade file was not found on the website.", run.Do(f => f.labelCurrentProcess.Text));
+			}
+		}
+
+		[Fact]
+		public void AFileAlreadyThereIsDownloadedAgainOnlyWhenTheUserSaysYes()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				Download(run);
+				File.WriteAllText(DownloadFolder + "marker.txt", "");
+
+				run.Answer = DialogResult.No;
+				Assert.Empty(Download(run).FindAll(text => text.EndsWith("% complete")));
+				Assert.Contains("It appears the file is already downloaded.", run.Messages[0]);
+				Assert.True(File.Exists(DownloadFolder + "marker.txt"));
+
+				run.Answer = DialogResult.Yes;
+				Assert.Contains("100% complete", Download(run));
+				Assert.False(File.Exists(DownloadFolder + "marker.txt"));
+				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Unzip, run.Page.currentFormType);
+			}
+		}
+
+		[Fact]
+		public void IsNewerVersionAvailableComparesTheInstalledVersionWithTheWebsites()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.True(run.Do(f => f.upgradeWizard.IsNewerVersionAvailable()));
+			}
+			Suite.Install("4.0", "200");
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.False(run.Do(f => f.upgradeWizard.IsNewerVersionAvailable()));
+				Assert.False(run.Page.hasProblem);
+			}
+		}
+
+		[Fact]
+		public void AnUnreadableUpdateWebsiteIsAProblemAndNoNewerVersion()
+		{
+			SetConfig("WEBSITE_CHECKFORUPDATES", "http://127.0.0.1:8765/missing.txt");
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.False(run.Do(f => f.upgradeWizard.IsNewerVersionAvailable()));
+				Assert.True(run.Page.hasProblem);
+				Assert.Contains("404", run.Page.errorMessage);
+			}
+		}
+	}
+}
