@@ -10,5 +10,6 @@ start() { # PORT COMMAND...
 	for i in $(seq 50); do listens && return; sleep 0.1; done
 	echo "stand-in on port $port did not start: $*" >&2; return 1
 }
+start 8765 python3 website.py
 start 8766 python3 licence-server.py 8766
 start 2525 python3 smtp-server.py 2525 "${TMPDIR:-/tmp}/upgrade-stand-ins/mail"

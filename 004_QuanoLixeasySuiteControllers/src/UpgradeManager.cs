@@ -4,6 +4,7 @@ using System.Data.OleDb;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
@@ -433,11 +434,59 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		#region Newer version and download
 
-		public string GetUserVersion() { throw new NotImplementedException(); }
-		public string GetUserBuild() { throw new NotImplementedException(); }
-		public bool isUpgradeAvailable() { throw new NotImplementedException(); }
-		public bool IsNumber(string text) { throw new NotImplementedException(); }
-		public string GetWebsite_DownloadUpgrade() { throw new NotImplementedException(); }
+		/// <summary>
+		/// The installed suite's version and build (its module row in the installed system database).
+		/// </summary>
+		public string GetUserVersion()
+		{
+			return GetModuleVersion(currentModuleID);
+		}
+
+		public string GetUserBuild()
+		{
+			return GetModuleBuild(currentModuleID);
+		}
+
+		/// <summary>
+		/// Asks the update website (CONFIG WEBSITE_CHECKFORUPDATES) for the latest version, which it
+		/// answers as plain text such as "4.0". Whether the user may take it is the service agreement
+		/// check. When the website can't be read, hasProblem and errorMessage tell why.
+		/// </summary>
+		public bool isUpgradeAvailable()
+		{
+			try
+			{
+				using (WebClient webClient = new WebClient())
+				{
+					latestVersion = webClient.DownloadString(GetConfigValue("WEBSITE_CHECKFORUPDATES")).Trim();
+				}
+				hasProblem = false;
+				errorMessage = "";
+				isUpgradeAllowed = isEligibleForUpgrade();
+			}
+			catch (WebException ex)
+			{
+				hasProblem = true;
+				errorMessage = ex.Message;
+			}
+
+			return !hasProblem;
+		}
+
+		public bool IsNumber(string text)
+		{
+			int number;
+			return int.TryParse(text, out number);
+		}
+
+		/// <summary>
+		/// The upgrade file's address (CONFIG WEBSITE_DOWNLOADUPDATE).
+		/// </summary>
+		public string GetWebsite_DownloadUpgrade()
+		{
+			return GetConfigValue("WEBSITE_DOWNLOADUPDATE");
+		}
+
 		public string GetProductCode(int productCodeType) { throw new NotImplementedException(); }
 
 		#endregion
