@@ -21,3 +21,24 @@ sqlite3 "$dir/program/EOSSystem.accdb" < "$root/data/EOSSystem.sql"
 sqlite3 "$dir/program/EOSSystem.accdb" "UPDATE MODULE SET MODULEVERSION = '$version', MODULEBUILD = '$build' WHERE MODULEID = 1;"
 sqlite3 "$dir/userdata/EOSUser.accdb" < "$root/data/EOSUser.sql"
 echo "export MONO_REGISTRY_PATH=\"$dir/registry\""
+# The older suite's program files: its program (stubs/suite-program.sh), a library and an image that
+# the new version no longer ships.
+mkdir -p "$dir/program/Images"
+cp "$root/stubs/suite-program.sh" "$dir/program/EasyOrganizerSuite.exe"
+echo "library of the older version" > "$dir/program/EOSOld.dll"
+cp "$root/data/Images/Logo.jpg" "$dir/program/Images/OldLogo.jpg"
+# With a 4th argument "old": the user's data as a suite before 4.0 left it. The user database lacks
+# the chart link tables and column of data/EOSUser.sql, and the user-data folder holds two thread
+# charts, encrypted by the program's own FileFunctions (needs the built bin/Debug/net48/Upgrade.exe).
+if [ "$4" = old ]; then
+sqlite3 "$dir/userdata/EOSUser.accdb" "DROP TABLE DESIGNCHARTTHREAD; DROP TABLE DESIGNCHARTCOLUMN; ALTER TABLE DESIGNCHART DROP COLUMN FILEPATH;"
+csharp -r:"$root/bin/Debug/net48/Upgrade.exe" > /dev/null <<CS
+var files = new QuanoLix.easySuite.IOFunctions.FileFunctions();
+files.SaveFile("$dir/userdata/Rose Garden.ptn", "<CHARTS><CHART CHARTNAME='Rose Garden' PATTERNNAME='Roses' DESIGNEDBY='Pat Smith' COMPANY='Pat Stitches' COPYRIGHT='2009' NOTES='Red roses on a trellis' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' />"
+	+ "<THREADS><THREAD THREADTYPEID='1' THREADID='1001' MATCHTHREADTYPEID='2' MATCHTHREADID='2001' /><THREAD THREADTYPEID='1' THREADID='1002' MATCHTHREADTYPEID='3' MATCHTHREADID='3004' /><THREAD THREADTYPEID='1' THREADID='1004' MATCHTHREADTYPEID='' MATCHTHREADID='' /></THREADS>"
+	+ "<COLUMNS><COLUMN COLUMNID='1' COLUMNMAPPINGNAME='THREADTYPEDISPLAYNAME' COLUMNNAME='Brand' COLUMNWIDTH='120' COLUMNALIGNMENT='Left' /><COLUMN COLUMNID='2' COLUMNMAPPINGNAME='THREADNAME' COLUMNNAME='Thread #' COLUMNWIDTH='70' COLUMNALIGNMENT='Left' /></COLUMNS></CHARTS>", true);
+files.SaveFile("$dir/userdata/Tulips.ptn", "<CHARTS><CHART CHARTNAME='Tulips' PATTERNNAME='Spring Tulips' DESIGNEDBY='Pat Smith' COMPANY='Pat Stitches' COPYRIGHT='2010' NOTES='Tulip border' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='2' />"
+	+ "<THREADS><THREAD THREADTYPEID='2' THREADID='2002' MATCHTHREADTYPEID='1' MATCHTHREADID='1001' /><THREAD THREADTYPEID='2' THREADID='2004' MATCHTHREADTYPEID='4' MATCHTHREADID='4002' /></THREADS>"
+	+ "<COLUMNS><COLUMN COLUMNID='1' COLUMNMAPPINGNAME='THREADTYPEDISPLAYNAME' COLUMNNAME='Brand' COLUMNWIDTH='120' COLUMNALIGNMENT='Left' /><COLUMN COLUMNID='2' COLUMNMAPPINGNAME='THREADCOLOR' COLUMNNAME='Color' COLUMNWIDTH='110' COLUMNALIGNMENT='Left' /></COLUMNS></CHARTS>", true);
+CS
+fi

@@ -550,9 +550,9 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
             currentUpgradeWizard = runSetup;
 
-            if (welcomeForm != null)
+            if (runSetup != null)
             {
-                welcomeForm.Form_Load(new System.Object(), new System.EventArgs());
+                runSetup.Form_Load(new System.Object(), new System.EventArgs());
             }
         }
 

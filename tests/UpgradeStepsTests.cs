@@ -1,0 +1,178 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Threading;
+using Microsoft.Win32;
+using QuanoLix.easySuite.SystemDAO;
+using easySuiteUpgradeDAO_Handler = QuanoLix.easySuite.UpgradeDAO.easySuiteUpgradeDAO_Handler;
+using DesignChartThreads = QuanoLix.easySuite.UpgradeDAO.DesignChartThreads;
+using QuanoLix.easySuite.Views.UpgradeWizard;
+using Xunit;
+
+namespace UpgradeTests
+{
+	/// <summary>
+	/// The upgrade steps, each through its real page on an older installed suite (3.5 build 180, with
+	/// the older user database and chart files of the installer stand-in's "old" option).
+	/// </summary>
+	public class UpgradeStepsTests
+	{
+		private static readonly string Package = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+
+		public UpgradeStepsTests()
+		{
+			InstallOlderSuite("3.5", "180");
+		}
+
+		private static void InstallOlderSuite(string version, string build)
+		{
+			Suite.Run("bash", "\"" + Suite.RepositoryFile("stubs/install-suite.sh") + "\" \"" + Suite.Root + "\" " + version + " " + build + " old");
+		}
+
+		private static DataTable UserTable(string sql)
+		{
+			return new easySuiteUpgradeDAO_Handler().GetUserDataTable(sql, "");
+		}
+
+		[Fact]
+		public void BackupCopiesTheUserDataFilesThenOpensTheSystemFilesStep()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenBackupUserDataFiles());
+				Assert.Contains(Suite.UserDataDirectory + "AutoBackup/", run.Do(f => f.labelCurrentProcess.Text));
+				run.Do(f => f.buttonNext.PerformClick());
+
+				Assert.IsType<UpgradeWizard_UpgradeSystemFiles>(run.Page);
+				string[] backup = Array.ConvertAll(Directory.GetFiles(Suite.UserDataDirectory + "AutoBackup"), Path.GetFileName);
+				Array.Sort(backup);
+				Assert.Equal(new[] { "EOSUser.accdb", "Rose Garden.ptn", "Tulips.ptn" }, backup);
+			}
+		}
+
+		[Fact]
+		public void BackupPageRecordsTheUserDataFolderForBuildsBefore156()
+		{
+			InstallOlderSuite("3.0", "150");
+			try
+			{
+				using (WizardRun run = new WizardRun())
+				{
+					run.Do(f => f.upgradeWizard.OpenBackupUserDataFiles());
+				}
+				Assert.Equal(Suite.ProgramDirectory, new Config_System().Directory_UserData);
+			}
+			finally
+			{
+				Registry.LocalMachine.CreateSubKey(Config_System.SUBKEY_EOS).SetValue("UserDataDirectory", Suite.UserDataDirectory);
+			}
+		}
+
+		[Fact]
+		public void SystemFilesStepInstallsThePackageAndRemovesWhatTheOldVersionLeft()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenUpgradeSystemFiles());
+				run.Do(f => f.buttonNext.PerformClick());
+
+				Assert.IsType<UpgradeWizard_UpgradeUserDataFiles>(run.Page);
+			}
+			Assert.Equal("4.0", new Modules().Find(1)["MODULEVERSION"]);
+			Assert.True(File.Exists(Suite.ProgramDirectory + "Images/Splash.jpg"));
+			Assert.True(File.Exists(Suite.ProgramDirectory + "Upgrade.exe"));
+			Assert.False(File.Exists(Suite.ProgramDirectory + "EOSOld.dll"));
+			Assert.False(File.Exists(Suite.ProgramDirectory + "Images/OldLogo.jpg"));
+		}
+
+		[Fact]
+		public void UserDataStepAddsTheNewTablesAndKeepsTheUserChanges()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenUpgradeUserDataFiles());
+				run.Do(f => f.buttonNext.PerformClick());
+
+				Assert.IsType<UpgradeWizard_UpgradeThreadCharts>(run.Page);
+			}
+			Assert.NotEqual(0, UserTable("SELECT * FROM DESIGNCHARTTHREAD").Columns.Count);
+			Assert.NotEqual(0, UserTable("SELECT * FROM DESIGNCHARTCOLUMN").Columns.Count);
+			Assert.True(UserTable("SELECT * FROM DESIGNCHART").Columns.Contains("FILEPATH"));
+		}
+
+		[Fact]
+		public void ThreadChartsStepAddsEachChartFileToTheUserDatabase()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.True(run.Do(f => f.upgradeWizard.upgradeManager.UpgradeUserDataFiles()));
+				run.Do(f => f.upgradeWizard.OpenUpgradeThreadCharts());
+				run.Do(f => f.buttonNext.PerformClick());
+
+				Assert.IsType<UpgradeWizard_Congrats>(run.Page);
+			}
+			DataTable charts = UserTable("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART ORDER BY CHARTNAME");
+			Assert.Equal(new[] { "Rose Garden", "Tulips" }, new[] { charts.Rows[0]["CHARTNAME"], charts.Rows[1]["CHARTNAME"] });
+			Assert.Equal(Suite.UserDataDirectory + "Tulips.ptn", charts.Rows[1]["FILEPATH"]);
+			Assert.Equal(2, new DesignChartThreads().LoadByDesignChart(Convert.ToInt32(charts.Rows[1]["CHARTID"])).Rows.Count);
+		}
+
+		[Fact]
+		public void FinishOpensTheUpgradedProgramAndRemovesTheDownloadedArchive()
+		{
+			File.WriteAllText(Package + "upgrade.zip", "");
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenCongrats(IUpgradeWizard.UpgradeWizardFormType.UpgradeThreadCharts));
+				run.Do(f => f.buttonNext.PerformClick());
+			}
+			Assert.False(File.Exists(Package + "upgrade.zip"));
+			for (int i = 0; i < 50 && !File.Exists(Suite.ProgramDirectory + "started.log"); i++)
+			{
+				Thread.Sleep(100);
+			}
+			Assert.Contains("Easy Organizer Suite 3.5 build 180", File.ReadAllText(Suite.ProgramDirectory + "started.log"));
+		}
+
+		[Fact]
+		public void AnInstallerPackageLeadsToTheRunSetupStep()
+		{
+			File.WriteAllText(Package + "EasyOrganizerSuite.msi", "");
+			try
+			{
+				using (WizardRun run = new WizardRun())
+				{
+					run.Do(f => f.upgradeWizard.OpenUpgradeUserDataFiles());
+					run.Do(f => f.buttonNext.PerformClick());
+					Assert.IsType<UpgradeWizard_RunSetup>(run.Page);
+					Assert.Equal("Click Next to upgrade your program.", run.Description);
+
+					// Neither msiexec nor setup.exe is here, so the setup ends on the Problem page.
+					run.Do(f => f.buttonNext.PerformClick());
+					Assert.Equal("There was a problem updating your program.", run.Do(f => f.labelCurrentProcess.Text));
+				}
+			}
+			finally
+			{
+				File.Delete(Package + "EasyOrganizerSuite.msi");
+			}
+		}
+
+		[Fact]
+		public void AMissingUserDataFolderKeepsTheBackupPageAndFailsTheUserDataStep()
+		{
+			Directory.Delete(Suite.UserDataDirectory, true);
+			using (WizardRun run = new WizardRun())
+			{
+				run.Do(f => f.upgradeWizard.OpenBackupUserDataFiles());
+				run.Do(f => f.buttonNext.PerformClick());
+				Assert.IsType<UpgradeWizard_BackupUserDataFiles>(run.Page);
+
+				run.Do(f => f.upgradeWizard.OpenUpgradeUserDataFiles());
+				run.Do(f => f.buttonNext.PerformClick());
+				Assert.IsType<UpgradeWizard_Problem>(run.Page);
+				Assert.Equal("There was a problem updating your data files.", run.Do(f => f.labelCurrentProcess.Text));
+			}
+		}
+	}
+}
