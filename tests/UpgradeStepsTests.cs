@@ -4,8 +4,7 @@ using System.IO;
 using System.Threading;
 using Microsoft.Win32;
 using QuanoLix.easySuite.SystemDAO;
-using easySuiteUpgradeDAO_Handler = QuanoLix.easySuite.UpgradeDAO.easySuiteUpgradeDAO_Handler;
-using DesignChartThreads = QuanoLix.easySuite.UpgradeDAO.DesignChartThreads;
+using UpgradeDAO = QuanoLix.easySuite.UpgradeDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
 using Xunit;
 
@@ -27,11 +26,6 @@ namespace UpgradeTests
 		private static void InstallOlderSuite(string version, string build)
 		{
 			Suite.Run("bash", "\"" + Suite.RepositoryFile("stubs/install-suite.sh") + "\" \"" + Suite.Root + "\" " + version + " " + build + " old");
-		}
-
-		private static DataTable UserTable(string sql)
-		{
-			return new easySuiteUpgradeDAO_Handler().GetUserDataTable(sql, "");
 		}
 
 		[Fact]
@@ -95,9 +89,17 @@ namespace UpgradeTests
 
 				Assert.IsType<UpgradeWizard_UpgradeThreadCharts>(run.Page);
 			}
-			Assert.NotEqual(0, UserTable("SELECT * FROM DESIGNCHARTTHREAD").Columns.Count);
-			Assert.NotEqual(0, UserTable("SELECT * FROM DESIGNCHARTCOLUMN").Columns.Count);
-			Assert.True(UserTable("SELECT * FROM DESIGNCHART").Columns.Contains("FILEPATH"));
+			Assert.Empty(UpgradeDataTests.UserRows("SELECT FILEPATH FROM DESIGNCHART, DESIGNCHARTTHREAD, DESIGNCHARTCOLUMN"));
+			UpgradeDAO.Brands brands = new UpgradeDAO.Brands();
+			brands.Load();
+			Assert.Equal("Northwind Rayon Classic", brands.Find(2)["BRANDDISPLAYNAME"]);
+			Assert.Equal(true, brands.Find(4)["BRANDISDELETED"]);
+			Assert.Equal("Northwind Cotton 12", brands.Find(500001)["BRANDDISPLAYNAME"]);
+			UpgradeDAO.Threads threads = new UpgradeDAO.Threads();
+			threads.Load();
+			Assert.Equal("Forest Green", threads.Find(1002)["THREADCOLOR"]);
+			Assert.Equal(true, threads.Find(1005)["ISDELETED"]);
+			Assert.Equal("Poppy", threads.Find(500001)["THREADCOLOR"]);
 		}
 
 		[Fact]
@@ -111,10 +113,10 @@ namespace UpgradeTests
 
 				Assert.IsType<UpgradeWizard_Congrats>(run.Page);
 			}
-			DataTable charts = UserTable("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART ORDER BY CHARTNAME");
-			Assert.Equal(new[] { "Rose Garden", "Tulips" }, new[] { charts.Rows[0]["CHARTNAME"], charts.Rows[1]["CHARTNAME"] });
-			Assert.Equal(Suite.UserDataDirectory + "Tulips.ptn", charts.Rows[1]["FILEPATH"]);
-			Assert.Equal(2, new DesignChartThreads().LoadByDesignChart(Convert.ToInt32(charts.Rows[1]["CHARTID"])).Rows.Count);
+			Assert.Equal(new[] { "Rose Garden " + Suite.UserDataDirectory + "Rose Garden.ptn", "Tulips " + Suite.UserDataDirectory + "Tulips.ptn" },
+				UpgradeDataTests.UserRows("SELECT CHARTNAME, FILEPATH FROM DESIGNCHART ORDER BY CHARTNAME"));
+			Assert.Equal(new[] { "Rose Garden 1001", "Rose Garden 1002", "Rose Garden 1004", "Tulips 2002", "Tulips 2004" },
+				UpgradeDataTests.UserRows("SELECT CHARTNAME, THREADID FROM DESIGNCHARTTHREAD INNER JOIN DESIGNCHART ON DESIGNCHARTTHREADDESIGNCHARTID = CHARTID ORDER BY CHARTNAME, THREADID"));
 		}
 
 		[Fact]

@@ -187,7 +187,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			easySuiteUpgradeDAO_Handler dal = new easySuiteUpgradeDAO_Handler();
 			
 			//now determine whether row already exists; if it does, then it will be updated
-			bool exists = Exists(int_id);
+			bool exists = Exists(int_id, Convert.ToInt32(systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString()));
 
 			//if it does not exist, then create it
 			if (exists==true)
@@ -240,7 +240,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 
 			//now determine whether row already exists; if it does, then it will be updated
-			bool exists = Exists(int_id);
+			bool exists = Exists(int_id, Convert.ToInt32(systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString()));
 			bool isDeleted = dal.ConvertStringToBoolean(systemDataRow[FIELD_DESIGNCHARTTHREADISDELETED].ToString());
 
 			//if it does not exist, then create it
@@ -266,7 +266,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						+ FIELD_DESIGNCHARTTHREADTHREADID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADTHREADID].ToString() + dal.SQLSCRIPT_FIELDDELIMITER + " "
 						+ FIELD_DESIGNCHARTTHREADMATCHBRANDID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADMATCHBRANDID].ToString() + dal.SQLSCRIPT_FIELDDELIMITER + " "
 						+ FIELD_DESIGNCHARTTHREADMATCHTHREADID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADMATCHTHREADID].ToString() + dal.SQLSCRIPT_WHERE
-						+ FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_END;
+						+ FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString() + dal.SQLSCRIPT_END;
 
 					bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
 				}
@@ -293,21 +293,21 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				easySuiteUpgradeDAO_Handler dal = new easySuiteUpgradeDAO_Handler();
 			
 				//delete from the user table
-				string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_END;
+				string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString() + dal.SQLSCRIPT_END;
 				bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
 
 			} 
  			return userDataTable;
 		}
 
-		public DataRow[] Find(int id)
+		public DataRow[] Find(int id, int chartid)
 		{ 
 			//get the userConnection and reload the design chart thread table
 			easySuiteUpgradeDAO_Handler dal = new easySuiteUpgradeDAO_Handler();
  
 			//initialize the SELECT
 			string selectScript = getMainSelectScript();
-			selectScript += dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + id;
+			selectScript += dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + chartid;
 
 			//retrieve the current user data
 			DataTable userDataTable = dal.GetUserDataTable(selectScript, TABLE_NAME);
@@ -328,11 +328,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			return userDataRows;
 		}
 
-		public bool Exists(int id)
+		public bool Exists(int id, int chartid)
 		{ 
 			bool exists = false;
 
-			DataRow[] currentDataRows = Find(id);
+			DataRow[] currentDataRows = Find(id, chartid);
 
 			if(currentDataRows!=null && currentDataRows.Length > 0)
 			{ 
