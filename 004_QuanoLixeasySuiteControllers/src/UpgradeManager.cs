@@ -492,14 +492,12 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 			if (labelCurrentProcess != null)
 			{
 				labelCurrentProcess.Text = text;
+				labelCurrentProcess.Refresh();
 			}
 			if (progressBar != null && progressBar.Value < progressBar.Maximum)
 			{
 				progressBar.Value++;
-			}
-			if (upgradeWizardForm != null)
-			{
-				upgradeWizardForm.Refresh();
+				progressBar.Refresh();
 			}
 		}
 
