@@ -176,12 +176,12 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		{
 			try
 			{
-				string userDataDirectory = new Config_System().Directory_UserData;
-				string[] filePaths = Directory.GetFiles(userDataDirectory);
-				Directory.CreateDirectory(GetAutoBackupDirectory());
+				string[] filePaths = Directory.GetFiles(new Config_System().Directory_UserData);
+				string backupDirectory = GetAutoBackupDirectory();
+				Directory.CreateDirectory(backupDirectory);
 				foreach (string filePath in filePaths)
 				{
-					File.Copy(filePath, GetAutoBackupDirectory() + Path.GetFileName(filePath), true);
+					File.Copy(filePath, backupDirectory + Path.GetFileName(filePath), true);
 				}
 				return true;
 			}
