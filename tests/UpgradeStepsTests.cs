@@ -116,6 +116,8 @@ namespace UpgradeTests
 				UpgradeDataTests.UserRows("SELECT CHARTNAME, FILEPATH FROM DESIGNCHART ORDER BY CHARTNAME"));
 			Assert.Equal(new[] { "Rose Garden 1001", "Rose Garden 1002", "Rose Garden 1004", "Tulips 2002", "Tulips 2004" },
 				UpgradeDataTests.UserRows("SELECT CHARTNAME, THREADID FROM DESIGNCHARTTHREAD INNER JOIN DESIGNCHART ON DESIGNCHARTTHREADDESIGNCHARTID = CHARTID ORDER BY CHARTNAME, THREADID"));
+			Assert.Equal(new[] { "Rose Garden Brand", "Rose Garden Thread #", "Tulips Brand", "Tulips Color" },
+				UpgradeDataTests.UserRows("SELECT CHARTNAME, COLUMNNAME FROM DESIGNCHARTCOLUMN INNER JOIN DESIGNCHART ON COLUMNCHARTINDEX = CHARTID ORDER BY CHARTNAME, COLUMNID"));
 		}
 
 		[Fact]

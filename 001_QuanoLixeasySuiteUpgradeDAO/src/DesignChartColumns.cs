@@ -34,8 +34,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		public int currentChartTypeID;
 		public int currentChartID;
 		/// <summary>
-		/// currentChartID selects rows in the user database, while currentChartIndex is written
-		/// into rows read from the chart file or added.
+		/// currentChartID selects rows in the user database and is written into rows read from
+		/// the chart file, while currentChartIndex is written into rows added.
 		/// </summary>
 		public int currentChartIndex = 0;
 		public string currentFilePath = "";
@@ -204,7 +204,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 					DataRow dataRow = dataTable.NewRow();
 					dataRow[FIELD_COLUMNID] = columnid;
 					dataRow[FIELD_COLUMNCHARTTYPEID] = currentChartTypeID;
-					dataRow[FIELD_COLUMNCHARTINDEX] = currentChartIndex;
+					dataRow[FIELD_COLUMNCHARTINDEX] = currentChartID;
 					dataRow[FIELD_COLUMNMAPPINGNAME] = xmlNode.Attributes[FIELD_COLUMNMAPPINGNAME].Value;
 					dataRow[FIELD_COLUMNNAME] = xmlNode.Attributes[FIELD_COLUMNNAME].Value;
 					dataRow[FIELD_COLUMNWIDTH] = Convert.ToInt32(xmlNode.Attributes[FIELD_COLUMNWIDTH].Value);

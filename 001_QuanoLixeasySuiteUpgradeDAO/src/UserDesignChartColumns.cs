@@ -256,7 +256,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions CommonFormatFunctions = new QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions();
 
             // Does row exist?
-            bool exists = Exists(currentId);
+            bool exists = Exists(currentId, System.Convert.ToInt32(systemDataRow[FIELD_COLUMNCHARTINDEX].ToString()));
 
             if (exists == true)
             {
@@ -315,7 +315,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions CommonFormatFunctions = new QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions();
 
             // Does row exist?
-            bool exists = Exists(currentId);
+            bool exists = Exists(currentId, System.Convert.ToInt32(systemDataRow[FIELD_COLUMNCHARTINDEX].ToString()));
 
             if (exists == false)
             {
@@ -336,7 +336,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                                                                     " " + FIELD_COLUMNWIDTH + " = " + systemDataRow[FIELD_COLUMNWIDTH].ToString() + easySuiteUpgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER +
                                                                                     " " + FIELD_COLUMNALIGNMENT + " = '" + CommonFormatFunctions.FormatStringForSave(systemDataRow[FIELD_COLUMNALIGNMENT].ToString()) + "'" + easySuiteUpgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER +
                                                                                     " " + FIELD_CHANGECODE + " = '" + currentChangeCodeText.ToString() + "' " +
-                easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE  + FIELD_COLUMNID + " = " + currentId + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
+                easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE  + FIELD_COLUMNID + " = " + currentId + easySuiteUpgradeDAO_Handler.SQLSCRIPT_AND + FIELD_COLUMNCHARTINDEX + " = " + systemDataRow[FIELD_COLUMNCHARTINDEX].ToString() + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
 
                 bool scriptSuccess = easySuiteUpgradeDAO_Handler.ExecuteScript(sqlScript, easySuiteUpgradeDAO_Handler.UserConnectionString);
             }
@@ -362,7 +362,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             systemDataRow[FIELD_COLUMNISDELETED] = true;
 
             // Does row exist?
-            bool exists = Exists(currentId);
+            bool exists = Exists(currentId, System.Convert.ToInt32(systemDataRow[FIELD_COLUMNCHARTINDEX].ToString()));
 
             if (exists == false)
             {
@@ -380,12 +380,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         #region Misc Methods
 
-        public System.Data.DataRow[] Find(int id)
+        public System.Data.DataRow[] Find(int id, int chartindex)
         {
             easySuiteUpgradeDAO_Handler easySuiteUpgradeDAO_Handler = new easySuiteUpgradeDAO_Handler();
 
             string sqlScript = getMainSelectScript();
-            sqlScript = sqlScript + easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_COLUMNID + " = " + id;
+            sqlScript = sqlScript + easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_COLUMNID + " = " + id + easySuiteUpgradeDAO_Handler.SQLSCRIPT_AND + FIELD_COLUMNCHARTINDEX + " = " + chartindex;
             System.Data.DataTable dt = easySuiteUpgradeDAO_Handler.GetUserDataTable(sqlScript, TABLE_NAME);
 
             System.Data.DataRow[] r = null;
@@ -404,11 +404,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return r;
         }
 
-        public bool Exists(int id)
+        public bool Exists(int id, int chartindex)
         {
             bool blnFound = false;
 
-            System.Data.DataRow[] dr = this.Find(id);
+            System.Data.DataRow[] dr = this.Find(id, chartindex);
 
             if(dr.Length > 0)
             {
