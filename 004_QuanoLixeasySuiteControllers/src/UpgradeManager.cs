@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
@@ -132,13 +133,13 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 				return false;
 			}
 			DataRow packageModule = GetPackageModuleDataRow(currentModuleID);
-			decimal installedVersion = Convert.ToDecimal(GetModuleVersion(currentModuleID), CultureInfo.InvariantCulture);
+			decimal installedVersion = GetCurrentVersionNumber();
 			decimal packageVersion = Convert.ToDecimal(packageModule["MODULEVERSION"], CultureInfo.InvariantCulture);
 			if (installedVersion != packageVersion)
 			{
 				return installedVersion < packageVersion;
 			}
-			return Convert.ToInt32(GetModuleBuild(currentModuleID)) < Convert.ToInt32(packageModule["MODULEBUILD"]);
+			return GetCurrentBuildNumber() < Convert.ToInt32(packageModule["MODULEBUILD"]);
 		}
 
 		/// <summary>
@@ -187,7 +188,7 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		{
 			OleDbConnectionStringBuilder connectionString = new OleDbConnectionStringBuilder();
 			connectionString["Provider"] = "Microsoft.ACE.OLEDB.12.0";
-			connectionString["Data Source"] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EOSSystem.accdb");
+			connectionString["Data Source"] = PackageDirectory + FILE_SYSTEMDATABASE;
 			DataSet dataSet = new DataSet();
 			using (OleDbConnection dataConnection = new OleDbConnection(connectionString.ConnectionString))
 			{
@@ -228,7 +229,7 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		public decimal GetCurrentVersionNumber()
 		{
-			return Convert.ToDecimal(GetModuleVersion(currentModuleID), System.Globalization.CultureInfo.InvariantCulture);
+			return Convert.ToDecimal(GetModuleVersion(currentModuleID), CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -492,8 +493,8 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		private void UpgradeUserDatabaseTables()
 		{
 			UpgradeDAO.easySuiteUpgradeDAO_Handler daoHandler = new UpgradeDAO.easySuiteUpgradeDAO_Handler();
-			string userSchema = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(PackageDirectory + FILE_USERSCHEMA), "--.*", "");
-			foreach (System.Text.RegularExpressions.Match table in System.Text.RegularExpressions.Regex.Matches(userSchema, @"CREATE TABLE\s+(\S+)\s*\((.*?)\);", System.Text.RegularExpressions.RegexOptions.Singleline))
+			string userSchema = Regex.Replace(File.ReadAllText(PackageDirectory + FILE_USERSCHEMA), "--.*", "");
+			foreach (Match table in Regex.Matches(userSchema, @"CREATE TABLE\s+(\S+)\s*\((.*?)\);", RegexOptions.Singleline))
 			{
 				string tableName = table.Groups[1].Value;
 				DataTable userDataTable = daoHandler.GetUserDataTable("SELECT * FROM " + tableName + " WHERE 1 = 0", tableName);
@@ -514,9 +515,9 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 
 		private void ExecuteUserScript(UpgradeDAO.easySuiteUpgradeDAO_Handler daoHandler, string sqlScript)
 		{
-			using (System.Data.OleDb.OleDbConnection connection = new System.Data.OleDb.OleDbConnection(daoHandler.UserConnectionString))
+			using (OleDbConnection connection = new OleDbConnection(daoHandler.UserConnectionString))
 			{
-				System.Data.OleDb.OleDbCommand command = new System.Data.OleDb.OleDbCommand(sqlScript, connection);
+				OleDbCommand command = new OleDbCommand(sqlScript, connection);
 				connection.Open();
 				command.ExecuteNonQuery();
 				connection.Close();
