@@ -13,7 +13,7 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
 {
-    public enum OleDbType { Integer = 3, Boolean = 11, Char = 129, VarWChar = 202 }
+    public enum OleDbType { Integer = 3, Char = 129, VarWChar = 202 }
 
     public class OleDbException : Exception
     {
@@ -62,7 +62,6 @@ namespace System.Data.OleDb
         public string SourceColumn;
         public object Value;
         public bool IsNullable;
-        public DataRowVersion SourceVersion = DataRowVersion.Current;
     }
 
     public class OleDbParameterCollection : List<OleDbParameter>
@@ -92,7 +91,6 @@ namespace System.Data.OleDb
         public CommandType CommandType = CommandType.Text;
         public readonly OleDbParameterCollection Parameters = new OleDbParameterCollection();
 
-        public OleDbCommand() { }
         public OleDbCommand(string commandText) { CommandText = commandText; }
         public OleDbCommand(string commandText, OleDbConnection connection) { CommandText = commandText; Connection = connection; }
 
@@ -105,7 +103,7 @@ namespace System.Data.OleDb
                 if (row != null && !string.IsNullOrEmpty(parameter.SourceColumn))
                 {
                     // As in DbDataAdapter, a deleted row's values are read from its original version.
-                    value = row[parameter.SourceColumn, row.RowState == DataRowState.Deleted ? DataRowVersion.Original : parameter.SourceVersion];
+                    value = row[parameter.SourceColumn, row.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current];
                 }
                 command.Parameters.Add(new SqliteParameter { Value = value ?? DBNull.Value });
             }

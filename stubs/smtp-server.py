@@ -24,7 +24,7 @@ class Session(socketserver.StreamRequestHandler):
         for line in self.rfile:
             command = line.decode("utf-8", "replace").rstrip("\r\n")
             verb = command[:4].upper()
-            if verb in ("HELO", "EHLO"):
+            if verb == "EHLO":
                 self.reply("250 127.0.0.1")
             elif verb == "MAIL":
                 sender, recipients = command.split(":", 1)[1].strip(), []
@@ -41,11 +41,6 @@ class Session(socketserver.StreamRequestHandler):
                     data.append(line[1:] if line.startswith(b"..") else line)
                 self.store(sender, recipients, b"".join(data))
                 self.reply("250 OK stored")
-            elif verb == "RSET":
-                sender, recipients = "", []
-                self.reply("250 OK")
-            elif verb == "NOOP":
-                self.reply("250 OK")
             elif verb == "QUIT":
                 self.reply("221 Bye")
                 break
