@@ -18,6 +18,8 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 	/// </summary>
 	public class UpgradeManager
 	{
+		private const string MODULENAME = "UpgradeManager.cs";
+
 		public UpgradeWizardForm upgradeWizardForm;
 		public ProgressBar progressBar;
 		public Label labelCurrentProcess;
@@ -585,7 +587,7 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 		/// </summary>
 		private bool LogFailure(string methodName, Exception ex)
 		{
-			new Logger.ErrorLogger().LogError("UpgradeManager.cs", methodName + "()", ex.Message, ex.StackTrace, ex);
+			new Logger.ErrorLogger().LogError(MODULENAME, methodName + "()", ex.Message, ex.StackTrace, ex);
 			return false;
 		}
 
@@ -610,11 +612,11 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 			string website = GetConfigValue("WEBSITE_PURCHASESERVICEAGREEMENT");
 			if (Environment.OSVersion.Platform == PlatformID.Unix)
 			{
-				System.Diagnostics.Process.Start("xdg-open", website);
+				Process.Start("xdg-open", website);
 			}
 			else
 			{
-				System.Diagnostics.Process.Start(website);
+				Process.Start(website);
 			}
 		}
 
