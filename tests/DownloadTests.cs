@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using QuanoLix.easySuite.Views.UpgradeWizard;
 using Xunit;
 
@@ -33,18 +32,6 @@ namespace UpgradeTests
 			if (Directory.Exists(DownloadFolder))
 			{
 				Directory.Delete(DownloadFolder, true);
-			}
-		}
-
-		private static void SetConfig(string keyName, string keyValue)
-		{
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + Suite.ProgramDirectory + "EOSSystem.accdb"))
-			{
-				connection.Open();
-				SqliteCommand command = new SqliteCommand("UPDATE CONFIG SET KEYVALUE = @value WHERE KEYNAME = @name", connection);
-				command.Parameters.AddWithValue("@value", keyValue);
-				command.Parameters.AddWithValue("@name", keyName);
-				command.ExecuteNonQuery();
 			}
 		}
 
@@ -85,13 +72,14 @@ namespace UpgradeTests
 		[Fact]
 		public void AWrongAddressEndsOnTheProblemPage()
 		{
-			SetConfig("WEBSITE_DOWNLOADUPDATE", "http://127.0.0.1:8765/missing.zip");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "WEBSITE_DOWNLOADUPDATE", "http://127.0.0.1:8765/missing.zip");
 			using (WizardRun run = new WizardRun())
 			{
 				Download(run);
 				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Problem, run.Page.currentFormType);
 				Assert.Contains("The upgrade file was not found on the website.", run.Do(f => f.labelCurrentProcess.Text));
 			}
+			Assert.Contains("ERROR UpgradeWizard_Download.cs buttonNext_Click(): The remote server returned an error: (404)", File.ReadAllText(Suite.UserDataDirectory + "UpgradeErrorLog.txt"));
 		}
 
 		[Fact]
@@ -132,7 +120,7 @@ namespace UpgradeTests
 		[Fact]
 		public void AnUnreadableUpdateWebsiteIsAProblemAndNoNewerVersion()
 		{
-			SetConfig("WEBSITE_CHECKFORUPDATES", "http://127.0.0.1:8765/missing.txt");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "WEBSITE_CHECKFORUPDATES", "http://127.0.0.1:8765/missing.txt");
 			using (WizardRun run = new WizardRun())
 			{
 				Assert.False(run.Do(f => f.upgradeWizard.IsNewerVersionAvailable()));

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using QuanoLix.easySuite.SystemDAO;
 using QuanoLix.easySuite.Views.UpgradeWizard;
 using Xunit;
@@ -50,8 +49,8 @@ namespace UpgradeTests
 		[Fact]
 		public void KeyFormsAndPackagesFollowTheStoredFormats()
 		{
-			Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "LICENSEFORMAT_SILVER", "SXXXX-XX");
-			Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "LICENSEFORMAT_BRONZE", "BXXXX-XX");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "LICENSEFORMAT_SILVER", "SXXXX-XX");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "LICENSEFORMAT_BRONZE", "BXXXX-XX");
 			using (WizardRun run = new WizardRun())
 			{
 				Assert.Equal(new[] { 1, 2, 3, 0, 0, 0, 0, 0 }, new[] { "AB12C-DE34F-GH56I-JK78L", "S12ab-C3", "Bxyz9-00", "AB12C-DE34F-GH56I-JK78",
@@ -74,7 +73,7 @@ namespace UpgradeTests
 		[Fact]
 		public void NoLicenceServerGivesTheNoInternetText()
 		{
-			Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "WEBSITE_ACTIVATE", "http://127.0.0.1:1/activate");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "WEBSITE_ACTIVATE", "http://127.0.0.1:1/activate");
 			using (WizardRun run = OpenActivatePage())
 			{
 				Next(run, f => f.textBoxActivationKey.Text = WellFormedKey);
@@ -86,7 +85,7 @@ namespace UpgradeTests
 		[Fact]
 		public void EmailRouteEndsOnTheConfirmationCodePageWhoseCodeIsRefused()
 		{
-			Sql(Suite.UserDataDirectory + "EOSUser.accdb", "INSERT INTO [USER] (USERNAME, USEREMAIL) VALUES (@0, @1)", "Pat Smith", "pat@mail.example");
+			Suite.Sql(Suite.UserDataDirectory + "EOSUser.accdb", "INSERT INTO [USER] (USERNAME, USEREMAIL) VALUES (@0, @1)", "Pat Smith", "pat@mail.example");
 			using (WizardRun run = OpenActivatePage())
 			{
 				Next(run, f => f.textBoxActivationKey.Text = WellFormedKey);
@@ -116,7 +115,7 @@ namespace UpgradeTests
 		[Fact]
 		public void EmailWithNoMailServerGetsTheUnableToBeSentMessage()
 		{
-			Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "EMAIL_SMTPSERVER", "127.0.0.1:1");
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE CONFIG SET KEYVALUE = @1 WHERE KEYNAME = @0", "EMAIL_SMTPSERVER", "127.0.0.1:1");
 			using (WizardRun run = new WizardRun())
 			{
 				run.Do(f => f.upgradeWizard.OpenConfirmationCode());
@@ -180,7 +179,7 @@ namespace UpgradeTests
 				Assert.Equal("Click Next to purchase a Service Agreement.", run.Description);
 
 				Assert.Null(run.Do(f => f.upgradeWizard.GetUserDataRow()));
-				Sql(Suite.UserDataDirectory + "EOSUser.accdb", "INSERT INTO [USER] (USERNAME, USEREMAIL) VALUES (@0, @1)", "Pat Smith", "pat@mail.example");
+				Suite.Sql(Suite.UserDataDirectory + "EOSUser.accdb", "INSERT INTO [USER] (USERNAME, USEREMAIL) VALUES (@0, @1)", "Pat Smith", "pat@mail.example");
 				Assert.Equal("pat@mail.example", run.Do(f => f.upgradeWizard.GetUserDataRow()["USEREMAIL"]));
 			}
 		}
@@ -212,18 +211,5 @@ namespace UpgradeTests
 			run.Do(f => onLinkClicked.Invoke(f.labelEmailAddress, new object[] { new LinkLabelLinkClickedEventArgs(f.labelEmailAddress.Links[0]) }));
 		}
 
-		private static void Sql(string database, string sql, params string[] values)
-		{
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				for (int i = 0; i < values.Length; i++)
-				{
-					command.Parameters.AddWithValue("@" + i, values[i]);
-				}
-				connection.Open();
-				command.ExecuteNonQuery();
-			}
-		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Mono.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -46,6 +48,31 @@ namespace UpgradeTests
 				process.WaitForExit();
 				Assert.Equal(0, process.ExitCode);
 			}
+		}
+
+		/// <summary>Runs SQL with the values @0, @1 … on a database; each row comes back as its values joined by spaces.</summary>
+		public static string[] Sql(string database, string sql, params string[] values)
+		{
+			List<string> rows = new List<string>();
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + database))
+			using (SqliteCommand command = new SqliteCommand(sql, connection))
+			{
+				for (int i = 0; i < values.Length; i++)
+				{
+					command.Parameters.AddWithValue("@" + i, values[i]);
+				}
+				connection.Open();
+				using (SqliteDataReader reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						object[] row = new object[reader.FieldCount];
+						reader.GetValues(row);
+						rows.Add(string.Join(" ", row));
+					}
+				}
+			}
+			return rows.ToArray();
 		}
 	}
 }

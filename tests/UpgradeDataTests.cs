@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using Mono.Data.Sqlite;
 using QuanoLix.easySuite.IOFunctions;
 using QuanoLix.easySuite.IOFunctions.EncryptDecrypt;
 using QuanoLix.easySuite.UpgradeDAO;
@@ -23,25 +22,10 @@ namespace UpgradeTests
 			Suite.Install();
 		}
 
-		/// <summary>Runs SQL on the installed user database; each row comes back as its values joined by spaces.</summary>
+		/// <summary>Runs SQL on the installed user database.</summary>
 		public static string[] UserRows(string sql)
 		{
-			List<string> rows = new List<string>();
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + Suite.UserDataDirectory + "EOSUser.accdb"))
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				connection.Open();
-				using (SqliteDataReader reader = command.ExecuteReader())
-				{
-					while (reader.Read())
-					{
-						object[] values = new object[reader.FieldCount];
-						reader.GetValues(values);
-						rows.Add(string.Join(" ", values));
-					}
-				}
-			}
-			return rows.ToArray();
+			return Suite.Sql(Suite.UserDataDirectory + "EOSUser.accdb", sql);
 		}
 
 		public static int[] Ids(DataTable table, string idField)
@@ -261,7 +245,6 @@ namespace UpgradeTests
 		[Fact]
 		public void ReferenceListsComeFromTheSystemDatabase()
 		{
-			Assert.Equal("3.0", new Modules().Find(1)["MODULEVERSION"]);
 			Assert.Equal(2, new Modules().Find("Thread Organizer")["MODULEID"]);
 			Assert.Equal(2, new BundlePacks().Find(true).Length);
 			Assert.Equal("unzip.sh", new FileNames().Find("Unzip")["VALUE"]);

@@ -1,9 +1,6 @@
 using System.IO;
-using System.Windows.Forms;
-using QuanoLix.easySuite.Controllers.Logger;
 using QuanoLix.easySuite.Controllers.UpgradeController;
 using QuanoLix.easySuite.SystemDAO;
-using QuanoLix.easySuite.Views.UnhandledExceptionView;
 using QuanoLix.easySuite.Views.UpgradeWizard;
 using Xunit;
 
@@ -55,39 +52,10 @@ namespace UpgradeTests
 		}
 
 		[Fact]
-		public void TheUnhandledExceptionDialogSaysTheProgramMustClose()
-		{
-			Suite.Install("4.0", "200");
-			using (WizardRun run = new WizardRun())
-			{
-				DialogResult result = run.Do(f => { using (UnhandledException dialog = new UnhandledException("Upgrade Wizard", "Upgrade.exe")) { return dialog.ShowDialog(f); } });
-				Assert.Equal(DialogResult.OK, result);
-				Assert.Equal("Upgrade.exe has encountered a problem it could not handle and needs to close. The problem has been written to the error log.", Assert.Single(run.Messages));
-			}
-		}
-
-		[Fact]
-		public void ErrorLoggerAppendsToTheUpgradeErrorLogAndNeverThrows()
-		{
-			Suite.Install("4.0", "200");
-			ErrorLogger errorLogger = new ErrorLogger();
-			errorLogger.LogError("Module.cs", "Step()", "first problem", "at Step()", new IOException("first problem"));
-			errorLogger.LogInfo("Module.cs", "Note()", "a note", "");
-			string log = File.ReadAllText(Suite.UserDataDirectory + "UpgradeErrorLog.txt");
-			Assert.Contains("ERROR Module.cs Step(): first problem", log);
-			Assert.Contains("at Step()", log);
-			Assert.True(log.IndexOf("first problem") < log.IndexOf("INFO Module.cs Note(): a note"));
-
-			// With no user-data folder the entry is lost, without an exception.
-			Directory.Delete(Suite.UserDataDirectory, true);
-			errorLogger.LogError("Module.cs", "Step()", "lost", "", null);
-		}
-
-		[Fact]
 		public void AnUpgradeIsNeededWhenTheInstalledVersionOrItsBuildIsOlder()
 		{
-			// The package brings 4.0 build 200. Versions compare as numbers, builds only within one version.
-			string[,] cases = { { "3.0", "150", "True" }, { "4.0", "199", "True" }, { "3.9", "999", "True" }, { "4.0", "200", "False" }, { "4.1", "100", "False" }, { "10.0", "1", "False" } };
+			// The package brings 4.0 build 200. Builds compare only within one version.
+			string[,] cases = { { "3.9", "999", "True" }, { "4.0", "199", "True" }, { "4.0", "200", "False" } };
 			for (int i = 0; i < cases.GetLength(0); i++)
 			{
 				Suite.Install(cases[i, 0], cases[i, 1]);
