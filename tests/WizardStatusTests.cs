@@ -46,7 +46,7 @@ namespace UpgradeTests
 			Suite.Install("4.0", "200");
 			using (WizardRun run = new WizardRun())
 			{
-				run.Do(f => f.upgradeWizard.OpenProblem("There was a problem updating your program.", IUpgradeWizard.UpgradeWizardFormType.None, IUpgradeWizard.UpgradeWizardFormType.None));
+				run.Do(f => f.upgradeWizard.OpenProblem("There was a problem updating your program.", IUpgradeWizard.UpgradeWizardFormType.Download, IUpgradeWizard.UpgradeWizardFormType.None));
 				Assert.Equal("Problem encountered.", run.Description);
 				Assert.Equal("There was a problem updating your program.", run.Do(f => f.labelCurrentProcess.Text));
 				run.Do(f => f.buttonNext.PerformClick());

@@ -817,7 +817,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
             problemForm.message = message;
             problemForm.formType_From = formtype_from;
-            problemForm.formType_To = formtype_from;
+            problemForm.formType_To = formtype_to;
 
             currentUpgradeWizard = problemForm;
 
