@@ -160,7 +160,8 @@ CREATE TABLE [COLUMN] (
 -- Rows
 ---------------------------------------------------------------------------------------------------
 
--- One row per Config_System FIELD_* constant (read with Configs.Find(KEYNAME)).
+-- One row per Config_System FIELD_* constant (read with Configs.Find(KEYNAME)), and the product
+-- codes UpgradeManager.GetProductCode reads (PRODUCTCODE_1 the installed program's, _2 the previous installation's).
 INSERT INTO CONFIG (KEYID, MODULEID, KEYNAME, KEYVALUE) VALUES
     ( 1, 1, 'COMPANYNAME',                  'QuanoLix'),
     ( 2, 1, 'PROGRAMNAME',                  'Easy Organizer Suite'),
@@ -200,7 +201,9 @@ INSERT INTO CONFIG (KEYID, MODULEID, KEYNAME, KEYVALUE) VALUES
     (36, 1, 'WEBSITE_PURCHASEEDITIONUPGRADE',   'http://127.0.0.1:8765/purchaseeditionupgrade'),
     (37, 1, 'WEBSITE_PURCHASESERVICEAGREEMENT', 'http://127.0.0.1:8765/purchaseserviceagreement'),
     (38, 1, 'WEBSITE_REGISTER',             'http://127.0.0.1:8765/register'),
-    (39, 1, 'WEBSITE_UPDATES',              'http://127.0.0.1:8765/updates');
+    (39, 1, 'WEBSITE_UPDATES',              'http://127.0.0.1:8765/updates'),
+    (40, 1, 'PRODUCTCODE_1',                '{615BFDB4-18F6-4F0D-9057-3FF1235E60A4}'),
+    (41, 1, 'PRODUCTCODE_2',                '{F4687A38-B316-49A5-B0D5-8A0DCE01631C}');
 
 INSERT INTO MODULEPACK (MODULEPACKID, MODULEPACKNAME, MODULEPACKSHORTCUT, MODULEPACKIMAGEINDEXVALUE, MODULEPACKISACTIVE) VALUES
     (1, 'Organizer Pack', 'CtrlO', 0, 1),

@@ -162,6 +162,16 @@ namespace UpgradeTests
 		}
 
 		[Fact]
+		public void GetProductCodeGivesTheInstalledAndThePreviousProductCode()
+		{
+			using (WizardRun run = new WizardRun())
+			{
+				Assert.Equal(new[] { "{615BFDB4-18F6-4F0D-9057-3FF1235E60A4}", "{F4687A38-B316-49A5-B0D5-8A0DCE01631C}" },
+					run.Do(f => new[] { f.upgradeWizard.GetProductCode(1), f.upgradeWizard.GetProductCode(2) }));
+			}
+		}
+
+		[Fact]
 		public void AMissingUserDataFolderKeepsTheBackupPageAndFailsTheUserDataStep()
 		{
 			Directory.Delete(Suite.UserDataDirectory, true);

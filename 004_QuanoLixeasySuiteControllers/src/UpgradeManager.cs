@@ -854,7 +854,14 @@ namespace QuanoLix.easySuite.Controllers.UpgradeController
 			return GetConfigValue("WEBSITE_DOWNLOADUPDATE");
 		}
 
-		public string GetProductCode(int productCodeType) { throw new NotImplementedException(); }
+		/// <summary>
+		/// The Windows Installer product code of the given type (CONFIG PRODUCTCODE_n): 1 the installed
+		/// program's, 2 the previous installation's.
+		/// </summary>
+		public string GetProductCode(int productCodeType)
+		{
+			return GetConfigValue("PRODUCTCODE_" + productCodeType);
+		}
 
 		#endregion
 	}
