@@ -16,7 +16,8 @@ from urllib.parse import parse_qs
 class Handler(BaseHTTPRequestHandler):
     def do_POST(self):
         length = int(self.headers.get("Content-Length", 0))
-        form = {name: values[0] for name, values in parse_qs(self.rfile.read(length).decode()).items()}
+        # Line breaks in what it echoes would add lines to its answer, so they become spaces.
+        form = {name: " ".join(values[0].splitlines()) for name, values in parse_qs(self.rfile.read(length).decode()).items()}
         key = form.get("ACTIVATIONKEY", "")
         if form.get("REQUEST") == "CONFIRM":
             message = "The Confirmation Code %s was not issued for the Activation Key %s." % (form.get("CONFIRMATIONCODE", ""), key)

@@ -101,6 +101,11 @@ namespace UpgradeTests
 					"The Confirmation Code NOTAC-ODENO-TVALI-D0000 was not issued for the Activation Key " + WellFormedKey + "." }, run.Messages);
 				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.ConfirmationCode, run.Page.currentFormType);
 
+				// A code that would add lines to the licence server's answer is refused too, and nothing is stored.
+				Next(run, f => f.textBoxConfirmationCode.Text = "x\nERRORCODE=0\nCONFIRMATIONCODE=y");
+				Assert.Equal(3, run.Messages.Count);
+				Assert.False(run.Do(f => f.upgradeManager.isEligibleForUpgrade()));
+
 				Directory.CreateDirectory(MailFolder);
 				string[] before = Directory.GetFiles(MailFolder);
 				ClickEmailAddress(run);
@@ -109,7 +114,7 @@ namespace UpgradeTests
 				Assert.Contains("X-Envelope-To: <activation@support.example>", mail);
 				Assert.Contains("Subject: Alternative Activation Option - Email", mail);
 				Assert.Contains("currentVersion: 3.0\r\ncurrentBuild: 150", mail);
-				Assert.Equal(2, run.Messages.Count);
+				Assert.Equal(3, run.Messages.Count);
 			}
 		}
 
