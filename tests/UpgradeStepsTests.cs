@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Microsoft.Win32;
 using QuanoLix.easySuite.SystemDAO;
@@ -150,9 +151,10 @@ namespace UpgradeTests
 					Assert.IsType<UpgradeWizard_RunSetup>(run.Page);
 					Assert.Equal("Click Next to upgrade your program.", run.Description);
 
-					// Neither msiexec nor setup.exe is here, so the setup ends on the Problem page.
+					// msiexec is not here; the setup program (its stand-in) is, and runs quietly.
 					run.Do(f => f.buttonNext.PerformClick());
-					Assert.Equal("There was a problem updating your program.", run.Do(f => f.labelCurrentProcess.Text));
+					Assert.IsType<UpgradeWizard_Congrats>(run.Page);
+					Assert.EndsWith("setup.exe /quiet", File.ReadAllLines(Package + "setup.log").Last());
 				}
 			}
 			finally
