@@ -1,29 +1,31 @@
-# STAND-IN for the maker's website (http://127.0.0.1:8765, CONFIG WEBSITE_*): serves the files in
-# stubs/website/ (latestversion.txt: the latest version, as plain text) and /upgrade.zip, the upgrade
-# package zipped on each request from the files the build puts in bin/Debug/net48/.
-import http.server, io, os, zipfile
+# STAND-IN for the maker's website (http://127.0.0.1:8765, CONFIG WEBSITE_*): answers /latestversion.txt
+# with the latest version, as plain text, and /upgrade.zip with the upgrade package, both made on each
+# request from the package the build lays out in bin/Debug/net48/: the version is the MODULE row of
+# its EOSSystem.accdb, the zip holds its Upgrade.exe and EOSSystem.accdb.
+import http.server, io, os, sqlite3, zipfile
 
 root = os.path.dirname(os.path.abspath(__file__))
 package = os.path.join(root, "..", "bin", "Debug", "net48")
-PACKAGE_FILES = ["Upgrade.exe", "EOSSystem.accdb"]
+database = os.path.join(package, "EOSSystem.accdb")
 
 
-class Website(http.server.SimpleHTTPRequestHandler):
-    def __init__(self, *args, **kwargs):
-        super().__init__(*args, directory=os.path.join(root, "website"), **kwargs)
-
+class Website(http.server.BaseHTTPRequestHandler):
     def do_GET(self):
-        if self.path != "/upgrade.zip" or not all(os.path.exists(os.path.join(package, f)) for f in PACKAGE_FILES):
-            return super().do_GET()
-        data = io.BytesIO()
-        with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as upgrade:
-            for name in PACKAGE_FILES:
-                upgrade.write(os.path.join(package, name), name)
+        if not os.path.exists(database) or self.path not in ("/latestversion.txt", "/upgrade.zip"):
+            return self.send_error(404)
+        if self.path == "/latestversion.txt":
+            with sqlite3.connect(database) as connection:
+                body = connection.execute("SELECT MODULEVERSION FROM [MODULE] WHERE MODULEID = 1").fetchone()[0].encode()
+        else:
+            data = io.BytesIO()
+            with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as upgrade:
+                for name in ["Upgrade.exe", "EOSSystem.accdb"]:
+                    upgrade.write(os.path.join(package, name), name)
+            body = data.getvalue()
         self.send_response(200)
-        self.send_header("Content-Type", "application/zip")
-        self.send_header("Content-Length", str(len(data.getvalue())))
+        self.send_header("Content-Length", str(len(body)))
         self.end_headers()
-        self.wfile.write(data.getvalue())
+        self.wfile.write(body)
 
 
 http.server.ThreadingHTTPServer(("127.0.0.1", 8765), Website).serve_forever()
