@@ -1,7 +1,7 @@
 # STAND-IN for the maker's website (http://127.0.0.1:8765, CONFIG WEBSITE_*): answers /latestversion.txt
 # with the latest version, as plain text, and /upgrade.zip with the upgrade package, both made on each
 # request from the package the build lays out in bin/Debug/net48/: the version is the MODULE row of
-# its EOSSystem.accdb, the zip holds its Upgrade.exe and EOSSystem.accdb.
+# its EOSSystem.accdb, the zip holds its files (but for debug symbols, archives and logs).
 import http.server, io, os, sqlite3, zipfile
 
 root = os.path.dirname(os.path.abspath(__file__))
@@ -19,8 +19,10 @@ class Website(http.server.BaseHTTPRequestHandler):
         else:
             data = io.BytesIO()
             with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as upgrade:
-                for name in ["Upgrade.exe", "EOSSystem.accdb"]:
-                    upgrade.write(os.path.join(package, name), name)
+                for folder, _, names in os.walk(package):
+                    for name in names:
+                        if not name.endswith((".pdb", ".zip", ".log")):
+                            upgrade.write(os.path.join(folder, name), os.path.relpath(os.path.join(folder, name), package))
             body = data.getvalue()
         self.send_response(200)
         self.send_header("Content-Length", str(len(body)))

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Mono.Data.Sqlite;
 using QuanoLix.easySuite.Views.UpgradeWizard;
@@ -15,7 +17,8 @@ namespace UpgradeTests
 	/// </summary>
 	public class DownloadTests
 	{
-		private static readonly string DownloadFolder = new UpgradeWizard_Download().defaultDownloadFolderName;
+		/// <summary>The pages' download folder, a full path under the current folder here.</summary>
+		private static string DownloadFolder { get { return new UpgradeWizard_Download().defaultDownloadFolderName; } }
 
 		/// <summary>
 		/// The pages run tools from BaseDirectory + name, as in the program, where it ends with a
@@ -64,6 +67,7 @@ namespace UpgradeTests
 			// Started from another folder than the wizard's, as README's command does.
 			string folder = Directory.GetCurrentDirectory();
 			Directory.SetCurrentDirectory(Suite.Root);
+			string program = DownloadFolder + "Upgrade.exe";
 			using (WizardRun run = new WizardRun())
 			{
 				List<string> texts = Download(run);
@@ -73,13 +77,37 @@ namespace UpgradeTests
 
 				run.Do(f => f.buttonNext.PerformClick());
 				Assert.True(File.Exists(DownloadFolder + "Upgrade.exe"));
-				Assert.True(File.Exists(DownloadFolder + "EOSSystem.accdb"));
-				// The upgrade program it then starts is a Windows program: here that start fails and ends on the Problem page.
-				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Problem, run.Page.currentFormType);
-				Assert.Equal("Cannot find the specified file", run.Do(f => f.labelCurrentProcess.Text));
+				Assert.True(File.Exists(DownloadFolder + "Images/Splash.jpg"));
 				Assert.Empty(run.Messages);
+				Assert.True(SpinWait.SpinUntil(() => run.Form.IsDisposed, 5000));
 			}
 			Directory.SetCurrentDirectory(folder);
+
+			// It then starts the unzipped upgrade program, this wizard from the download folder, which stays up, with no
+			// error logged, until ended here.
+			int id = 0;
+			Assert.True(SpinWait.SpinUntil(() => (id = ProcessRunning(program)) != 0, 10000));
+			Thread.Sleep(3000);
+			Assert.Equal(id, ProcessRunning(program));
+			Process.GetProcessById(id).Kill();
+			Assert.DoesNotContain("ERROR", File.ReadAllText(Suite.UserDataDirectory + "UpgradeErrorLog.txt"));
+		}
+
+		/// <summary>The id of a process whose command line names the program, 0 when none runs.</summary>
+		private static int ProcessRunning(string program)
+		{
+			foreach (string process in Directory.GetDirectories("/proc"))
+			{
+				try
+				{
+					if (File.ReadAllText(process + "/cmdline").Contains(program))
+					{
+						return int.Parse(Path.GetFileName(process));
+					}
+				}
+				catch (IOException) { }
+			}
+			return 0;
 		}
 
 		[Fact]

@@ -97,7 +97,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
         public string buttonText_Finish = "&Finish";
         public string buttonText_Skip = "&Skip";
 
-        public string defaultDownloadFolderName = @"C:\Temp\EasyOrganizerSuite\".Replace('\\', System.IO.Path.DirectorySeparatorChar);
+        public string defaultDownloadFolderName = System.IO.Path.GetFullPath(@"C:\Temp\EasyOrganizerSuite\".Replace('\\', System.IO.Path.DirectorySeparatorChar));
         public UpgradeWizardFormType formType_From = UpgradeWizardFormType.None;
         public UpgradeWizardFormType formType_To = UpgradeWizardFormType.None;
 
