@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using QuanoLix.easySuite.Views.UpgradeWizard;
@@ -18,16 +17,6 @@ namespace UpgradeTests
 	{
 		/// <summary>The pages' download folder, a full path under the current folder here.</summary>
 		private static string DownloadFolder { get { return new UpgradeWizard_Download().defaultDownloadFolderName; } }
-
-		/// <summary>
-		/// The pages run tools from BaseDirectory + name, as in the program, where it ends with a
-		/// separator; the test host's application base doesn't.
-		/// </summary>
-		static DownloadTests()
-		{
-			AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
-			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-		}
 
 		public DownloadTests()
 		{

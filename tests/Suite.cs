@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -19,9 +20,15 @@ namespace UpgradeTests
 		public static string ProgramDirectory { get { return Path.Combine(Root, "program") + "/"; } }
 		public static string UserDataDirectory { get { return Path.Combine(Root, "userdata") + "/"; } }
 
+		/// <summary>
+		/// The pages run tools from BaseDirectory + name, as in the program, where it ends with a
+		/// separator; the test host's application base doesn't.
+		/// </summary>
 		static Suite()
 		{
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
+			AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
 		}
 
 		public static string RepositoryFile(string name)
