@@ -54,6 +54,7 @@ namespace UpgradeTests
 		{
 			Brands brands = new Brands();
 			brands.Load();
+			Assert.Equal(new object[] { "Cotton", "50 wt", "Spool" }, new[] { "TYPENAME", "WEIGHTNAME", "SPOOLNAME" }.Select(f => brands.Find(1)[f]));
 			Assert.Equal("Northwind Rayon Classic", brands.Find(2)["BRANDDISPLAYNAME"]);
 			Assert.Equal(true, brands.Find(4)["BRANDISDELETED"]);
 			Assert.Equal("Northwind Threads", brands.Find(500001)["BRANDMANUFACTURERNAME"]);

@@ -1748,9 +1748,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 if (dataTable.DataSet != null)
                 {
                     CategoryItems tempCategoryItem = new CategoryItems();
-                    // Type, weight and spool lookups share one category-item table name. Only the
-                    // first caller in a DataSet loads by its own category, and later callers reuse
-                    // that table.
+                    // Type, weight and spool lookups share one category-item table name. The type
+                    // lookup adds it; the weight and spool lookups merge their own items into it.
                     if (!dataTable.DataSet.Tables.Contains(tempCategoryItem.TABLE_NAME))
                     {
                         int categoryID = GetCategoryID("THREADTYPE");
@@ -1793,16 +1792,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 if (dataTable.DataSet != null)
                 {
                     CategoryItems tempCategoryItem = new CategoryItems();
-                    if (!dataTable.DataSet.Tables.Contains(tempCategoryItem.TABLE_NAME))
-                    {
-                        int categoryID = GetCategoryID("THREADWEIGHT");
+                    int categoryID = GetCategoryID("THREADWEIGHT");
 
-                        DataTable loadedCategoryItemDataTable = tempCategoryItem.LoadByCategory(categoryID, false);
-                        if (loadedCategoryItemDataTable != null)
-                        {
-                            loadedCategoryItemDataTable.AcceptChanges();
-                            dataTable.DataSet.Tables.Add(loadedCategoryItemDataTable.Copy());
-                        }
+                    DataTable loadedCategoryItemDataTable = tempCategoryItem.LoadByCategory(categoryID, false);
+                    if (loadedCategoryItemDataTable != null)
+                    {
+                        loadedCategoryItemDataTable.AcceptChanges();
+                        dataTable.DataSet.Merge(loadedCategoryItemDataTable);
                     }
 
                     DataTable categoryItemDataTable = dataTable.DataSet.Tables[tempCategoryItem.TABLE_NAME];
@@ -1833,16 +1829,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 if (dataTable.DataSet != null)
                 {
                     CategoryItems tempCategoryItem = new CategoryItems();
-                    if (!dataTable.DataSet.Tables.Contains(tempCategoryItem.TABLE_NAME))
-                    {
-                        int categoryID = GetCategoryID("THREADSPOOL");
+                    int categoryID = GetCategoryID("THREADSPOOL");
 
-                        DataTable loadedCategoryItemDataTable = tempCategoryItem.LoadByCategory(categoryID, false);
-                        if (loadedCategoryItemDataTable != null)
-                        {
-                            loadedCategoryItemDataTable.AcceptChanges();
-                            dataTable.DataSet.Tables.Add(loadedCategoryItemDataTable.Copy());
-                        }
+                    DataTable loadedCategoryItemDataTable = tempCategoryItem.LoadByCategory(categoryID, false);
+                    if (loadedCategoryItemDataTable != null)
+                    {
+                        loadedCategoryItemDataTable.AcceptChanges();
+                        dataTable.DataSet.Merge(loadedCategoryItemDataTable);
                     }
 
                     DataTable categoryItemDataTable = dataTable.DataSet.Tables[tempCategoryItem.TABLE_NAME];
