@@ -165,7 +165,8 @@ namespace UpgradeTests
 			Assert.True(favorites.Add("Autumn", "", "", DateTime.Now, "warm", "1") && favorites.Save());
 			FavoriteThreads favoriteThreads = new FavoriteThreads();
 			favoriteThreads.Load();
-			Assert.True(favoriteThreads.Add(500001, 1, 1001, 3, 3001) && favoriteThreads.Add(500001, 2, 2002, 4, 4001) && favoriteThreads.Save());
+			Assert.True(favoriteThreads.Add(500001, 1, 1001, 3, 3001) && favoriteThreads.Add(500001, 2, 2002, 4, 4001) && favoriteThreads.Add(500001, 500001, 500001, 3, 3001)
+				&& favoriteThreads.Save());
 			favorites = new Favorites();
 			favorites.Load();
 			Assert.True(favorites.Change(500001, "Fall", "", "", DateTime.Now, "warm", "1") && favorites.Save());
@@ -174,6 +175,20 @@ namespace UpgradeTests
 			Assert.Equal(new object[] { "Fall", "Cherry Red", "Contoso Polyester", "Tangerine", "Orange", true, "4" },
 				new[] { "FAVORITENAME", "THREADCOLOR", "MATCHBRANDDISPLAYNAME", "MATCHTHREADCOLOR", "MATCHCOLORFAMILYDISPLAYNAME", "ISININVENTORY", "INVENTORYAMOUNT" }.Select(f => pairs.Rows[0][f]));
 			Assert.Equal(new object[] { "Northwind Rayon Classic", "Garnet", false }, new[] { "BRANDDISPLAYNAME", "MATCHTHREADCOLOR", "ISININVENTORY" }.Select(f => pairs.Rows[1][f]));
+
+			// The thread values set again on a plain copy of the pairs, each way the handler offers: the user's own thread keeps
+			// its brand and colour family, and its match is in stock.
+			easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
+			string[] ids = { "FAVORITETHREADBRANDID", "FAVORITETHREADMATCHBRANDID", "FAVORITETHREADTHREADID", "FAVORITETHREADMATCHTHREADID" };
+			foreach (Func<DataTable, object> setThreadValues in new Func<DataTable, object>[] { copy => handler.SetThreadForeignValues(copy, ids[0], ids[2], false),
+				copy => handler.SetThreadForeignValues(copy, ids[0], ids[1], ids[2], ids[3], true, false), copy => handler.SetThreadForeignValues(copy, ids[0], ids[1], ids[2], ids[3], true, true),
+				copy => handler.SetThreadForeignValues(copy.Rows[2], 500001, false) })
+			{
+				DataTable copy = pairs.DefaultView.ToTable();
+				new DataSet().Tables.Add(copy);
+				setThreadValues(copy);
+				Assert.Equal(new object[] { "Northwind Cotton 12", "Red", true }, new[] { "BRANDDISPLAYNAME", "COLORFAMILYDISPLAYNAME", "ISININVENTORY" }.Select(f => copy.Rows[2][f]));
+			}
 
 			favorites = new Favorites();
 			favorites.Load();

@@ -141,7 +141,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     Brands brands = new Brands();
                     if (!dataTable.DataSet.Tables.Contains(brands.TABLE_NAME))
                     {
-                        DataTable brandDataTable = brands.Load();
+                        DataTable brandDataTable = brands.LoadWithoutForeignKeys();
                         if (brandDataTable != null)
                         {
                             dataTable.DataSet.Tables.Add(brandDataTable.Copy());
@@ -253,24 +253,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 if (dataTable.DataSet != null)
                 {
                     Threads threads = new Threads();
-                    DataTable threadDataTable;
-
-                    // setIsInInventory selects the full load, which is assumed to carry the joined
-                    // brand, family and inventory fields. Otherwise the lighter load is used.
-                    if (setIsInInventory)
-                    {
-                        threadDataTable = threads.Load();
-                    }
-                    else
-                    {
-                        threadDataTable = threads.LoadWithoutForeignValues();
-                    }
+                    // The full load carries the brand, family and inventory fields, for the
+                    // user's own threads too.
+                    DataTable threadDataTable = threads.Load();
 
                     if (threadDataTable != null)
                     {
-                        // The thread copy is added unconditionally and fetched as the last table.
-                        // A DataSet that already holds a table of that name throws on Add.
-                        dataTable.DataSet.Tables.Add(threadDataTable.Copy());
+                        // The thread rows are added unconditionally, as a table without the load's
+                        // computed columns, and fetched as the last table. A DataSet that already
+                        // holds a table of that name throws on Add.
+                        dataTable.DataSet.Tables.Add(threadDataTable.DefaultView.ToTable());
                         DataTable threadTable = dataTable.DataSet.Tables[dataTable.DataSet.Tables.Count - 1];
                         // The name uses the loaded table's name, not TABLE_NAME, so it follows
                         // whatever name the load returns.
@@ -392,9 +384,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (dataRow != null)
             {
                 Threads threads = new Threads();
-                // The thread row is looked up by ID. When none is found, the unprefixed columns
-                // are blanked in the else branch.
-                DataRow threadDataRow = threads.Find(threadid, false);
+                // The thread row is looked up by ID with its foreign values. When none is found,
+                // the unprefixed columns are blanked in the else branch.
+                DataRow threadDataRow = threads.Find(threadid);
                 easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
                 string columnPrefix = "";
                 if (isMatch)
