@@ -194,7 +194,7 @@ namespace UpgradeTests
 			favorites.Load();
 			Assert.True(favorites.Remove(500001) && favorites.Save());
 			Assert.Empty(UserRows("SELECT * FROM FAVORITE"));
-			Assert.Equal(0, new FavoriteThreads().LoadByFavorite(500001).Rows.Count);
+			Assert.Empty(UserRows("SELECT * FROM FAVORITETHREAD"));
 		}
 
 		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' FILEPATH='' />"

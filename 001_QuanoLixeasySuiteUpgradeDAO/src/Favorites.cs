@@ -345,7 +345,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				// be read.
 				int favoriteID = System.Convert.ToInt32(foundRow[FIELD_FAVORITEID].ToString());
 				// This overwrites the result of setting the flag. The method's return value
-				// reflects only whether the linked threads were removed.
+				// reflects only whether the linked threads were removed and saved.
 				isRemoved = removeFavoriteThreads(favoriteID);
 
 				// The row is only marked as Deleted. It stays in the table until Save writes the
@@ -390,7 +390,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		private bool removeFavoriteThreads(int favoriteid)
 		{
 			FavoriteThreads favoriteThreads = new FavoriteThreads();
-			bool isRemoved = favoriteThreads.RemoveByFavorite(favoriteid);
+			bool isRemoved = favoriteThreads.RemoveByFavorite(favoriteid) && favoriteThreads.Save();
 			favoriteThreads = null;
 
 			return isRemoved;
