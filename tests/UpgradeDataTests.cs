@@ -197,7 +197,8 @@ namespace UpgradeTests
 			Assert.Empty(UserRows("SELECT * FROM FAVORITETHREAD"));
 		}
 
-		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' FILEPATH='' />"
+		/// <summary>A chart file as the older program writes it: no FILEPATH on its chart.</summary>
+		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' />"
 			+ "<THREADS><THREAD THREADTYPEID='1' THREADID='1001' MATCHTHREADTYPEID='2' MATCHTHREADID='2001' /><THREAD THREADTYPEID='2' THREADID='2002' MATCHTHREADTYPEID='' MATCHTHREADID='' /></THREADS>"
 			+ "<COLUMNS><COLUMN COLUMNID='1' COLUMNMAPPINGNAME='THREADTYPEDISPLAYNAME' COLUMNNAME='Brand' COLUMNWIDTH='120' COLUMNALIGNMENT='Left' />"
 			+ "<COLUMN COLUMNID='2' COLUMNMAPPINGNAME='THREADNAME' COLUMNNAME='Number' COLUMNWIDTH='70' COLUMNALIGNMENT='Left' /></COLUMNS></CHARTS>";
@@ -210,7 +211,8 @@ namespace UpgradeTests
 
 			DesignCharts charts = new DesignCharts();
 			DataTable chart = charts.Load(0, path);
-			Assert.True(charts.Save(chart, true));
+			// The first save adds FILEPATH to the chart, the second fills it.
+			Assert.True(charts.Save(chart, true) && charts.Save(chart, true));
 			int chartID = (int)chart.Rows[0]["CHARTID"];
 			DesignChartThreads threads = new DesignChartThreads();
 			DataTable chartThreads = threads.Load(chartID, 0, path, false);
@@ -219,17 +221,19 @@ namespace UpgradeTests
 			Assert.Equal(new object[] { "Royal Blue", "Snow White" }, new[] { chartThreads.Rows[1]["THREADCOLOR"], chartThreads.Rows[1]["MATCHTHREADCOLOR"] });
 			Assert.True(threads.Save(chartThreads, true));
 			DesignChartColumns columns = new DesignChartColumns();
-			Assert.True(columns.Save(columns.Load(chartID, 0, path), true, false));
+			DataTable chartColumns = columns.Load(chartID, 0, path);
+			Assert.True(columns.Change(2, "THREADCOLOR", "Colour", 90, "Left") && columns.Save(chartColumns, true, false));
 
 			Assert.Equal(new[] { "500001 Rose " + path }, UserRows("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART"));
 			Assert.Equal(new[] { "1 500001 1 1001 2 2001", "2 500001 1 1003 1 1004" }, UserRows("SELECT * FROM DESIGNCHARTTHREAD"));
-			Assert.Equal(new[] { "1 BRANDDISPLAYNAME", "2 THREADNAME" }, UserRows("SELECT COLUMNID, COLUMNMAPPINGNAME FROM DESIGNCHARTCOLUMN"));
+			Assert.Equal(new[] { "1 500001 BRANDDISPLAYNAME", "2 500001 THREADCOLOR" }, UserRows("SELECT COLUMNID, COLUMNCHARTINDEX, COLUMNMAPPINGNAME FROM DESIGNCHARTCOLUMN"));
 			Assert.DoesNotContain("CHART", File.ReadAllText(path));
 			XmlDocument file = new XmlDocument();
 			file.LoadXml(new FileFunctions().OpenFile(path, true, false));
-			Assert.Equal(path, file.SelectSingleNode("//CHART/@FILEPATH").Value);
+			Assert.Equal(path, file.SelectSingleNode("/CHARTS/CHART/@FILEPATH").Value);
+			Assert.Null(file.SelectSingleNode("/CHARTS/@FILEPATH"));
 			Assert.Equal("1003", file.SelectNodes("//THREAD")[1].Attributes["THREADID"].Value);
-			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADNAME" }, file.SelectNodes("//COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
+			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADCOLOR" }, file.SelectNodes("/CHARTS/COLUMNS/COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
 			// Read again, the chart is known by its file path and keeps its id.
 			Assert.Equal(chartID, new DesignCharts().Load(0, path).Rows[0]["CHARTID"]);
 		}

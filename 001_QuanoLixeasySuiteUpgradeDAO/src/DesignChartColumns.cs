@@ -35,7 +35,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		public int currentChartID;
 		/// <summary>
 		/// currentChartID selects rows in the user database and is written into rows read from
-		/// the chart file, while currentChartIndex is written into rows added.
+		/// the chart file or changed, while currentChartIndex is written into rows added.
 		/// </summary>
 		public int currentChartIndex = 0;
 		public string currentFilePath = "";
@@ -255,9 +255,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				}
 				else
 				{
-					// Otherwise everything under the parent of the first COLUMN node is replaced,
+					// Otherwise the parent of the first COLUMN node is replaced by the column block,
 					// which drops any other children of that parent as well.
-					xmlNodeList[0].ParentNode.InnerXml = newChartColumns;
+					xmlDocument.InnerXml = xmlDocument.InnerXml.Replace(xmlNodeList[0].ParentNode.OuterXml, newChartColumns);
 				}
 				string xml = xmlDocument.OuterXml;
 				if (saveFile)
@@ -530,7 +530,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				}
 				if (isChanged)
 				{
-					isChanged = easySuiteUpgradeDAO_Handler.SetField(currentDataTable, dataRow, FIELD_COLUMNCHARTINDEX, currentChartIndex);
+					isChanged = easySuiteUpgradeDAO_Handler.SetField(currentDataTable, dataRow, FIELD_COLUMNCHARTINDEX, currentChartID);
 				}
 				if (isChanged)
 				{

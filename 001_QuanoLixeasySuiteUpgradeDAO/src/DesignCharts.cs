@@ -375,11 +375,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         node.Attributes[FIELD_DESIGNCHARTCOMPANY].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTCOMPANY].ToString());
                         node.Attributes[FIELD_DESIGNCHARTCOPYRIGHT].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTCOPYRIGHT].ToString());
                         node.Attributes[FIELD_DESIGNCHARTNOTES].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTNOTES].ToString());
-                        // A missing optional attribute is created with an empty value through
-                        // appendAttribute instead of being filled from the row.
+                        // A missing optional attribute is added to the chart node with an empty value
+                        // through appendAttribute instead of being filled from the row.
                         if (node.Attributes[FIELD_DESIGNCHARTIMAGEFILENAME] == null)
                         {
-                            nodeList = appendAttribute(doc, nodeList, FIELD_DESIGNCHARTIMAGEFILENAME, "");
+                            appendAttribute(doc, node, FIELD_DESIGNCHARTIMAGEFILENAME, "");
                         }
                         else
                         {
@@ -387,7 +387,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         }
                         if (node.Attributes[FIELD_DESIGNCHARTEMBEDDEDIMAGE] == null)
                         {
-                            nodeList = appendAttribute(doc, nodeList, FIELD_DESIGNCHARTEMBEDDEDIMAGE, "");
+                            appendAttribute(doc, node, FIELD_DESIGNCHARTEMBEDDEDIMAGE, "");
                         }
                         else
                         {
@@ -395,7 +395,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         }
                         if (node.Attributes[FIELD_DESIGNCHARTSORT] == null)
                         {
-                            nodeList = appendAttribute(doc, nodeList, FIELD_DESIGNCHARTSORT, "");
+                            appendAttribute(doc, node, FIELD_DESIGNCHARTSORT, "");
                         }
                         else
                         {
@@ -403,7 +403,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         }
                         if (node.Attributes[FIELD_DESIGNCHARTFILEPATH] == null)
                         {
-                            nodeList = appendAttribute(doc, nodeList, FIELD_DESIGNCHARTFILEPATH, "");
+                            appendAttribute(doc, node, FIELD_DESIGNCHARTFILEPATH, "");
                         }
                         else
                         {
@@ -512,23 +512,22 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// The new attribute goes on the document's root element, not on any node in nodeList. The
-        /// list is returned unchanged.
+        /// The new attribute goes on the given node.
         /// </summary>
-        public XmlNodeList appendAttribute(XmlDocument doc, XmlNodeList nodeList, string strAttributeName, string strValue)
+        public XmlNode appendAttribute(XmlDocument doc, XmlNode node, string strAttributeName, string strValue)
         {
             XmlAttribute refNode = doc.CreateAttribute(strAttributeName);
             refNode.Value = strValue;
 
             if (doc != null)
             {
-                if (doc.DocumentElement != null)
+                if (node != null)
                 {
-                    XmlAttributeCollection attrCol = doc.DocumentElement.Attributes;
+                    XmlAttributeCollection attrCol = node.Attributes;
                     attrCol.Append(refNode);
                 }
             }
-            return (nodeList);
+            return (node);
         }
 
         public DataRow Find(DataTable dataTable, int id)
