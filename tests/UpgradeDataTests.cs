@@ -249,6 +249,10 @@ namespace UpgradeTests
 			Assert.True(preferences.Change(1, 2, "MATCHPERCENT", "90") && preferences.Save());
 			Assert.Equal("90", new Preferences().FindByModuleID(2, "MATCHPERCENT")["KEYVALUE"]);
 			Assert.Equal("70", new Preferences().FindByModuleID(3).Single()["KEYVALUE"]);
+			preferences = new Preferences();
+			preferences.Load();
+			Assert.True(preferences.Remove(2) && preferences.Save());
+			Assert.Equal(new[] { "1 2 MATCHPERCENT 90" }, UserRows("SELECT KEYID, MODULEID, KEYNAME, KEYVALUE FROM PREFERENCE"));
 
 			Trials trials = new Trials();
 			trials.Load();

@@ -345,15 +345,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         /// <summary>
         /// Delete only marks the row; it is removed from the database when the table is saved. The
-        /// result stays false whether or not a row was found, so callers cannot use it to detect
-        /// success.
+        /// result tells whether a row was found.
         /// </summary>
         public bool Remove(int keyid)
         {
             bool removeSuccessful = false;
             DataRow dataRow = Find(keyid);
             if (dataRow != null)
-            { dataRow.Delete(); }
+            { dataRow.Delete(); removeSuccessful = true; }
             return removeSuccessful;
         }
 
@@ -370,7 +369,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             bool removeSuccessful = false;
             DataRow dataRow = Find(keyname);
             if (dataRow != null)
-            { dataRow.Delete(); }
+            { dataRow.Delete(); removeSuccessful = true; }
             return removeSuccessful;
         }
 
@@ -387,7 +386,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             bool removeSuccessful = false;
             DataRow dataRow = FindByModuleID(moduleid, keyname);
             if (dataRow != null)
-            { dataRow.Delete(); }
+            { dataRow.Delete(); removeSuccessful = true; }
             return removeSuccessful;
         }
         #endregion

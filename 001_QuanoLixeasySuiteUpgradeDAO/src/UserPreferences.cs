@@ -138,9 +138,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (systemDataRow != null)
             {
                 DataRowState rowState = systemDataRow.RowState;
-                // Reading KEYID on a row in the Deleted state throws, because a deleted row has no
-                // current values. The Deleted case is reached only if this read succeeds.
-                bool dataExists = Exists(Convert.ToInt32(systemDataRow[FIELD_KEYID].ToString()));
+                // A row in the Deleted state has no current values, so its KEYID is read from the
+                // original ones.
+                bool dataExists = Exists(Convert.ToInt32(systemDataRow[FIELD_KEYID, rowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString()));
                 switch (rowState)
                 {
                     case DataRowState.Added:
@@ -238,7 +238,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            int id = Convert.ToInt32(systemDataRow[FIELD_KEYID].ToString());
+            int id = Convert.ToInt32(systemDataRow[FIELD_KEYID, DataRowVersion.Original].ToString());
             easySuiteUpgradeDAO_Handler myDAOHandler = new easySuiteUpgradeDAO_Handler();
             string scriptDelete = myDAOHandler.SQLSCRIPT_DELETE + TABLE_NAME + " " + myDAOHandler.SQLSCRIPT_WHERE + FIELD_KEYID + " = " + id + myDAOHandler.SQLSCRIPT_END;
             bool rowSaved = myDAOHandler.ExecuteScript(scriptDelete, myDAOHandler.UserConnectionString);
