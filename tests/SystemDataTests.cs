@@ -18,6 +18,7 @@ namespace UpgradeTests
 		{
 			Assert.Equal("Easy Organizer Suite", new Configs().Find("PROGRAMNAME")["KEYVALUE"]);
 			Assert.Null(new Configs().Find("NO_SUCH_KEY"));
+			Assert.Contains(new Configs().FindByModuleID(1), row => (string)row["KEYNAME"] == "PROGRAMNAME");
 		}
 
 		[Fact]

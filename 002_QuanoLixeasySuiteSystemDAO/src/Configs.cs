@@ -211,10 +211,10 @@ namespace QuanoLix.easySuite.SystemDAO
 		/// </summary>  
 		public DataRow[] FindByModuleID(int id)
 		{
-			// On an empty cache, Load(id) is called, which filters on KEYID with this value.
+			// On an empty cache, only this module's rows are loaded.
 			if (currentDataTable == null)
 			{
-				currentDataTable = Load(id);
+				currentDataTable = LoadByModule(id);
 			}
 
 			// Returns all matching rows, never null; zero matches gives an empty array.
