@@ -38,6 +38,7 @@ namespace UpgradeTests
 		{
 			Brands brands = new Brands();
 			brands.Load();
+			Assert.Equal(new object[] { "Cotton", "50 wt", "Spool" }, new[] { "TYPENAME", "WEIGHTNAME", "SPOOLNAME" }.Select(f => brands.Find(1)[f]));
 			Assert.Equal("Northwind Rayon Classic", brands.Find(2)["BRANDDISPLAYNAME"]);
 			Assert.Equal(true, brands.Find(4)["BRANDISDELETED"]);
 			Assert.Equal("Northwind Threads", brands.Find(500001)["BRANDMANUFACTURERNAME"]);
@@ -148,7 +149,8 @@ namespace UpgradeTests
 			Assert.True(favorites.Add("Autumn", "", "", DateTime.Now, "warm", "1") && favorites.Save());
 			FavoriteThreads favoriteThreads = new FavoriteThreads();
 			favoriteThreads.Load();
-			Assert.True(favoriteThreads.Add(500001, 1, 1001, 3, 3001) && favoriteThreads.Add(500001, 2, 2002, 4, 4001) && favoriteThreads.Save());
+			Assert.True(favoriteThreads.Add(500001, 1, 1001, 3, 3001) && favoriteThreads.Add(500001, 2, 2002, 4, 4001) && favoriteThreads.Add(500001, 500001, 500001, 3, 3001)
+				&& favoriteThreads.Save());
 			favorites = new Favorites();
 			favorites.Load();
 			Assert.True(favorites.Change(500001, "Fall", "", "", DateTime.Now, "warm", "1") && favorites.Save());
@@ -158,14 +160,29 @@ namespace UpgradeTests
 				new[] { "FAVORITENAME", "THREADCOLOR", "MATCHBRANDDISPLAYNAME", "MATCHTHREADCOLOR", "MATCHCOLORFAMILYDISPLAYNAME", "ISININVENTORY", "INVENTORYAMOUNT" }.Select(f => pairs.Rows[0][f]));
 			Assert.Equal(new object[] { "Northwind Rayon Classic", "Garnet", false }, new[] { "BRANDDISPLAYNAME", "MATCHTHREADCOLOR", "ISININVENTORY" }.Select(f => pairs.Rows[1][f]));
 
+			// The thread values set again on a plain copy of the pairs, each way the handler offers: the user's own thread keeps
+			// its brand and colour family, and its match is in stock.
+			easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
+			string[] ids = { "FAVORITETHREADBRANDID", "FAVORITETHREADMATCHBRANDID", "FAVORITETHREADTHREADID", "FAVORITETHREADMATCHTHREADID" };
+			foreach (Func<DataTable, object> setThreadValues in new Func<DataTable, object>[] { copy => handler.SetThreadForeignValues(copy, ids[0], ids[2], false),
+				copy => handler.SetThreadForeignValues(copy, ids[0], ids[1], ids[2], ids[3], true, false), copy => handler.SetThreadForeignValues(copy, ids[0], ids[1], ids[2], ids[3], true, true),
+				copy => handler.SetThreadForeignValues(copy.Rows[2], 500001, false) })
+			{
+				DataTable copy = pairs.DefaultView.ToTable();
+				new DataSet().Tables.Add(copy);
+				setThreadValues(copy);
+				Assert.Equal(new object[] { "Northwind Cotton 12", "Red", true }, new[] { "BRANDDISPLAYNAME", "COLORFAMILYDISPLAYNAME", "ISININVENTORY" }.Select(f => copy.Rows[2][f]));
+			}
+
 			favorites = new Favorites();
 			favorites.Load();
 			Assert.True(favorites.Remove(500001) && favorites.Save());
 			Assert.Empty(UserRows("SELECT * FROM FAVORITE"));
-			Assert.Equal(0, new FavoriteThreads().LoadByFavorite(500001).Rows.Count);
+			Assert.Empty(UserRows("SELECT * FROM FAVORITETHREAD"));
 		}
 
-		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' FILEPATH='' />"
+		/// <summary>A chart file as the older program writes it: no FILEPATH on its chart.</summary>
+		public const string CHART_XML = "<CHARTS><CHART CHARTNAME='Rose' PATTERNNAME='Rose garden' DESIGNEDBY='Pat' COMPANY='Studio' COPYRIGHT='2010' NOTES='' IMAGEFILENAME='' EMBEDDEDIMAGE='' SORT='1' />"
 			+ "<THREADS><THREAD THREADTYPEID='1' THREADID='1001' MATCHTHREADTYPEID='2' MATCHTHREADID='2001' /><THREAD THREADTYPEID='2' THREADID='2002' MATCHTHREADTYPEID='' MATCHTHREADID='' /></THREADS>"
 			+ "<COLUMNS><COLUMN COLUMNID='1' COLUMNMAPPINGNAME='THREADTYPEDISPLAYNAME' COLUMNNAME='Brand' COLUMNWIDTH='120' COLUMNALIGNMENT='Left' />"
 			+ "<COLUMN COLUMNID='2' COLUMNMAPPINGNAME='THREADNAME' COLUMNNAME='Number' COLUMNWIDTH='70' COLUMNALIGNMENT='Left' /></COLUMNS></CHARTS>";
@@ -178,7 +195,8 @@ namespace UpgradeTests
 
 			DesignCharts charts = new DesignCharts();
 			DataTable chart = charts.Load(0, path);
-			Assert.True(charts.Save(chart, true));
+			// The first save adds FILEPATH to the chart, the second fills it.
+			Assert.True(charts.Save(chart, true) && charts.Save(chart, true));
 			int chartID = (int)chart.Rows[0]["CHARTID"];
 			DesignChartThreads threads = new DesignChartThreads();
 			DataTable chartThreads = threads.Load(chartID, 0, path, false);
@@ -187,17 +205,19 @@ namespace UpgradeTests
 			Assert.Equal(new object[] { "Royal Blue", "Snow White" }, new[] { chartThreads.Rows[1]["THREADCOLOR"], chartThreads.Rows[1]["MATCHTHREADCOLOR"] });
 			Assert.True(threads.Save(chartThreads, true));
 			DesignChartColumns columns = new DesignChartColumns();
-			Assert.True(columns.Save(columns.Load(chartID, 0, path), true, false));
+			DataTable chartColumns = columns.Load(chartID, 0, path);
+			Assert.True(columns.Change(2, "THREADCOLOR", "Colour", 90, "Left") && columns.Save(chartColumns, true, false));
 
 			Assert.Equal(new[] { "500001 Rose " + path }, UserRows("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART"));
 			Assert.Equal(new[] { "1 500001 1 1001 2 2001", "2 500001 1 1003 1 1004" }, UserRows("SELECT * FROM DESIGNCHARTTHREAD"));
-			Assert.Equal(new[] { "1 BRANDDISPLAYNAME", "2 THREADNAME" }, UserRows("SELECT COLUMNID, COLUMNMAPPINGNAME FROM DESIGNCHARTCOLUMN"));
+			Assert.Equal(new[] { "1 500001 BRANDDISPLAYNAME", "2 500001 THREADCOLOR" }, UserRows("SELECT COLUMNID, COLUMNCHARTINDEX, COLUMNMAPPINGNAME FROM DESIGNCHARTCOLUMN"));
 			Assert.DoesNotContain("CHART", File.ReadAllText(path));
 			XmlDocument file = new XmlDocument();
 			file.LoadXml(new FileFunctions().OpenFile(path, true, false));
-			Assert.Equal(path, file.SelectSingleNode("//CHART/@FILEPATH").Value);
+			Assert.Equal(path, file.SelectSingleNode("/CHARTS/CHART/@FILEPATH").Value);
+			Assert.Null(file.SelectSingleNode("/CHARTS/@FILEPATH"));
 			Assert.Equal("1003", file.SelectNodes("//THREAD")[1].Attributes["THREADID"].Value);
-			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADNAME" }, file.SelectNodes("//COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
+			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADCOLOR" }, file.SelectNodes("/CHARTS/COLUMNS/COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
 			// Read again, the chart is known by its file path and keeps its id.
 			Assert.Equal(chartID, new DesignCharts().Load(0, path).Rows[0]["CHARTID"]);
 		}
@@ -213,6 +233,10 @@ namespace UpgradeTests
 			Assert.True(preferences.Change(1, 2, "MATCHPERCENT", "90") && preferences.Save());
 			Assert.Equal("90", new Preferences().FindByModuleID(2, "MATCHPERCENT")["KEYVALUE"]);
 			Assert.Equal("70", new Preferences().FindByModuleID(3).Single()["KEYVALUE"]);
+			preferences = new Preferences();
+			preferences.Load();
+			Assert.True(preferences.Remove(2) && preferences.Save());
+			Assert.Equal(new[] { "1 2 MATCHPERCENT 90" }, UserRows("SELECT KEYID, MODULEID, KEYNAME, KEYVALUE FROM PREFERENCE"));
 
 			Trials trials = new Trials();
 			trials.Load();
