@@ -696,7 +696,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 {
                     if (name.IndexOf("'") == -1)
                     {
-                        foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + name + "'");
+                        foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + name + "' And Convert(" + FIELD_BRANDISINCLUDED + ", 'System.Boolean') = " + isIncluded.ToString());
 
                         if (foundRecords.Length > 0)
                         {
