@@ -151,8 +151,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Returns the first row whose id matches, or null. When no table is loaded yet, only the
-        /// row with this id is loaded and it becomes the current table.
+        /// Returns the first row whose id matches, or null. When no table is loaded yet, all bundle
+        /// packs are loaded and become the current table.
         /// </summary>
         public DataRow Find(int id)
         {
@@ -160,7 +160,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(id);
+                this.currentDataTable = this.Load();
             }
 
             // A table without the id column yields null rather than an exception from Select.
@@ -195,7 +195,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(name);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(FIELD_BUNDLEPACKNAME))
