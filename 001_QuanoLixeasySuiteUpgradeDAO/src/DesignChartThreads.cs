@@ -417,7 +417,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
 					if (chartXML != "")
 					{
 						System.Xml.XmlDocument chartXmlDocument = new System.Xml.XmlDocument();
-						chartXmlDocument.LoadXml(chartXML);
+
+						try
+						{
+							chartXmlDocument.LoadXml(chartXML);
+						}
+						catch (Exception) // Illegal set operation in LSE with the design chart name having a ' in it.
+						{
+							chartXML = repairXML(chartXML);
+							chartXmlDocument.LoadXml(chartXML);
+						}
 
 						System.Xml.XmlNodeList chartNodes = chartXmlDocument.SelectNodes("//" + NODE_NAME);
 						string newChartNodesXML = getXML();
