@@ -445,7 +445,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (currentDataTable.Columns.Contains(FIELD_FAVORITETHREADID)) {
                 // New id is the highest FTID among non-deleted rows plus 1. For example, ids 1 and
                 // 4 give 5.
-                myNewRow[FIELD_FAVORITETHREADID] = this.GetNextID(currentDataTable);
+                myNewRow[FIELD_FAVORITETHREADID] = Math.Max(this.GetNextID(currentDataTable),
+                    this.GetNextID(myDAO_Handler.GetUserDataTable(getMainSelectScript(), TABLE_NAME)));
             }
             if (currentDataTable.Columns.Contains(FIELD_FAVORITETHREADROWNUMBER)) {
                 // Row numbers count separately for each favourite. For example, favourite 2 with
