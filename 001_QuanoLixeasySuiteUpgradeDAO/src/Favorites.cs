@@ -284,11 +284,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			if (foundRow == null)
 			{
 				// When no row has this id, a new row is added under a generated ID. It is then
-				// found again by name and given the requested id.
+				// taken as the last row of the table and given the requested id.
 				isChanged = Add(name, imagefilename, embeddedimage, lastupdated, notes, sort);
-				// Add stored the name with its quotes doubled. This lookup depends on Find(string)
-				// matching that stored form.
-				foundRow = Find(name);
+				// Rows.Add appends, so the new row is the last one.
+				foundRow = isChanged ? currentDataTable.Rows[currentDataTable.Rows.Count - 1] : null;
 				if (isChanged)
 				{
 					isChanged = handler.SetField(currentDataTable, foundRow, FIELD_FAVORITEID, id);
