@@ -9,7 +9,7 @@ namespace QuanoLix.easySuite.UpgradeDAO {
     public class FileNames {
 
         /// <summary>
-        /// Shared state for Find. If it is null, Find loads only the requested id or name.
+        /// Shared state for Find. If it is null, Find loads all filenames.
         /// </summary>
         public DataTable currentDataTable;
 
@@ -120,9 +120,8 @@ namespace QuanoLix.easySuite.UpgradeDAO {
 
             // if the table isn't filled yet, call Load
             if (this.currentDataTable == null) {
-                // A lazy load fetches only this id, so currentDataTable then holds at most that
-                // record.
-                this.currentDataTable = Load(id);
+                // A lazy load fetches all filenames, so later lookups can use the same table.
+                this.currentDataTable = Load();
             }
 
             // then it should be filled
@@ -161,8 +160,8 @@ namespace QuanoLix.easySuite.UpgradeDAO {
 
             // if the table isn't filled yet, call Load
             if (this.currentDataTable == null) {
-                // A lazy load fetches only rows with this name.
-                this.currentDataTable = Load(name);
+                // A lazy load fetches all filenames.
+                this.currentDataTable = Load();
             }
 
             // then it should be filled
