@@ -267,22 +267,22 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                 #region Sums
                                 if (dataTable.Columns[threads.FIELD_ISININVENTORY] != null)
                                 {
-                                    // First() is not one of the standard DataColumn.Expression
-                                    // aggregates. If it fails to parse, the exception is caught
+                                    // Min() is one of the standard DataColumn.Expression
+                                    // aggregates. If assignment fails, the exception is caught
                                     // below and the columns are left without expressions.
-                                    dataTable.Columns[threads.FIELD_ISININVENTORY].Expression = "IIF(ISNULL(First(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADTHREADID + "), 0) = 0, 0, 1)";
+                                    dataTable.Columns[threads.FIELD_ISININVENTORY].Expression = "IIF(ISNULL(Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADTHREADID + "), 0) = 0, 0, 1)";
                                 }
                                 if (dataTable.Columns[threads.FIELD_INVENTORYAMOUNT] != null)
                                 {
-                                    dataTable.Columns[threads.FIELD_INVENTORYAMOUNT].Expression = "First(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADAMOUNT + ")";
+                                    dataTable.Columns[threads.FIELD_INVENTORYAMOUNT].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADAMOUNT + ")";
                                 }
                                 if (dataTable.Columns[threads.FIELD_INVENTORYLOCATION] != null)
                                 {
-                                    dataTable.Columns[threads.FIELD_INVENTORYLOCATION].Expression = "First(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADLOCATION + ")";
+                                    dataTable.Columns[threads.FIELD_INVENTORYLOCATION].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADLOCATION + ")";
                                 }
                                 if (dataTable.Columns[threads.FIELD_INVENTORYNOTES] != null)
                                 {
-                                    dataTable.Columns[threads.FIELD_INVENTORYNOTES].Expression = "First(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADNOTES + ")";
+                                    dataTable.Columns[threads.FIELD_INVENTORYNOTES].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADNOTES + ")";
                                 }
                                 #endregion
                             }
