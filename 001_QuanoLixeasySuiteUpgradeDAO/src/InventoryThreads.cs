@@ -613,10 +613,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADID))
                 {
-                    // The new ITID is one more than the highest ITID in the table that is not
-                    // deleted. Ids are unique only within the rows loaded, so rows in the database
-                    // outside that filter are not counted.
-                    newRow[FIELD_INVENTORYTHREADID] = GetNextID(currentDataTable);
+                    // The new ITID is one more than the highest ITID among the rows in this table
+                    // that are not deleted and all rows stored in the database.
+                    DataTable allIDs = dbHandler.GetUserDataTable(dbHandler.SQLSCRIPT_SELECT + FIELD_INVENTORYTHREADID + dbHandler.SQLSCRIPT_FROM + TABLE_NAME, TABLE_NAME);
+                    newRow[FIELD_INVENTORYTHREADID] = Math.Max(GetNextID(currentDataTable), GetNextID(allIDs));
                 }
                 if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADROWNUMBER))
                 {
