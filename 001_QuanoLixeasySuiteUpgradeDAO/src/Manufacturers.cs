@@ -230,7 +230,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
                 else
                 {
-                    dataRows = this.currentDataTable.Select(this.FIELD_MANUFACTURERNAME + " = '" + name + "'");
+                    dataRows = this.currentDataTable.Select(this.FIELD_MANUFACTURERNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
                     if (dataRows.Length > 0)
                     {
                         dataRow = dataRows[0];
