@@ -163,7 +163,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable.Columns.Contains(this.FIELD_MODULENAME))
             {
-                DataRow[] dataRows = this.currentDataTable.Select(this.FIELD_MODULENAME + " = '" + name + "'");
+                DataRow[] dataRows = this.currentDataTable.Select(this.FIELD_MODULENAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
                 if (dataRows.Length > 0)
                 {
                     dataRow = dataRows[0];
