@@ -172,6 +172,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
 
             string allowedBrands = getIncludedBrandIDList(true);
+            // With no brand included, "0" keeps the IN () lists valid and matches no thread.
+            if (allowedBrands == "") { allowedBrands = "0"; }
 
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
@@ -185,8 +187,6 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // thread has ID 0.
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
 
-            // The allowed brand list is put into IN () without an emptiness check. If no brand is
-            // included, the SQL is invalid.
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + " IN (" + allowedBrands + ")";
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
@@ -376,6 +376,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 matchingPercentage = matchingPercentage / 100;
             }
             string allowedBrands = getIncludedBrandIDList(true);
+            // With no brand included, "0" keeps the IN () lists valid and matches no thread.
+            if (allowedBrands == "") { allowedBrands = "0"; }
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
@@ -443,6 +445,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 matchingPercentage = matchingPercentage / 100;
             }
             string allowedBrands = getIncludedBrandIDList(true);
+            // With no brand included, "0" keeps the IN () lists valid and matches no thread.
+            if (allowedBrands == "") { allowedBrands = "0"; }
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
