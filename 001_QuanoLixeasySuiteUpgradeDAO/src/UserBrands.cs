@@ -26,6 +26,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_BRANDISINCLUDED = "BRANDISINCLUDED";
         public readonly string FIELD_BRANDISDELETED = "BRANDISDELETED";
         public readonly string FIELD_CHANGECODE = "ChangeCode";
+        private bool saveFailed;
 
         public UserBrands()
         {
@@ -182,7 +183,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <summary>
         /// Each row is written by its RowState, and AcceptChanges runs only after every row is
         /// handled; calling it earlier would turn pending changes to Unchanged and nothing would be
-        /// written. Returns true whatever each write did.
+        /// written. Returns false, leaving the changes pending, when any write fails.
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
@@ -192,19 +193,23 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             sqlString = getMainSelectScript();
             userDataTable = dataHandler.GetUserDataTable(sqlString, TABLE_NAME);
+            saveFailed = false;
             if (systemDataTable != null)
             {
                 foreach (DataRow systemDataRow in systemDataTable.Rows)
                 {
                     userDataTable = SaveData(userDataTable, systemDataRow);
                 }
-                systemDataTable.AcceptChanges();
+                if (!saveFailed)
+                {
+                    systemDataTable.AcceptChanges();
+                }
             }
 
             dataHandler = null;
             userDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
         /// <summary>
         /// Only the first system row with this id is written, and AcceptChanges is not called, so
@@ -351,6 +356,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         dataHandler.SQLSCRIPT_END;
 
                 bool updateSuccessfull = dataHandler.ExecuteScript(sqlString, dataHandler.UserConnectionString);
+                if (!updateSuccessfull) { saveFailed = true; }
             }
             else
             {
@@ -446,6 +452,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 
                 bool updateSuccessfull = dataHandler.ExecuteScript(sqlString, dataHandler.UserConnectionString);
+                if (!updateSuccessfull) { saveFailed = true; }
             }
             dataHandler = null;
             commonFormatFunctions = null;
@@ -460,6 +467,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
+            systemDataRow.RejectChanges();
             int id = Convert.ToInt32(systemDataRow[FIELD_BRANDID].ToString());
             systemDataRow[FIELD_BRANDISDELETED] = true;
 
@@ -472,6 +480,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 userDataTable = Update(userDataTable, systemDataRow, currentChangeCodeText);
             }
+            systemDataRow.Delete();
             return userDataTable;
         }
 
