@@ -425,11 +425,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string currentChangeCodeText = Enum.GetName(typeof (easySuiteUpgradeDAO_Handler.ChangeCode),
                 easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-            int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID].ToString());
+            int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID, DataRowVersion.Original].ToString());
 
 
-            // The flag is set on the system row before writing, so the insert or update stores it
-            // as deleted.
+            // The flag is set on a detached copy of the original values before writing, so the
+            // insert or update stores it as deleted.
+            systemDataRow = getOriginalRowCopy(systemDataRow);
             systemDataRow[FIELD_CATEGORYITEMISDELETED] = true;
 
             bool exists = Exists(id);
@@ -445,6 +446,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return userDataTable;
         }
 
+
+        private DataRow getOriginalRowCopy(DataRow deletedRow)
+        {
+            DataRow copyRow = deletedRow.Table.NewRow();
+            foreach (DataColumn column in deletedRow.Table.Columns)
+            {
+                if (column.Expression == "") { copyRow[column] = deletedRow[column, DataRowVersion.Original]; }
+            }
+            return copyRow;
+        }
 
         /// <summary>
         /// Returns the user rows with this id. It returns null when no table comes back or the
