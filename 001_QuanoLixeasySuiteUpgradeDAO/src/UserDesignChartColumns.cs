@@ -225,6 +225,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                     break;
                 case System.Data.DataRowState.Deleted:
+                    systemDataRow.RejectChanges();
                     userDataTable = Delete(userDataTable, systemDataRow);
                     break;
                 case System.Data.DataRowState.Unchanged:
