@@ -284,16 +284,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		{
 			string currentChangeCodeText = System.Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-			if(systemDataRow.RowState != DataRowState.Deleted)
+			DataRowVersion idVersion = (systemDataRow.RowState == DataRowState.Deleted) ? DataRowVersion.Original : DataRowVersion.Default;
+
+			if(systemDataRow.RowState != DataRowState.Deleted || systemDataRow.HasVersion(DataRowVersion.Original))
 			{
 				//get the new id
-				int int_id = Convert.ToInt32(systemDataRow[FIELD_DESIGNCHARTTHREADID].ToString()); 
+				int int_id = Convert.ToInt32(systemDataRow[FIELD_DESIGNCHARTTHREADID, idVersion].ToString()); 
  
 				//get or create a userDAL connection string
 				easySuiteUpgradeDAO_Handler dal = new easySuiteUpgradeDAO_Handler();
 			
 				//delete from the user table
-				string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString() + dal.SQLSCRIPT_END;
+				string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID, idVersion].ToString() + dal.SQLSCRIPT_END;
 				bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
 
 			} 
