@@ -365,7 +365,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
  			string currentChangeCodeText = System.Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
  
 			//get the new id
-			int int_id = Convert.ToInt32(systemDataRow[FIELD_DESIGNCHARTID].ToString()); 
+			int int_id = Convert.ToInt32((systemDataRow.RowState == DataRowState.Deleted ? systemDataRow[FIELD_DESIGNCHARTID, DataRowVersion.Original] : systemDataRow[FIELD_DESIGNCHARTID]).ToString()); 
  
 			//get or create a userDAL connection string
 			easySuiteUpgradeDAO_Handler dal = new easySuiteUpgradeDAO_Handler();
