@@ -154,12 +154,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 if (systemDataTable.Columns.Contains(FIELD_FAVORITETHREADID))
                 {
-                    DataRow[] rows = systemDataTable.Select(FIELD_FAVORITETHREADID + " = " + id);
+                    DataRow[] rows = systemDataTable.Select(FIELD_FAVORITETHREADID + " = " + id, "", DataViewRowState.CurrentRows | DataViewRowState.Deleted);
                     if (rows != null)
                     {
                         if (rows.Length > 0)
                         {
                             systemDataTable = SaveData(systemDataTable, rows[0]);
+                            rows[0].AcceptChanges();
                         }
                     }
                 }
@@ -318,7 +319,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            int currentID = Convert.ToInt32(systemDataRow[FIELD_FAVORITETHREADID].ToString());
+            DataRowVersion version = systemDataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+            int currentID = Convert.ToInt32(systemDataRow[FIELD_FAVORITETHREADID, version].ToString());
 
             easySuiteUpgradeDAO_Handler easySuite = new easySuiteUpgradeDAO_Handler();
             string sqlscript = easySuite.SQLSCRIPT_DELETE + TABLE_NAME + " " + easySuite.SQLSCRIPT_WHERE + FIELD_FAVORITETHREADID + " = " + currentID + easySuite.SQLSCRIPT_END;
