@@ -129,7 +129,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 					// Select builds a filter expression from the id; only the first matching row
 					// is saved, and nothing happens when the table is null, lacks the id column or
 					// has no match.
-					DataRow[] foundDataRow = systemDataTable.Select(FIELD_FAVORITEID + " = " + id);
+					DataRow[] foundDataRow = systemDataTable.Select(FIELD_FAVORITEID + " = " + id, "", DataViewRowState.CurrentRows | DataViewRowState.Deleted);
 					if (foundDataRow != null)
 					{
 						if (foundDataRow.Length > 0)
@@ -294,7 +294,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // Delete reads the id through the row indexer; for a row in the Deleted state that
             // default indexer throws, so the id is read from the row's current version only when
             // it is not yet deleted.
-            Int32 id = Convert.ToInt32(systemDataRow[FIELD_FAVORITEID].ToString());
+            Int32 id = Convert.ToInt32(systemDataRow[FIELD_FAVORITEID, systemDataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default].ToString());
             QuanoLix.easySuite.UpgradeDAO.easySuiteUpgradeDAO_Handler databaseHandler = new QuanoLix.easySuite.UpgradeDAO.easySuiteUpgradeDAO_Handler(); 
 			string deleteScript = databaseHandler.SQLSCRIPT_DELETE + TABLE_NAME + " " + databaseHandler.SQLSCRIPT_WHERE
 									 + FIELD_FAVORITEID + " = " + id + databaseHandler.SQLSCRIPT_END;
