@@ -175,7 +175,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 if (systemDataTable.Columns.Contains(FIELD_INVENTORYTHREADID))
                 {
-                    DataRow[] systemDataRow = systemDataTable.Select(FIELD_INVENTORYTHREADID + " = " + id);
+                    DataRow[] systemDataRow = systemDataTable.Select(FIELD_INVENTORYTHREADID + " = " + id, null, DataViewRowState.CurrentRows | DataViewRowState.Deleted);
                     if (systemDataRow != null)
                     {
                         if (systemDataRow.Length > 0)
@@ -297,8 +297,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 command.Parameters.Add("@" + FIELD_INVENTORYTHREADNOTES, OleDbType.VarWChar).Value = systemDataRow[FIELD_INVENTORYTHREADNOTES].ToString();
 
                 // A failed insert leaves userDataTable unchanged. executeCommand returns false
-                // only for OleDbException, and that result is not checked here.
+                // only for OleDbException, and that result is raised as a DataException here.
                 bool bExecuted = executeCommand(command, handler.UserConnectionString);
+                if (!bExecuted)
+                {
+                    throw new DataException("Insert into " + TABLE_NAME + " failed for " + FIELD_INVENTORYTHREADID + " " + id + ".");
+                }
             }
 
             handler = null;
@@ -381,6 +385,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     command.Parameters.Add("@ORIGINAL_" + FIELD_INVENTORYTHREADID, OleDbType.Integer).Value = id;
 
                     bool bExecuted = executeCommand(command, handler.UserConnectionString);
+                    if (!bExecuted)
+                    {
+                        throw new DataException("Update of " + TABLE_NAME + " failed for " + FIELD_INVENTORYTHREADID + " " + id + ".");
+                    }
                 }
                 else
                 {
@@ -432,7 +440,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-            int id = Convert.ToInt32(systemDataRow[FIELD_INVENTORYTHREADID].ToString());
+            int id = Convert.ToInt32(systemDataRow[FIELD_INVENTORYTHREADID, systemDataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString());
 
             easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
