@@ -311,19 +311,27 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            int id = Convert.ToInt32(systemDataRow[FIELD_MANUFACTURERID].ToString());
-            // Writing to a row in the Deleted state throws DeletedRowInaccessibleException.
-            // Reading its current values at the line above throws the same way, so this path
-            // requires a row whose current values are still readable.
-            systemDataRow[FIELD_MANUFACTURERISDELETED] = true;
+            // A row in the Deleted state has no readable or writable current values, so its
+            // original values are copied into a detached row that carries the deleted flag.
+            DataRow workingDataRow = systemDataRow;
+            if (systemDataRow.RowState == DataRowState.Deleted)
+            {
+                workingDataRow = systemDataRow.Table.NewRow();
+                foreach (DataColumn column in systemDataRow.Table.Columns)
+                {
+                    workingDataRow[column] = systemDataRow[column, DataRowVersion.Original];
+                }
+            }
+            int id = Convert.ToInt32(workingDataRow[FIELD_MANUFACTURERID].ToString());
+            workingDataRow[FIELD_MANUFACTURERISDELETED] = true;
             bool dataExists = Exists(id);
             if (dataExists == false)
             {
-                userDataTable = Create(userDataTable, systemDataRow, currentChangeCodeText);
+                userDataTable = Create(userDataTable, workingDataRow, currentChangeCodeText);
             }
             else
             {
-                userDataTable = Update(userDataTable, systemDataRow, currentChangeCodeText);
+                userDataTable = Update(userDataTable, workingDataRow, currentChangeCodeText);
             }
             return userDataTable;
         }
