@@ -15,6 +15,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
         // global data table
         public DataTable currentDataTable;
 
+        // cleared by Save when any script fails to execute
+        private bool saveSucceeded = true;
+
         //Field constants
         public readonly string TABLE_NAME = "USER";
         public readonly string PLURAL_TABLE_NAME = "USERS";
@@ -116,6 +119,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         // Save data to the database
         public bool Save(DataTable systemDataTable)
         {
+            saveSucceeded = true;
             easySuiteUpgradeDAO_Handler easySuiteFunctions = new easySuiteUpgradeDAO_Handler();
 
             string mainSelectScript = getMainSelectScript();
@@ -142,7 +146,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             easySuiteFunctions = null;
             userDataTable = null;
 
-            return true;
+            return saveSucceeded;
         }
 
         /// <summary>
@@ -267,6 +271,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                                         + "') " + easySuiteFunctions.SQLSCRIPT_END;
 
             bool scriptResult = easySuiteFunctions.ExecuteScript(scriptToRun, easySuiteFunctions.UserConnectionString);
+            if (!scriptResult) { saveSucceeded = false; }
 
             easySuiteFunctions = null;
 
@@ -320,6 +325,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                         + FIELD_USERCOMPUTERNAME + " = '" + easySuiteFunctions.ConvertSpecialCharacters(systemDataRow[FIELD_USERCOMPUTERNAME].ToString(), useApostrophe: true) + "' " + easySuiteFunctions.SQLSCRIPT_WHERE + FIELD_USERNAME + " = '" + easySuiteFunctions.ConvertSpecialCharacters(name, useApostrophe: true) + "' " + easySuiteFunctions.SQLSCRIPT_END;
 
                 bool scriptResult = easySuiteFunctions.ExecuteScript(scriptToRun, easySuiteFunctions.UserConnectionString);
+                if (!scriptResult) { saveSucceeded = false; }
             }
 
             easySuiteFunctions = null;
@@ -336,7 +342,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string currentChangeCodeText =
                 Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-            string name = systemDataRow[FIELD_USERNAME].ToString();
+            string name = systemDataRow[FIELD_USERNAME, DataRowVersion.Original].ToString();
 
             easySuiteUpgradeDAO_Handler easySuiteFunctions = new easySuiteUpgradeDAO_Handler();
 
@@ -345,6 +351,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     + easySuiteFunctions.SQLSCRIPT_WHERE + FIELD_USERNAME + " = '" + easySuiteFunctions.ConvertSpecialCharacters(name, useApostrophe: true) + "' " + easySuiteFunctions.SQLSCRIPT_END;
 
             bool scriptResult = easySuiteFunctions.ExecuteScript(scriptToRun, easySuiteFunctions.UserConnectionString);
+            if (!scriptResult) { saveSucceeded = false; }
 
             return userDataTable;
         }
