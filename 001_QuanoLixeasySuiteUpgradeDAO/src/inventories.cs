@@ -69,7 +69,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
          // name.
          script += (name ?? string.Empty).Replace("'", "''");
          script += "'";
-         DataTable originalDataTable = daoHandler.GetSystemDataTable(script, TABLE_NAME);
+         DataTable originalDataTable = daoHandler.GetUserDataTable(script, TABLE_NAME);
          originalDataTable.TableName = TABLE_NAME;
          currentDataTable = originalDataTable;
          daoHandler = null;
@@ -312,8 +312,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
          bool success = false;
          easySuiteUpgradeDAO_Handler daoHandler = new easySuiteUpgradeDAO_Handler();
 
-         // When the id is not present, the entry is added under a generated id, found again by
-         // name, and then given the requested id.
+         // When the id is not present, the entry is added under a generated id, taken as the
+         // last row of the table, and then given the requested id.
          DataRow row = Find(id);
          if (row == null)
          {
@@ -323,8 +323,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                             lastupdated, 
                             notes,
                             sort);
-            // The lookup goes by name because the generated id is not returned by Add.
-            row = Find(name);
+            // Add appends the new row, so it is the last row of the table.
+            row = success ? currentDataTable.Rows[currentDataTable.Rows.Count - 1] : null;
             if (success)
                success = daoHandler.SetField(currentDataTable, row, this.FIELD_INVENTORYID, id);
          }
