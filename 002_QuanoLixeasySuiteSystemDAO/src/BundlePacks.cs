@@ -135,10 +135,10 @@ namespace QuanoLix.easySuite.SystemDAO
         {
             System.Data.DataRow currentDataRow = null;
 
-            // Only with no cached table is the database read, and then only for this id.
+            // Only with no cached table is the database read, and then the full table is loaded.
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             System.Data.DataRow[] resultDataRows;
@@ -173,8 +173,8 @@ namespace QuanoLix.easySuite.SystemDAO
             }
 
             System.Data.DataRow[] resultDataRows;
-            // The name goes into the filter unescaped here.
-            resultDataRows = this.currentDataTable.Select(FIELD_BUNDLEPACKNAME + " = '" + name + "'");
+            // Each single quote in the name is doubled so it stays one filter literal.
+            resultDataRows = this.currentDataTable.Select(FIELD_BUNDLEPACKNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
 
             // Second try with the name as FormatStringForSave renders it, for rows stored in that
             // form.
