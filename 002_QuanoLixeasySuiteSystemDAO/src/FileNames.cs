@@ -108,11 +108,11 @@ namespace QuanoLix.easySuite.SystemDAO
 		{
 			DataRow dataRow = null;
             
-			// With no cached table, only the single matching row is loaded; that one-row table
-			// then stays cached for later Find calls, including calls with other ids.
+			// With no cached table, the whole list is loaded; that table then stays cached for
+			// later Find calls, including calls with other ids.
 			if (currentDataTable == null)
 			{
-				currentDataTable = Load(id);
+				currentDataTable = Load();
 			}
 
 			// Convert to Int32 makes the filter compare numbers even when the column was read as
@@ -148,14 +148,14 @@ namespace QuanoLix.easySuite.SystemDAO
 
 			if (currentDataTable == null)
 			{
-				// With no cached table, only rows with this name are loaded and then stay cached
+				// With no cached table, the whole list is loaded and then stays cached
 				// for later lookups.
-				currentDataTable = Load(name);
+				currentDataTable = Load();
 			}
 
-			// The name goes into the filter expression unchanged, so the first attempt matches the
-			// stored text exactly.
-			DataRow[] dataRows = currentDataTable.Select(FIELD_FILENAMENAME + " = '" + name + "'");
+			// Single quotes in the name are doubled for the filter expression, so the first attempt
+			// matches the stored text exactly.
+			DataRow[] dataRows = currentDataTable.Select(FIELD_FILENAMENAME + " = '" + (name == null ? null : name.Replace("'", "''")) + "'");
 
 			// When the plain name finds nothing, a second attempt uses FormatStringForSave, so
 			// names stored in their saved form are still found.
