@@ -171,8 +171,8 @@ namespace QuanoLix.easySuite.SystemDAO
             }
 
             System.Data.DataRow[] resultDataRows;
-            // The name goes into the filter unescaped here.
-            resultDataRows = this.currentDataTable.Select(FIELD_MODULEPACKNAME + " = '" + name + "'");
+            // Single quotes in the name are doubled so it stays one filter literal.
+            resultDataRows = this.currentDataTable.Select(FIELD_MODULEPACKNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
 
             // Second try with the name as FormatStringForSave renders it, for rows stored in that
             // form.
