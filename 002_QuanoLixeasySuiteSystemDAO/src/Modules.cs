@@ -8,7 +8,8 @@ namespace QuanoLix.easySuite.SystemDAO
 {
     /// <summary>
     /// Reads modules from the system database; the last table loaded or passed in is kept in
-    /// currentDataTable and reused by every Find overload, including FindByModulePack.
+    /// currentDataTable and reused by every Find overload; FindByModulePack reloads it when it
+    /// came from a load by id or name.
     /// </summary>
     public class Modules
     {
@@ -37,6 +38,8 @@ namespace QuanoLix.easySuite.SystemDAO
         /// or name limits later searches to those rows.
         /// </summary>
         public System.Data.DataTable currentDataTable;
+
+        private System.Data.DataTable partialDataTable;
         #endregion
 
         #endregion
@@ -108,6 +111,7 @@ namespace QuanoLix.easySuite.SystemDAO
             currentSQLHander = null;
 
             this.currentDataTable = currentDataTable;
+            this.partialDataTable = currentDataTable;
 
             return currentDataTable;
         }
@@ -142,6 +146,7 @@ namespace QuanoLix.easySuite.SystemDAO
             currentSQLHander = null;
 
             this.currentDataTable = currentDataTable;
+            this.partialDataTable = currentDataTable;
 
             return currentDataTable;
         }
@@ -204,8 +209,8 @@ namespace QuanoLix.easySuite.SystemDAO
             }
 
             System.Data.DataRow[] resultDataRows;
-            // The name goes into the filter unescaped here.
-            resultDataRows = this.currentDataTable.Select(FIELD_MODULENAME + " = '" + name + "'");
+            // Single quotes in the name are doubled so it stays one filter literal.
+            resultDataRows = this.currentDataTable.Select(FIELD_MODULENAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
 
             // Second try with the name as FormatStringForSave renders it, for rows stored in that
             // form.
@@ -270,10 +275,10 @@ namespace QuanoLix.easySuite.SystemDAO
         /// </summary>
         public System.Data.DataRow[] FindByModulePack(int modulepackid)
         {
-            if (currentDataTable == null)
+            if (currentDataTable == null || currentDataTable == partialDataTable)
             {
-                // A table already cached from a load by id or name holds at most those rows, so
-                // modules of the pack outside it are not returned.
+                // A table cached from a load by id or name holds at most those rows, so the full
+                // table is loaded instead.
                 currentDataTable = Load();
             }
 
