@@ -105,11 +105,10 @@ namespace QuanoLix.easySuite.SystemDAO
 		{
 			DataRow dataRow = null;
             
-			// Only the matching row is loaded here, and that one-row table stays cached for every
-			// later Find.
+			// The full list is loaded here, and that table stays cached for every later Find.
 			if (currentDataTable == null)
 			{
-				currentDataTable = Load(id);
+				currentDataTable = Load();
 			}
 
 			// The Convert makes the comparison numeric whatever type the id column arrived as.
@@ -141,14 +140,14 @@ namespace QuanoLix.easySuite.SystemDAO
 		{
 			DataRow dataRow = null;
 
-			// Loads only the rows with this name, which then remain the cached table.
+			// Loads the full list, which then remains the cached table.
 			if (currentDataTable == null)
 			{
-				currentDataTable = Load(name);
+				currentDataTable = Load();
 			}
 
 			// The first attempt matches the name exactly as given.
-			DataRow[] dataRows = currentDataTable.Select(FIELD_WEBSITEURLNAME + " = '" + name + "'");
+			DataRow[] dataRows = currentDataTable.Select(FIELD_WEBSITEURLNAME + " = '" + (name == null ? null : name.Replace("'", "''")) + "'");
 
 			// Retries with the saved form of the name from FormatStringForSave before giving up
 			// and returning null.
