@@ -54,7 +54,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
                 if (buttonNext != null)
                 {
-                    if (buttonNext.Text == buttonText_Finish) { this.Close(); }
+                    if (buttonNext.Text == buttonText_Finish) { this.Close(); return; }
                     else
                     {
                         String downloadUpgradeWebsitePage = GetWebsite_DownloadUpgrade();
@@ -109,7 +109,8 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
                 this.Refresh();
 
-                OpenUnzipFile(currentFormType, IUpgradeWizard.UpgradeWizardFormType.None);
+                if (bool_success || !bool_download)
+                    OpenUnzipFile(currentFormType, IUpgradeWizard.UpgradeWizardFormType.None);
             }
             catch (System.Net.WebException ex)
             {
@@ -244,7 +245,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
             downloader.Download(downloadUpgradeWebsitePage, defaultDownloadFolderName);
 
-            bool_success = true;
+            bool_success = !isCancelling;
 
             return bool_success;
         }
