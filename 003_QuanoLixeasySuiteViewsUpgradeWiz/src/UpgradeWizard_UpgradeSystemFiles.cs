@@ -43,11 +43,11 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
             if (upgradeManager != null)
             {
                 bool_success = upgradeManager.UpgradeSystemDirectories();
-                bool_success = upgradeManager.UpgradeSystemFiles();
-                bool_success = upgradeManager.RegisterSystemFiles();
-                bool_success = upgradeManager.UpgradeSystemDataFiles();
-                bool_success = upgradeManager.UpgradeSystemImageFiles();
-                bool_success = upgradeManager.DeleteSystemFiles();
+                bool_success &= upgradeManager.UpgradeSystemFiles();
+                bool_success &= upgradeManager.RegisterSystemFiles();
+                bool_success &= upgradeManager.UpgradeSystemDataFiles();
+                bool_success &= upgradeManager.UpgradeSystemImageFiles();
+                bool_success &= upgradeManager.DeleteSystemFiles();
             }
 
             if (bool_success)
