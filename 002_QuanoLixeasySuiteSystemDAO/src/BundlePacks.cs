@@ -169,7 +169,7 @@ namespace QuanoLix.easySuite.SystemDAO
 
             if (currentDataTable == null)
             {
-                currentDataTable = Load(name);
+                currentDataTable = Load();
             }
 
             System.Data.DataRow[] resultDataRows;
