@@ -171,10 +171,10 @@ namespace QuanoLix.easySuite.SystemDAO
         {
             System.Data.DataRow currentDataRow = null;
 
-            // Only with no cached table is the database read, and then only for this id.
+            // Only with no cached table is the database read, and then the full table is loaded.
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             System.Data.DataRow[] resultDataRows;
@@ -205,7 +205,7 @@ namespace QuanoLix.easySuite.SystemDAO
 
             if (currentDataTable == null)
             {
-                currentDataTable = Load(name);
+                currentDataTable = Load();
             }
 
             System.Data.DataRow[] resultDataRows;
