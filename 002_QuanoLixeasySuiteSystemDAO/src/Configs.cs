@@ -133,11 +133,10 @@ namespace QuanoLix.easySuite.SystemDAO
 		{
 			DataRow dataRow = null;
             
-			// Loads only the row with this key id; that table then stays cached for every later
-			// Find.
+			// Loads the whole table; that table then stays cached for every later Find.
 			if (currentDataTable == null)
 			{
-				currentDataTable = Load(id);
+				currentDataTable = Load();
 			}
 
 			// The Convert makes the key id compare as a number, whatever type the column has.
@@ -171,11 +170,11 @@ namespace QuanoLix.easySuite.SystemDAO
 
 			if (currentDataTable == null)
 			{
-				// Loads only rows with this key name, and that table then stays cached.
-				currentDataTable = Load(name);
+				// Loads the whole table, and that table then stays cached.
+				currentDataTable = Load();
 			}
 
-			DataRow[] dataRows = currentDataTable.Select(FIELD_KEYNAME + " = '" + name + "'");
+			DataRow[] dataRows = currentDataTable.Select(FIELD_KEYNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
 
 			// When the exact name finds nothing, the name is tried again in its
 			// FormatStringForSave form.
