@@ -80,6 +80,27 @@ namespace UpgradeTests
 		}
 
 		[Fact]
+		public void AFailedSystemFilePartEndsOnTheProblemPageThoughTheLastPartSucceeds()
+		{
+			// The system database is copied into DataDirectory under the program folder; this one is missing.
+			Registry.LocalMachine.CreateSubKey(Config_System.SUBKEY_EOS).SetValue("DataDirectory", "Data/");
+			try
+			{
+				using (WizardRun run = new WizardRun())
+				{
+					run.Do(f => f.upgradeWizard.OpenUpgradeSystemFiles());
+					run.Do(f => f.buttonNext.PerformClick());
+					Assert.IsType<UpgradeWizard_Problem>(run.Page);
+					Assert.Equal("There was a problem updating your system files.", run.Do(f => f.labelCurrentProcess.Text));
+				}
+			}
+			finally
+			{
+				Registry.LocalMachine.CreateSubKey(Config_System.SUBKEY_EOS).DeleteValue("DataDirectory");
+			}
+		}
+
+		[Fact]
 		public void UserDataStepAddsTheNewTablesAndKeepsTheUserChanges()
 		{
 			using (WizardRun run = new WizardRun())
