@@ -108,15 +108,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Finds a chart type by id. If there is no working table, only that id is loaded and kept
-        /// as the working table. It returns null when the id column is absent or nothing matches.
+        /// Finds a chart type by id. If there is no working table, all chart types are loaded as the
+        /// working table. It returns null when the id column is absent or nothing matches.
         /// </summary>
         public DataRow Find(int id)
         {
             DataRow row = null;
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_CHARTTYPEID))
@@ -143,14 +143,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Finds by exact name. The fallback load narrows the working table to that name.
+        /// Finds by exact name. The fallback load fills the working table with all chart types.
         /// </summary>
         public DataRow Find(string name)
         {
             DataRow row = null;
             if (currentDataTable == null)
             {
-                currentDataTable = Load(name);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_CHARTTYPENAME))
