@@ -142,9 +142,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		{
 			DataRow row = null;
 
-         // With no table loaded, only the row with this id is loaded.
+         // With no table loaded, every inventory is loaded first.
          if (currentDataTable == null)
-				currentDataTable = Load(id);
+				currentDataTable = Load();
 
          // The match uses Convert to Int32 so it works whether the id column holds numbers or
          // text.
@@ -244,7 +244,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			DataRow row = currentDataTable.NewRow();
          if (currentDataTable.Columns.Contains(FIELD_INVENTORYID))
          {
-            row[FIELD_INVENTORYID] = GetNextID(currentDataTable);
+            row[FIELD_INVENTORYID] = Math.Max(GetNextID(currentDataTable), GetNextID(new easySuiteUpgradeDAO_Handler().GetUserDataTable(getMainSelectScript(), TABLE_NAME)));
 			}
 
          if (currentDataTable.Columns.Contains(FIELD_INVENTORYNAME))
