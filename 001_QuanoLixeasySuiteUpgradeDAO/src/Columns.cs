@@ -205,9 +205,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow myDataRow = null;
 
-            // A null table is loaded with just this id, which replaces currentDataTable. Later
-            // calls that depend on currentDataTable then see only that row.
-            if (currentDataTable == null) { currentDataTable = Load(id); }
+            // A null table is loaded with all columns, which replaces currentDataTable.
+            if (currentDataTable == null) { currentDataTable = Load(); }
             if (currentDataTable.Columns.Contains(FIELD_COLUMNID) == true)
             {
                 // COLUMNID is converted to Int32 inside the filter so the match does not depend on
@@ -233,13 +232,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow myDataRow = null;
 
-            if (currentDataTable == null) { currentDataTable = Load(name); }
+            if (currentDataTable == null) { currentDataTable = Load(); }
             if (currentDataTable.Columns.Contains(FIELD_COLUMNMAPPINGNAME) == true)
             {
-                // Name is quoted as given here, while Load(string) passes it through
-                // FormatStringForSave. A name with a quote character may therefore match
-                // differently in the two places.
-                DataRow[] myDataRows = currentDataTable.Select(FIELD_COLUMNMAPPINGNAME + " = '" + name + "'");
+                // Single quotes in the name are doubled so it stays one filter literal.
+                DataRow[] myDataRows = currentDataTable.Select(FIELD_COLUMNMAPPINGNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
                 if (myDataRows.Length > 0)
                 {
                     myDataRow = myDataRows[0];
@@ -259,14 +256,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow myDataRow = null;
 
-            // When the table is null, it is loaded by mapping name only. The chart type filter
-            // below is then applied to that loaded set.
-            if (currentDataTable == null) { currentDataTable = Load(name); }
+            // When the table is null, all columns are loaded. The chart type filter below is then
+            // applied to that loaded set.
+            if (currentDataTable == null) { currentDataTable = Load(); }
             if (currentDataTable.Columns.Contains(FIELD_COLUMNCHARTTYPEID) == true && currentDataTable.Columns.Contains(FIELD_COLUMNMAPPINGNAME) == true)
             {
                 // Both conditions must hold: the chart type id is compared as Int32 and the
                 // mapping name must be equal. Tables missing either column always give null.
-                DataRow[] myDataRows = currentDataTable.Select("Convert(" + FIELD_COLUMNCHARTTYPEID + ", 'System.Int32') = " + charttypeid + " and " + FIELD_COLUMNMAPPINGNAME + " = '" + name + "'");
+                DataRow[] myDataRows = currentDataTable.Select("Convert(" + FIELD_COLUMNCHARTTYPEID + ", 'System.Int32') = " + charttypeid + " and " + FIELD_COLUMNMAPPINGNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'");
                 if (myDataRows.Length > 0)
                 {
                     myDataRow = myDataRows[0];
