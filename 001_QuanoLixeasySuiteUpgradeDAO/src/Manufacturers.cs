@@ -164,8 +164,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// When no table is loaded, only the rows for this id are loaded. Later lookups for other
-        /// ids on the same instance then search that narrow table.
+        /// When no table is loaded, all manufacturers are loaded, so later lookups on the same
+        /// instance search the full table.
         /// </summary>
         public DataRow Find(
            int id)
@@ -174,7 +174,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(id);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(this.FIELD_MANUFACTURERID))
@@ -205,7 +205,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Unlike Find(int), this loads the full table when none is present.
+        /// Like Find(int), this loads the full table when none is present.
         /// </summary>
         public DataRow Find(
             string name)
