@@ -144,9 +144,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			// If the FAVORITEID column is missing, the result is null and no exception is raised.
 			if (currentDataTable == null)
 			{
-				// With no table loaded, only the row with this id is fetched. Later calls then
-				// work on that one-row table.
-				currentDataTable = Load(id);
+				// With no table loaded, all favourites are fetched, so later calls work on the full
+				// table.
+				currentDataTable = Load();
 			}
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITEID))
 			{
@@ -220,7 +220,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			DataRow newRow = currentDataTable.NewRow();
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITEID))
 			{
-				newRow[FIELD_FAVORITEID] = GetNextID(currentDataTable);
+				newRow[FIELD_FAVORITEID] = Math.Max(GetNextID(currentDataTable), GetNextID(new easySuiteUpgradeDAO_Handler().GetUserDataTable(getMainSelectScript(), TABLE_NAME)));
 			}
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITENAME))
 			{
