@@ -86,11 +86,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow dataRow = null;
 
-            // Only when no table is held does this fetch the single row by ID. A table loaded
+            // Only when no table is held does this fetch all rows. A table loaded
             // earlier, full or filtered, is searched as is, so a row missing from it yields null.
             if (currentDataTable == null)
             {
-                currentDataTable = this.Load(id);
+                currentDataTable = this.Load();
             }
 
 
@@ -122,7 +122,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // Same as the ID lookup: a table already held is never reloaded for the name.
             if (currentDataTable == null)
             {
-                currentDataTable = this.Load(name);
+                currentDataTable = this.Load();
             }
 
             if (currentDataTable != null)
