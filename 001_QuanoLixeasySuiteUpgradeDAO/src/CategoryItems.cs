@@ -242,15 +242,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Finds a row by id in the working table. If there is no table yet, only that id is
-        /// loaded, and that narrowed table then becomes the working table for later calls.
+        /// Finds a row by id in the working table. If there is no table yet, every item is
+        /// loaded, and that table then becomes the working table for later calls.
         /// </summary>
         public DataRow Find(int id)
         {
             DataRow row = null;
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             // A table without the id column yields null rather than an exception.
@@ -278,15 +278,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Same as Find(int), but matches on the exact name. The fallback load narrows the working
-        /// table to that name.
+        /// Same as Find(int), but matches on the exact name.
         /// </summary>
         public DataRow Find(string name)
         {
             DataRow row = null;
             if (currentDataTable == null)
             {
-                currentDataTable = Load(name);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_CATEGORYITEMNAME))
