@@ -1061,7 +1061,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (currentDataTable == null)
             {
-                currentDataTable = Load(name);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_THREADNAME))
