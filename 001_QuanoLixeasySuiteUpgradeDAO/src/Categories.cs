@@ -208,8 +208,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Returns the first row with this id, or null. When no table is loaded, it loads by id,
-        /// which includes the user category merge.
+        /// Returns the first row with this id, or null. When no table is loaded, it loads all
+        /// categories, which includes the user category merge.
         /// </summary>
         public DataRow Find(int id)
         {
@@ -217,7 +217,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(id);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(FIELD_CATEGORYID))
@@ -246,7 +246,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(name);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(FIELD_CATEGORYNAME))
