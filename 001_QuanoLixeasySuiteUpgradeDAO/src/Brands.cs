@@ -552,11 +552,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow targetRow = null;
 
-            // With no table loaded, only the requested ID is read from the database, so
-            // currentDataTable then holds at most that one brand.
+            // With no table loaded, all brands are read from the database.
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_BRANDID))
