@@ -414,9 +414,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow[] result = null;
 
-            // A load by id happens only when no table is held. A table that is already held is
+            // A full load happens only when no table is held. A table that is already held is
             // searched even if it came from a different filter.
-            if (currentDataTable == null) { currentDataTable = Load(id); }
+            if (currentDataTable == null) { currentDataTable = Load(); }
 
             if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADID))
             {
