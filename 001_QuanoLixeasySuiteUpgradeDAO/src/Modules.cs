@@ -109,8 +109,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// When no table is loaded, only this id is loaded. The instance then keeps that narrow
-        /// table for later lookups.
+        /// When no table is loaded, all modules are loaded. The instance then keeps that table
+        /// for later lookups.
         /// </summary>
         public DataRow Find(
            int id)
@@ -119,7 +119,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(id);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(this.FIELD_MODULEID))
@@ -148,7 +148,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// When no table is loaded, only rows with this name are loaded. The first match is
+        /// When no table is loaded, all modules are loaded. The first match is
         /// returned, or null when nothing matches.
         /// </summary>
         public DataRow Find(
@@ -158,7 +158,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (this.currentDataTable == null)
             {
-                this.currentDataTable = this.Load(name);
+                this.currentDataTable = this.Load();
             }
 
             if (this.currentDataTable.Columns.Contains(this.FIELD_MODULENAME))
