@@ -329,9 +329,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             // if the table isn't filled yet, call Load
             if (this.currentDataTable == null) {
-                // A lazy load fetches only this id. Afterwards currentDataTable holds just that
-                // record, not the whole list.
-                this.currentDataTable = Load(id);
+                // A lazy load fetches the whole list.
+                this.currentDataTable = Load();
             }
 
             // then it should be filled
