@@ -127,7 +127,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // Lazy load only when no table is held; a table loaded earlier is searched as is, even
             // if it was filtered to other rows.
             if (currentDataTable == null)
-            { currentDataTable = Load(id); }
+            { currentDataTable = Load(); }
 
             DataColumnCollection dataColumns = currentDataTable.Columns;
             if (dataColumns.Contains(FIELD_KEYID))
@@ -155,7 +155,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow row = null;
             if (currentDataTable == null)
-            { currentDataTable = Load(name); }
+            { currentDataTable = Load(); }
 
             DataColumnCollection dataColumns = currentDataTable.Columns;
             if (dataColumns.Contains(FIELD_KEYNAME))
@@ -275,7 +275,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // Each column is set only if present, so partial tables built elsewhere still
                 // accept the row.
                 if (currentDataTable.Columns.Contains(FIELD_KEYID))
-                { newRow[FIELD_KEYID] = GetNextID(currentDataTable); }
+                { newRow[FIELD_KEYID] = System.Math.Max(GetNextID(currentDataTable), GetNextID(new easySuiteUpgradeDAO().GetUserDataTable(getMainSelectScript(), TABLE_NAME))); }
                 if (currentDataTable.Columns.Contains(FIELD_MODULEID))
                 { newRow[FIELD_MODULEID] = moduleid; }
                 if (currentDataTable.Columns.Contains(FIELD_KEYNAME))
