@@ -356,7 +356,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (chartXML != "")
             {
                 XmlDocument doc = new XmlDocument();
-                doc.LoadXml(chartXML);
+                try
+                {
+                    doc.LoadXml(chartXML);
+                }
+                catch (Exception)
+                {
+                    chartXML = repairXML(chartXML);
+                    doc.LoadXml(chartXML);
+                }
                 XmlNodeList nodeList = doc.SelectNodes("//" + NODE_NAME);
 
                 // Space stores in the .ptn file
