@@ -243,8 +243,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			if (chartXML != "")
 			{
 				XmlDocument xmlDocument = new XmlDocument();
-				// No repair is attempted here, so markup that fails to parse throws out of Save.
-				xmlDocument.LoadXml(chartXML);
+				try
+				{
+					xmlDocument.LoadXml(chartXML);
+				}
+				catch (Exception)
+				{
+					chartXML = repairXML(chartXML);
+					xmlDocument.LoadXml(chartXML);
+				}
 				XmlNodeList xmlNodeList = xmlDocument.SelectNodes("//" + NODE_NAME);	// all children
 				string newChartColumns = getXML();
 				// If there are no COLUMN nodes yet, the column block is spliced in as text just
@@ -314,7 +321,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			xmlString += ("<" + PLURAL_NODE_NAME + "> ");
 			foreach (DataRow dataRow in currentDataTable.Rows)
 			{
-				if (!easySuiteUpgradeDAO_Handler.ConvertStringToBoolean(dataRow[FIELD_COLUMNISDELETED].ToString()))
+				if (dataRow.RowState != DataRowState.Deleted && !easySuiteUpgradeDAO_Handler.ConvertStringToBoolean(dataRow[FIELD_COLUMNISDELETED].ToString()))
 				{
 					if (Convert.ToInt32(dataRow[FIELD_COLUMNID].ToString()) != 0)
 					{
@@ -380,9 +387,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			}
 			if (currentDataTable.Columns.Contains(FIELD_COLUMNMAPPINGNAME))
 			{
-				// The name is placed inside quotes as given, so an apostrophe in it changes the
-				// filter expression.
-				DataRow[] dataRows = currentDataTable.Select(FIELD_COLUMNMAPPINGNAME + " = '" + name + "'");
+				// Single quotes in the name are doubled so it stays one filter literal.
+				DataRow[] dataRows = currentDataTable.Select(FIELD_COLUMNMAPPINGNAME + " = '" + (name ?? "").Replace("'", "''") + "'");
 				if (dataRows.Length > 0)
 				{
 					dataRow = dataRows[0];
@@ -409,7 +415,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			if (currentDataTable.Columns.Contains(FIELD_COLUMNCHARTINDEX) && currentDataTable.Columns.Contains(FIELD_COLUMNMAPPINGNAME))
 			{
 				DataRow[] dataRows = currentDataTable.Select("Convert(" + FIELD_COLUMNCHARTINDEX + ", 'System.Int32') = " + chartindex 
-					+ " and " + FIELD_COLUMNMAPPINGNAME + " = '" + name + "'");
+					+ " and " + FIELD_COLUMNMAPPINGNAME + " = '" + (name ?? "").Replace("'", "''") + "'");
 				if (dataRows.Length > 0)
 				{
 					dataRow = dataRows[0];
