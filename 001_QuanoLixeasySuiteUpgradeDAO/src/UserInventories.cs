@@ -178,12 +178,13 @@ namespace QuanoLix.easySuite.UpgradeDAO {
                 // Select.
                 if (systemDataTable.Columns.Contains(FIELD_INVENTORYID)) {
                     // The ID is an int, so it is placed unquoted in the filter expression.
-                    DataRow[] systemDataRows = systemDataTable.Select(FIELD_INVENTORYID + " = " + id);
+                    DataRow[] systemDataRows = systemDataTable.Select(FIELD_INVENTORYID + " = " + id, "", DataViewRowState.CurrentRows | DataViewRowState.Deleted);
                     if (systemDataRows != null) {
                         if (systemDataRows.Length != 0) {
                             // Only the first matching row is saved. If several rows share this ID,
                             // the rest are left with their pending changes.
                             systemDataTable = SaveData(systemDataTable, systemDataRows[0]);
+                            systemDataRows[0].AcceptChanges();
                         }
                     }
                 }
@@ -403,7 +404,7 @@ namespace QuanoLix.easySuite.UpgradeDAO {
 
             //Local Variables
             string crudText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            int curINVENTORYID = Convert.ToInt32(systemDataRow[FIELD_INVENTORYID].ToString());
+            int curINVENTORYID = Convert.ToInt32(systemDataRow[FIELD_INVENTORYID, systemDataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default].ToString());
 
             //Process
             easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
