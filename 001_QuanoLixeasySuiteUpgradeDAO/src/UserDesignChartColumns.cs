@@ -154,7 +154,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 if (systemDataTable.Columns.Contains(FIELD_COLUMNID) == true)
                 {
-                    System.Data.DataRow[] systemDataRow = systemDataTable.Select(FIELD_COLUMNID + " = " + id);
+                    System.Data.DataRow[] systemDataRow = systemDataTable.Select(FIELD_COLUMNID + " = " + id, "", System.Data.DataViewRowState.CurrentRows | System.Data.DataViewRowState.Deleted);
 
                     if (systemDataRow != null)
                     {
