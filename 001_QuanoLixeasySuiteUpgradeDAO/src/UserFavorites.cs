@@ -135,6 +135,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						if (foundDataRow.Length > 0)
 						{
 							systemDataTable = this.SaveData(systemDataTable, foundDataRow[0]);
+							foundDataRow[0].AcceptChanges();
 						}
 					}
 				}
