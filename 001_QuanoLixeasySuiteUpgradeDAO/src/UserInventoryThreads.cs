@@ -181,6 +181,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         if (systemDataRow.Length > 0)
                         {
                             systemDataTable = SaveData(systemDataTable, systemDataRow[0]);
+                            systemDataRow[0].AcceptChanges();
                         }
                     }
                 }
