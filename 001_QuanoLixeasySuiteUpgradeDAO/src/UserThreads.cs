@@ -650,6 +650,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
+            systemDataRow.RejectChanges();
             int id = Convert.ToInt32(systemDataRow[FIELD_THREADID].ToString());
 
             // Deletion is stored as a flag on the row. The row is then written through Create or
@@ -665,6 +666,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 userDataTable = Update(userDataTable, systemDataRow, currentChangeCodeText);
             }
+            systemDataRow.Delete();
 
             return userDataTable;
         }
