@@ -20,6 +20,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_MANUFACTURERWEBSITEURL = "MANUFACTURERWEBSITEURL";
         public readonly string FIELD_MANUFACTURERISDELETED = "MANUFACTURERISDELETED";
         public readonly string FIELD_CHANGECODE = "CHANGECODE";
+        private bool saveFailed;
         //USER INTERFACE PROCEDURES
         //---------------------------
         public UserManufacturers()
@@ -99,14 +100,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
         /// <summary>
         /// Pushes every Added, Modified or Deleted row of the system table to the user database,
-        /// one script per row. Unchanged rows fall through SaveData untouched. Always returns true,
-        /// whatever ExecuteScript reported.
+        /// one script per row. Unchanged rows fall through SaveData untouched. Returns false when
+        /// any write fails.
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
             easySuiteUpgradeDAO_Handler myDAOHandler = new easySuiteUpgradeDAO_Handler();
             string selectScript = getMainSelectScript();
             DataTable userDataTable = myDAOHandler.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
             if (systemDataTable != null)
             {
                 foreach (DataRow systemDataRow in systemDataTable.Rows)
@@ -122,7 +124,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             myDAOHandler = null;
             userDataTable = null;
-            return true;
+            return !saveFailed;
         }
         /// <summary>
         /// Saves only the first system row whose MANUFACTURERID equals id. If the table lacks that
@@ -251,6 +253,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     strIsDeleted + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                     "'" + currentChangeCodeText + "') " + myDAOHandler.SQLSCRIPT_END;
                 bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+                if (!rowSaved) { saveFailed = true; }
             }
             myDAOHandler = null;
             myCommonFormatFunctions = null;
@@ -299,6 +302,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     FIELD_MANUFACTURERISDELETED + " = " + strIsDeleted + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                     FIELD_CHANGECODE + " = '" + currentChangeCodeText + "' " + myDAOHandler.SQLSCRIPT_WHERE + FIELD_MANUFACTURERID + " = " + id + myDAOHandler.SQLSCRIPT_END;
                 bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+                if (!rowSaved) { saveFailed = true; }
             }
             myDAOHandler = null;
             myCommonFormatFunctions = null;
