@@ -19,6 +19,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_CATEGORYPARENTID = "CATEGORYPARENTID";
         public readonly string FIELD_CATEGORYISDELETED = "CATEGORYISDELETED";
         public readonly string FIELD_CHANGECODE = "CHANGECODE";
+        private bool saveFailed;
 
         public UserCategories()
         {
@@ -146,6 +147,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string sql = getMainSelectScript();
 
             DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            saveFailed = false;
 
             if (systemDataTable != null)
             {
@@ -163,7 +165,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             custom = null;
             userDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
 
         /// <summary>
@@ -293,6 +295,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     + custom.SQLSCRIPT_END;
 
                 bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                if (!scriptExecuted) { saveFailed = true; }
             }
 
             return userDataTable;
@@ -342,6 +345,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id + custom.SQLSCRIPT_END;
 
                 bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                if (!scriptExecuted) { saveFailed = true; }
             }
 
             custom = null;
