@@ -34,6 +34,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_CATEGORYID = "CATEGORYID";
 
         public DataTable currentDataTable;
+        private bool saveFailed;
 
         public UserCategoryItems() {}
 
@@ -158,6 +159,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // The rows are written by SQL scripts inside Create and Update. This table is only
             // passed along and returned by them.
             DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
 
             if (systemDataTable != null)
             {
@@ -174,7 +176,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             dhDC = null;
             userCurrentDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
 
         /// <summary>
@@ -332,6 +334,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                       "'" + currentChangeCodeText + "') " + dhDC.SQLSCRIPT_END;
 
                 bool success = dhDC.ExecuteScript(createScript, dhDC.UserConnectionString);
+                if (!success) { saveFailed = true; }
             }
 
 
@@ -408,6 +411,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                       dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id +
                                       dhDC.SQLSCRIPT_END;
                 bool success = dhDC.ExecuteScript(updateScript, dhDC.UserConnectionString);
+                if (!success) { saveFailed = true; }
             }
 
             dhDC = null;
