@@ -20,6 +20,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_COLUMNALIGNMENT    = "COLUMNALIGNMENT";
         public readonly string FIELD_COLUMNISDELETED    = "COLUMNISDELETED";
         public readonly string FIELD_CHANGECODE         = "CHANGECODE";
+        private bool saveFailed;
 
         #endregion
 
@@ -126,6 +127,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string sqlScript = getMainSelectScript();
             System.Data.DataTable userDataTable = easySuiteUpgradeDAO_Handler.GetUserDataTable(sqlScript, TABLE_NAME);
+            saveFailed = false;
 
             if (systemDataTable != null)
             {
@@ -141,7 +143,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             easySuiteUpgradeDAO_Handler = null;
             userDataTable   = null;
 
-            return true;
+            return !saveFailed;
         }
 
         public System.Data.DataTable Save(System.Data.DataTable systemDataTable, int id)
@@ -289,6 +291,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     ") " + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
 
                 bool scriptSuccess = easySuiteUpgradeDAO_Handler.ExecuteScript(sqlScript, easySuiteUpgradeDAO_Handler.UserConnectionString);
+                if (!scriptSuccess) { saveFailed = true; }
             }
 
 
@@ -339,6 +342,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE  + FIELD_COLUMNID + " = " + currentId + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
 
                 bool scriptSuccess = easySuiteUpgradeDAO_Handler.ExecuteScript(sqlScript, easySuiteUpgradeDAO_Handler.UserConnectionString);
+                if (!scriptSuccess) { saveFailed = true; }
             }
 
 
