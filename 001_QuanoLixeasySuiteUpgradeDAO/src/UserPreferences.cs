@@ -22,6 +22,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_KEYNAME = "KEYNAME";
         public readonly string FIELD_KEYVALUE = "KEYVALUE";
         public readonly string FIELD_CHANGECODE = "CHANGECODE";
+        private bool saveFailed;
         //USER INTERFACE PROCEDURES
         //---------------------------
         public UserPreferences()
@@ -76,7 +77,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return selectScript;
         }
         /// <summary>
-        /// Sends each changed row to the user database and always returns true. AcceptChanges runs
+        /// Sends each changed row to the user database; false if a write fails. AcceptChanges runs
         /// even when the system table is null, as long as the user table loaded.
         /// </summary>
         public bool Save(DataTable systemDataTable)
@@ -84,6 +85,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             easySuiteUpgradeDAO_Handler myDAOHandler = new easySuiteUpgradeDAO_Handler();
             string selectScript = getMainSelectScript();
             DataTable userDataTable = myDAOHandler.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
             if (systemDataTable != null)
             {
                 foreach (DataRow systemDataRow in systemDataTable.Rows)
@@ -97,7 +99,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             myDAOHandler = null;
             userDataTable = null;
-            return true;
+            return !saveFailed;
         }
         /// <summary>
         /// Saves only the first system row whose KEYNAME matches the given name, and returns the
@@ -196,6 +198,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                 " '" + systemDataRow[FIELD_KEYNAME].ToString().Replace("'", "''") + "'" + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                 " '" + systemDataRow[FIELD_KEYVALUE].ToString().Replace("'", "''") + "') " + myDAOHandler.SQLSCRIPT_END;
             bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+            if (!rowSaved) { saveFailed = true; }
             return userDataTable;
         }
         private DataTable Update(DataTable userDataTable, DataRow systemDataRow)
@@ -227,6 +230,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     " " + FIELD_KEYNAME + " = '" + systemDataRow[FIELD_KEYNAME].ToString().Replace("'", "''") + "'" + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                     " " + FIELD_KEYVALUE + " = '" + systemDataRow[FIELD_KEYVALUE].ToString().Replace("'", "''") + "'" + myDAOHandler.SQLSCRIPT_WHERE + FIELD_KEYID + " = " + id + " " + myDAOHandler.SQLSCRIPT_END;
                 bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+                if (!rowSaved) { saveFailed = true; }
             }
             myDAOHandler = null;
             return userDataTable;
@@ -242,6 +246,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             easySuiteUpgradeDAO_Handler myDAOHandler = new easySuiteUpgradeDAO_Handler();
             string scriptDelete = myDAOHandler.SQLSCRIPT_DELETE + TABLE_NAME + " " + myDAOHandler.SQLSCRIPT_WHERE + FIELD_KEYID + " = " + id + myDAOHandler.SQLSCRIPT_END;
             bool rowSaved = myDAOHandler.ExecuteScript(scriptDelete, myDAOHandler.UserConnectionString);
+            if (!rowSaved) { saveFailed = true; }
             return userDataTable;
         }
         public DataRow Find(int id)
