@@ -99,6 +99,11 @@ namespace UpgradeTests
 			DataTable best = new Threads().Load(0, "200,20,40", 80, 0, true, 1001, false, "", 2, true);
 			Assert.Equal(new[] { 2001, 4001 }, Ids(best, "THREADID").Take(2));
 			Assert.Equal(2, best.Select("PERCENTAGEMATCH IS NOT NULL").Length);
+
+			// With no brand included in either database, the colour search finds nothing.
+			Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "UPDATE BRAND SET BRANDISINCLUDED = 0");
+			UserRows("UPDATE BRAND SET BRANDISINCLUDED = 0");
+			Assert.Equal(0, new Threads().Load(0, "200,20,40", 80, 0, true, 1001).Rows.Count);
 		}
 
 		[Fact]
@@ -130,6 +135,16 @@ namespace UpgradeTests
 			Assert.True(inventories.Remove(inventories.Load(), kept, 500002) && inventories.Save() && inventoryThreads.Save(kept));
 			Assert.Equal(new[] { "500001" }, UserRows("SELECT INVENTORYID FROM INVENTORY"));
 			Assert.Equal(new[] { "1001 Drawer A", "2001 Drawer B" }, UserRows("SELECT INVENTORYTHREADTHREADID, INVENTORYTHREADLOCATION FROM INVENTORYTHREAD"));
+
+			// A thread added to a new inventory's own list takes an id past every stored one (that list alone gave ITID 1,
+			// taken), and the inventory is found by name in the user database.
+			inventories = new Inventories();
+			Assert.True(inventories.Add("Travel kit", "", "", DateTime.Now, "", "2") && inventories.Save());
+			inventoryThreads = new InventoryThreads();
+			inventoryThreads.LoadByInventory(500002);
+			Assert.True(inventoryThreads.Add(500002, 1, 1001, "3", "Bag", "") && inventoryThreads.Save());
+			Assert.Equal(new[] { "1 500001", "2 500001", "3 500002" }, UserRows("SELECT ITID, INVENTORYTHREADINVENTORYID FROM INVENTORYTHREAD"));
+			Assert.Equal(500002, Convert.ToInt32(new Inventories().Load("Travel kit").Rows[0]["INVENTORYID"]));
 		}
 
 		[Fact]
@@ -174,9 +189,19 @@ namespace UpgradeTests
 				Assert.Equal(new object[] { "Northwind Cotton 12", "Red", true }, new[] { "BRANDDISPLAYNAME", "COLORFAMILYDISPLAYNAME", "ISININVENTORY" }.Select(f => copy.Rows[2][f]));
 			}
 
+			// A favourite changed to a new id under a name in use is added under that id, the named one left as it was; a
+			// pair added to its own list takes an id past every stored pair (that list alone gave FTID 1, taken).
+			favorites = new Favorites();
+			Assert.True(favorites.Change(700, "Fall", "", "", DateTime.Now, "cool", "2") && favorites.Save());
+			favoriteThreads = new FavoriteThreads();
+			favoriteThreads.LoadByFavorite(700);
+			Assert.True(favoriteThreads.Add(700, 1, 1002, 2, 2001) && favoriteThreads.Save());
+			Assert.Equal(new[] { "700 Fall cool", "500001 Fall warm" }, UserRows("SELECT FAVORITEID, FAVORITENAME, FAVORITENOTES FROM FAVORITE ORDER BY FAVORITEID"));
+			Assert.Equal(new[] { "4 700 1002" }, UserRows("SELECT FTID, FAVORITETHREADFAVORITEID, FAVORITETHREADTHREADID FROM FAVORITETHREAD WHERE FAVORITETHREADFAVORITEID = 700"));
+
 			favorites = new Favorites();
 			favorites.Load();
-			Assert.True(favorites.Remove(500001) && favorites.Save());
+			Assert.True(favorites.Remove(500001) && favorites.Remove(700) && favorites.Save());
 			Assert.Empty(UserRows("SELECT * FROM FAVORITE"));
 			Assert.Empty(UserRows("SELECT * FROM FAVORITETHREAD"));
 		}
