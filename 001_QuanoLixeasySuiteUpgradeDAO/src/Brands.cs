@@ -552,11 +552,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow targetRow = null;
 
-            // With no table loaded, only the requested ID is read from the database, so
-            // currentDataTable then holds at most that one brand.
+            // With no table loaded, all brands are read from the database.
             if (currentDataTable == null)
             {
-                currentDataTable = Load(id);
+                currentDataTable = Load();
             }
 
             if (currentDataTable.Columns.Contains(FIELD_BRANDID))
@@ -696,7 +695,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 {
                     if (name.IndexOf("'") == -1)
                     {
-                        foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + name + "'");
+                        foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + name + "' And Convert(" + FIELD_BRANDISINCLUDED + ", 'System.Boolean') = " + isIncluded.ToString());
 
                         if (foundRecords.Length > 0)
                         {

@@ -329,9 +329,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             // if the table isn't filled yet, call Load
             if (this.currentDataTable == null) {
-                // A lazy load fetches only this id. Afterwards currentDataTable holds just that
-                // record, not the whole list.
-                this.currentDataTable = Load(id);
+                // A lazy load fetches the whole list.
+                this.currentDataTable = Load();
             }
 
             // then it should be filled
@@ -445,7 +444,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (currentDataTable.Columns.Contains(FIELD_FAVORITETHREADID)) {
                 // New id is the highest FTID among non-deleted rows plus 1. For example, ids 1 and
                 // 4 give 5.
-                myNewRow[FIELD_FAVORITETHREADID] = this.GetNextID(currentDataTable);
+                myNewRow[FIELD_FAVORITETHREADID] = Math.Max(this.GetNextID(currentDataTable),
+                    this.GetNextID(myDAO_Handler.GetUserDataTable(getMainSelectScript(), TABLE_NAME)));
             }
             if (currentDataTable.Columns.Contains(FIELD_FAVORITETHREADROWNUMBER)) {
                 // Row numbers count separately for each favourite. For example, favourite 2 with

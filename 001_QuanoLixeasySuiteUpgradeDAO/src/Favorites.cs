@@ -144,9 +144,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			// If the FAVORITEID column is missing, the result is null and no exception is raised.
 			if (currentDataTable == null)
 			{
-				// With no table loaded, only the row with this id is fetched. Later calls then
-				// work on that one-row table.
-				currentDataTable = Load(id);
+				// With no table loaded, all favourites are fetched, so later calls work on the full
+				// table.
+				currentDataTable = Load();
 			}
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITEID))
 			{
@@ -220,7 +220,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			DataRow newRow = currentDataTable.NewRow();
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITEID))
 			{
-				newRow[FIELD_FAVORITEID] = GetNextID(currentDataTable);
+				newRow[FIELD_FAVORITEID] = Math.Max(GetNextID(currentDataTable), GetNextID(new easySuiteUpgradeDAO_Handler().GetUserDataTable(getMainSelectScript(), TABLE_NAME)));
 			}
 			if (currentDataTable.Columns.Contains(FIELD_FAVORITENAME))
 			{
@@ -284,11 +284,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			if (foundRow == null)
 			{
 				// When no row has this id, a new row is added under a generated ID. It is then
-				// found again by name and given the requested id.
+				// taken as the last row of the table and given the requested id.
 				isChanged = Add(name, imagefilename, embeddedimage, lastupdated, notes, sort);
-				// Add stored the name with its quotes doubled. This lookup depends on Find(string)
-				// matching that stored form.
-				foundRow = Find(name);
+				// Rows.Add appends, so the new row is the last one.
+				foundRow = isChanged ? currentDataTable.Rows[currentDataTable.Rows.Count - 1] : null;
 				if (isChanged)
 				{
 					isChanged = handler.SetField(currentDataTable, foundRow, FIELD_FAVORITEID, id);

@@ -414,9 +414,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow[] result = null;
 
-            // A load by id happens only when no table is held. A table that is already held is
+            // A full load happens only when no table is held. A table that is already held is
             // searched even if it came from a different filter.
-            if (currentDataTable == null) { currentDataTable = Load(id); }
+            if (currentDataTable == null) { currentDataTable = Load(); }
 
             if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADID))
             {
@@ -613,10 +613,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADID))
                 {
-                    // The new ITID is one more than the highest ITID in the table that is not
-                    // deleted. Ids are unique only within the rows loaded, so rows in the database
-                    // outside that filter are not counted.
-                    newRow[FIELD_INVENTORYTHREADID] = GetNextID(currentDataTable);
+                    // The new ITID is one more than the highest ITID among the rows in this table
+                    // that are not deleted and all rows stored in the database.
+                    DataTable allIDs = dbHandler.GetUserDataTable(dbHandler.SQLSCRIPT_SELECT + FIELD_INVENTORYTHREADID + dbHandler.SQLSCRIPT_FROM + TABLE_NAME, TABLE_NAME);
+                    newRow[FIELD_INVENTORYTHREADID] = Math.Max(GetNextID(currentDataTable), GetNextID(allIDs));
                 }
                 if (currentDataTable.Columns.Contains(FIELD_INVENTORYTHREADROWNUMBER))
                 {

@@ -19,6 +19,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_CATEGORYPARENTID = "CATEGORYPARENTID";
         public readonly string FIELD_CATEGORYISDELETED = "CATEGORYISDELETED";
         public readonly string FIELD_CHANGECODE = "CHANGECODE";
+        private bool saveFailed;
 
         public UserCategories()
         {
@@ -146,6 +147,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string sql = getMainSelectScript();
 
             DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            saveFailed = false;
 
             if (systemDataTable != null)
             {
@@ -163,7 +165,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             custom = null;
             userDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
 
         /// <summary>
@@ -293,6 +295,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     + custom.SQLSCRIPT_END;
 
                 bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                if (!scriptExecuted) { saveFailed = true; }
             }
 
             return userDataTable;
@@ -342,6 +345,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id + custom.SQLSCRIPT_END;
 
                 bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                if (!scriptExecuted) { saveFailed = true; }
             }
 
             custom = null;
@@ -353,8 +357,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = System.Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
+            DataRow deletedDataRow = systemDataRow;
+            systemDataRow = deletedDataRow.Table.NewRow();
+            foreach (DataColumn currentColumn in deletedDataRow.Table.Columns) { systemDataRow[currentColumn] = deletedDataRow[currentColumn, DataRowVersion.Original]; }
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYID].ToString());
-            // The deleted flag is set on the system row itself, so Create or Update below write
+            // The deleted flag is set on a detached copy of the system row, so Create or Update below write
             // CATEGORYISDELETED as true whichever path runs.
             systemDataRow[FIELD_CATEGORYISDELETED] = true;
 

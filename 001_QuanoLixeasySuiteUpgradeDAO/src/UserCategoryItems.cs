@@ -34,6 +34,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_CATEGORYID = "CATEGORYID";
 
         public DataTable currentDataTable;
+        private bool saveFailed;
 
         public UserCategoryItems() {}
 
@@ -158,6 +159,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // The rows are written by SQL scripts inside Create and Update. This table is only
             // passed along and returned by them.
             DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
 
             if (systemDataTable != null)
             {
@@ -174,7 +176,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             dhDC = null;
             userCurrentDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
 
         /// <summary>
@@ -332,6 +334,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                       "'" + currentChangeCodeText + "') " + dhDC.SQLSCRIPT_END;
 
                 bool success = dhDC.ExecuteScript(createScript, dhDC.UserConnectionString);
+                if (!success) { saveFailed = true; }
             }
 
 
@@ -408,6 +411,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                       dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id +
                                       dhDC.SQLSCRIPT_END;
                 bool success = dhDC.ExecuteScript(updateScript, dhDC.UserConnectionString);
+                if (!success) { saveFailed = true; }
             }
 
             dhDC = null;
@@ -425,11 +429,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string currentChangeCodeText = Enum.GetName(typeof (easySuiteUpgradeDAO_Handler.ChangeCode),
                 easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-            int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID].ToString());
+            int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID, DataRowVersion.Original].ToString());
 
 
-            // The flag is set on the system row before writing, so the insert or update stores it
-            // as deleted.
+            // The flag is set on a detached copy of the original values before writing, so the
+            // insert or update stores it as deleted.
+            systemDataRow = getOriginalRowCopy(systemDataRow);
             systemDataRow[FIELD_CATEGORYITEMISDELETED] = true;
 
             bool exists = Exists(id);
@@ -445,6 +450,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return userDataTable;
         }
 
+
+        private DataRow getOriginalRowCopy(DataRow deletedRow)
+        {
+            DataRow copyRow = deletedRow.Table.NewRow();
+            foreach (DataColumn column in deletedRow.Table.Columns)
+            {
+                if (column.Expression == "") { copyRow[column] = deletedRow[column, DataRowVersion.Original]; }
+            }
+            return copyRow;
+        }
 
         /// <summary>
         /// Returns the user rows with this id. It returns null when no table comes back or the

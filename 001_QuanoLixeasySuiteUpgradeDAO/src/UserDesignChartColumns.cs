@@ -154,7 +154,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 if (systemDataTable.Columns.Contains(FIELD_COLUMNID) == true)
                 {
-                    System.Data.DataRow[] systemDataRow = systemDataTable.Select(FIELD_COLUMNID + " = " + id);
+                    System.Data.DataRow[] systemDataRow = systemDataTable.Select(FIELD_COLUMNID + " = " + id, "", System.Data.DataViewRowState.CurrentRows | System.Data.DataViewRowState.Deleted);
 
                     if (systemDataRow != null)
                     {
@@ -225,6 +225,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                     break;
                 case System.Data.DataRowState.Deleted:
+                    systemDataRow.RejectChanges();
                     userDataTable = Delete(userDataTable, systemDataRow);
                     break;
                 case System.Data.DataRowState.Unchanged:

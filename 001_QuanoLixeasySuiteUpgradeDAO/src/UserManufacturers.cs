@@ -20,6 +20,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public readonly string FIELD_MANUFACTURERWEBSITEURL = "MANUFACTURERWEBSITEURL";
         public readonly string FIELD_MANUFACTURERISDELETED = "MANUFACTURERISDELETED";
         public readonly string FIELD_CHANGECODE = "CHANGECODE";
+        private bool saveFailed;
         //USER INTERFACE PROCEDURES
         //---------------------------
         public UserManufacturers()
@@ -99,14 +100,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
         /// <summary>
         /// Pushes every Added, Modified or Deleted row of the system table to the user database,
-        /// one script per row. Unchanged rows fall through SaveData untouched. Always returns true,
-        /// whatever ExecuteScript reported.
+        /// one script per row. Unchanged rows fall through SaveData untouched. Returns false when
+        /// any write fails.
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
             easySuiteUpgradeDAO_Handler myDAOHandler = new easySuiteUpgradeDAO_Handler();
             string selectScript = getMainSelectScript();
             DataTable userDataTable = myDAOHandler.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
             if (systemDataTable != null)
             {
                 foreach (DataRow systemDataRow in systemDataTable.Rows)
@@ -122,7 +124,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             myDAOHandler = null;
             userDataTable = null;
-            return true;
+            return !saveFailed;
         }
         /// <summary>
         /// Saves only the first system row whose MANUFACTURERID equals id. If the table lacks that
@@ -251,6 +253,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     strIsDeleted + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                     "'" + currentChangeCodeText + "') " + myDAOHandler.SQLSCRIPT_END;
                 bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+                if (!rowSaved) { saveFailed = true; }
             }
             myDAOHandler = null;
             myCommonFormatFunctions = null;
@@ -299,6 +302,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                     FIELD_MANUFACTURERISDELETED + " = " + strIsDeleted + myDAOHandler.SQLSCRIPT_FIELDDELIMITER +
                                     FIELD_CHANGECODE + " = '" + currentChangeCodeText + "' " + myDAOHandler.SQLSCRIPT_WHERE + FIELD_MANUFACTURERID + " = " + id + myDAOHandler.SQLSCRIPT_END;
                 bool rowSaved = myDAOHandler.ExecuteScript(scriptSave, myDAOHandler.UserConnectionString);
+                if (!rowSaved) { saveFailed = true; }
             }
             myDAOHandler = null;
             myCommonFormatFunctions = null;
@@ -311,19 +315,27 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            int id = Convert.ToInt32(systemDataRow[FIELD_MANUFACTURERID].ToString());
-            // Writing to a row in the Deleted state throws DeletedRowInaccessibleException.
-            // Reading its current values at the line above throws the same way, so this path
-            // requires a row whose current values are still readable.
-            systemDataRow[FIELD_MANUFACTURERISDELETED] = true;
+            // A row in the Deleted state has no readable or writable current values, so its
+            // original values are copied into a detached row that carries the deleted flag.
+            DataRow workingDataRow = systemDataRow;
+            if (systemDataRow.RowState == DataRowState.Deleted)
+            {
+                workingDataRow = systemDataRow.Table.NewRow();
+                foreach (DataColumn column in systemDataRow.Table.Columns)
+                {
+                    workingDataRow[column] = systemDataRow[column, DataRowVersion.Original];
+                }
+            }
+            int id = Convert.ToInt32(workingDataRow[FIELD_MANUFACTURERID].ToString());
+            workingDataRow[FIELD_MANUFACTURERISDELETED] = true;
             bool dataExists = Exists(id);
             if (dataExists == false)
             {
-                userDataTable = Create(userDataTable, systemDataRow, currentChangeCodeText);
+                userDataTable = Create(userDataTable, workingDataRow, currentChangeCodeText);
             }
             else
             {
-                userDataTable = Update(userDataTable, systemDataRow, currentChangeCodeText);
+                userDataTable = Update(userDataTable, workingDataRow, currentChangeCodeText);
             }
             return userDataTable;
         }
