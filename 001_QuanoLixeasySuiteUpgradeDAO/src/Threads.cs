@@ -1463,48 +1463,48 @@ namespace QuanoLix.easySuite.UpgradeDAO
             decimal range = 255 * matchingPercentage;
             int colorvalue = 255 - Convert.ToInt32(range);
 
-            string SplitChar1 = "/";
-            char[] SizeArray1 = SplitChar1.ToCharArray();
-            string SplitChar2 = ",";
-            char[] SizeArray2 = SplitChar2.ToCharArray();
+            string multipartColorDelimiter = "/";
+            char[] multipartColorDelimiters = multipartColorDelimiter.ToCharArray();
+            string colorValueDelimiter = ",";
+            char[] colorValueDelimiters = colorValueDelimiter.ToCharArray();
 
-            string Swatchup = "";
+            string multipartColor = "";
             int red = 0;
             int green = 0;
             int blue = 0;
 
-            if (swatch.IndexOf(SplitChar1) == -1)
+            if (swatch.IndexOf(multipartColorDelimiter) == -1)
             {
                 // Parts that are missing, empty or not numeric leave that channel at 0. An empty
                 // swatch therefore matches as black.
-                string[] sizeParts = swatch.Split(SizeArray2);
-                if (sizeParts.Length > 0)
+                string[] colorValues = swatch.Split(colorValueDelimiters);
+                if (colorValues.Length > 0)
                 {
-                    if (!string.IsNullOrEmpty(sizeParts[0]))
+                    if (!string.IsNullOrEmpty(colorValues[0]))
                     {
-                        if (dao.IsNumber(sizeParts[0]) == true)
+                        if (dao.IsNumber(colorValues[0]) == true)
                         {
-                            red = Convert.ToInt32(sizeParts[0]);
+                            red = Convert.ToInt32(colorValues[0]);
                         }
                     }
                 }
-                if (sizeParts.Length > 1)
+                if (colorValues.Length > 1)
                 {
-                    if (!string.IsNullOrEmpty(sizeParts[1]))
+                    if (!string.IsNullOrEmpty(colorValues[1]))
                     {
-                        if (dao.IsNumber(sizeParts[1]) == true)
+                        if (dao.IsNumber(colorValues[1]) == true)
                         {
-                            green = Convert.ToInt32(sizeParts[1]);
+                            green = Convert.ToInt32(colorValues[1]);
                         }
                     }
                 }
-                if (sizeParts.Length > 2)
+                if (colorValues.Length > 2)
                 {
-                    if (!string.IsNullOrEmpty(sizeParts[2]))
+                    if (!string.IsNullOrEmpty(colorValues[2]))
                     {
-                        if (dao.IsNumber(sizeParts[2]) == true)
+                        if (dao.IsNumber(colorValues[2]) == true)
                         {
-                            blue = Convert.ToInt32(sizeParts[2]);
+                            blue = Convert.ToInt32(colorValues[2]);
                         }
                     }
                 }
@@ -1523,7 +1523,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // For a multi-part swatch ("r,g,b/r,g,b/..."), each channel is matched against the
                 // midpoint of its lowest and highest value, widened by half that spread. The
                 // percentage is not used in this branch.
-                string[] sizeFormats = swatch.Split(SizeArray1);
+                string[] multipartColors = swatch.Split(multipartColorDelimiters);
 
                 // Each minimum starts at 255 and each maximum at 0, so the first part sets both. A
                 // channel left empty in every part keeps min 255 and max 0, which gives a negative
@@ -1537,29 +1537,29 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 int blue1 = 255;
                 int BLUE = 0;
 
-                for (int q = 0; q <= sizeFormats.Length - 1; q++)
+                for (int q = 0; q <= multipartColors.Length - 1; q++)
                 {
-                    Swatchup = sizeFormats[q];
+                    multipartColor = multipartColors[q];
 
-                    string[] sizeParts = Swatchup.Split(SizeArray2);
+                    string[] colorValues = multipartColor.Split(colorValueDelimiters);
 
                     // Every part must have at least three comma-separated fields, or the index
                     // throws IndexOutOfRangeException. A non-numeric field throws FormatException
                     // from Convert.ToInt32.
-                    if (sizeParts[0] != "")
+                    if (colorValues[0] != "")
                     {
-                        RED = Math.Min(RED, Convert.ToInt32(sizeParts[0]));
-                        RED1 = Math.Max(RED1, Convert.ToInt32(sizeParts[0]));
+                        RED = Math.Min(RED, Convert.ToInt32(colorValues[0]));
+                        RED1 = Math.Max(RED1, Convert.ToInt32(colorValues[0]));
                     }
-                    if (sizeParts[1] != "")
+                    if (colorValues[1] != "")
                     {
-                        green1 = Math.Min(green1, Convert.ToInt32(sizeParts[1]));
-                        GREEN = Math.Max(GREEN, Convert.ToInt32(sizeParts[1]));
+                        green1 = Math.Min(green1, Convert.ToInt32(colorValues[1]));
+                        GREEN = Math.Max(GREEN, Convert.ToInt32(colorValues[1]));
                     }
-                    if (sizeParts[2] != "")
+                    if (colorValues[2] != "")
                     {
-                        blue1 = Math.Min(blue1, Convert.ToInt32(sizeParts[2]));
-                        BLUE = Math.Max(BLUE, Convert.ToInt32(sizeParts[2]));
+                        blue1 = Math.Min(blue1, Convert.ToInt32(colorValues[2]));
+                        BLUE = Math.Max(BLUE, Convert.ToInt32(colorValues[2]));
                     }
                 }
 
@@ -1638,10 +1638,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 swatch = "0,0,0";
             }
 
-            string SplitChar1 = "/";
-            char[] SizeArray1 = SplitChar1.ToCharArray();
-            string SplitChar2 = ",";
-            char[] SizeArray2 = SplitChar2.ToCharArray();
+            string multipartColorDelimiter = "/";
+            char[] multipartColorDelimiters = multipartColorDelimiter.ToCharArray();
+            string colorValueDelimiter = ",";
+            char[] colorValueDelimiters = colorValueDelimiter.ToCharArray();
 
             string red = "";
             string green = "";
@@ -1649,22 +1649,22 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string samples = "";
 
 
-            if (swatch.IndexOf(SplitChar1) == -1)
+            if (swatch.IndexOf(multipartColorDelimiter) == -1)
             {
-                string[] sizeFormat = swatch.Split(SizeArray2);
-                if (sizeFormat.Length > 0)
+                string[] colorValues = swatch.Split(colorValueDelimiters);
+                if (colorValues.Length > 0)
                 {
                     // The parts go through sanitizeColorPart, so only an integer, or "0", is
                     // written into the SQL text.
-                    red = "(1-(ABS(RED - " + sanitizeColorPart(sizeFormat[0]) + ")/255))";
+                    red = "(1-(ABS(RED - " + sanitizeColorPart(colorValues[0]) + ")/255))";
                 }
-                if (sizeFormat.Length > 1)
+                if (colorValues.Length > 1)
                 {
-                    green = "(1-(ABS(GREEN - " + sanitizeColorPart(sizeFormat[1]) + ")/255))";
+                    green = "(1-(ABS(GREEN - " + sanitizeColorPart(colorValues[1]) + ")/255))";
                 }
-                if (sizeFormat.Length > 2)
+                if (colorValues.Length > 2)
                 {
-                    blue = "(1-(ABS(BLUE - " + sanitizeColorPart(sizeFormat[2]) + ")/255))";
+                    blue = "(1-(ABS(BLUE - " + sanitizeColorPart(colorValues[2]) + ")/255))";
                 }
 
                 // If the first split gives fewer than three parts, the missing term stays empty
@@ -1678,19 +1678,19 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             else
             {
-                string[] sizeFormats = swatch.Split(SizeArray1);
+                string[] multipartColors = swatch.Split(multipartColorDelimiters);
 
                 // For a multi-part swatch, each part is scored separately and the best one is kept
                 // by nested IIF(a > b, a, b). The expression grows with every part.
-                for (int q = 0; q <= sizeFormats.Length - 1; q++)
+                for (int q = 0; q <= multipartColors.Length - 1; q++)
                 {
-                    string Swatchup = sizeFormats[q];
-                    string[] sizeFormat = Swatchup.Split(SizeArray2);
+                    string multipartColor = multipartColors[q];
+                    string[] colorValues = multipartColor.Split(colorValueDelimiters);
 
                     // Each part needs three comma-separated fields, or the index throws.
-                    red = "(1-(ABS(RED - " + sanitizeColorPart(sizeFormat[0]) + ")/255))";
-                    green = "(1-(ABS(GREEN - " + sanitizeColorPart(sizeFormat[1]) + ")/255))";
-                    blue = "(1-(ABS(BLUE - " + sanitizeColorPart(sizeFormat[2]) + ")/255))";
+                    red = "(1-(ABS(RED - " + sanitizeColorPart(colorValues[0]) + ")/255))";
+                    green = "(1-(ABS(GREEN - " + sanitizeColorPart(colorValues[1]) + ")/255))";
+                    blue = "(1-(ABS(BLUE - " + sanitizeColorPart(colorValues[2]) + ")/255))";
 
                     string sampleT = "((" + red + " + " + green + " + " + blue + ")/3)";
                     sampleT = "(IIF(ISNULL(" + sampleT + "), 0, " + sampleT + "))";
@@ -1719,12 +1719,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private string getMultipleVariegatedExpression(string swatch)
         {
             string samples = "";
-            string SplitChar1 = "/";
-            char[] SizeArray1 = SplitChar1.ToCharArray();
-            string SplitChar2 = ",";
-            char[] SizeArray2 = SplitChar2.ToCharArray();
+            string multipartColorDelimiter = "/";
+            char[] multipartColorDelimiters = multipartColorDelimiter.ToCharArray();
+            string colorValueDelimiter = ",";
+            char[] colorValueDelimiters = colorValueDelimiter.ToCharArray();
 
-            if (swatch.IndexOf(SplitChar1) != -1)
+            if (swatch.IndexOf(multipartColorDelimiter) != -1)
             {
                 if (swatch == "")
                 {
@@ -1735,15 +1735,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 string green = "";
                 string blue = "";
 
-                string[] sizeFormats = swatch.Split(SizeArray1);
+                string[] multipartColors = swatch.Split(multipartColorDelimiters);
 
-                for (int q = 0; q <= sizeFormats.Length - 1; q++)
+                for (int q = 0; q <= multipartColors.Length - 1; q++)
                 {
-                    string[] sizeFormat = sizeFormats[q].Split(SizeArray2);
+                    string[] colorValues = multipartColors[q].Split(colorValueDelimiters);
 
-                    red = "(IIF(" + sizeFormat[0] + " > RED, 1-((" + sizeFormat[0] + "-RED)/255), 1-((RED-" + sizeFormat[0] + ")/255)))";
-                    green = "(IIF(" + sizeFormat[1] + " > GREEN, 1-((" + sizeFormat[1] + "-GREEN)/255), 1-((GREEN-" + sizeFormat[1] + ")/255)))";
-                    blue = "(IIF(" + sizeFormat[2] + " > BLUE, 1-((" + sizeFormat[2] + "-BLUE)/255), 1-((BLUE-" + sizeFormat[2] + ")/255)))";
+                    red = "(IIF(" + colorValues[0] + " > RED, 1-((" + colorValues[0] + "-RED)/255), 1-((RED-" + colorValues[0] + ")/255)))";
+                    green = "(IIF(" + colorValues[1] + " > GREEN, 1-((" + colorValues[1] + "-GREEN)/255), 1-((GREEN-" + colorValues[1] + ")/255)))";
+                    blue = "(IIF(" + colorValues[2] + " > BLUE, 1-((" + colorValues[2] + "-BLUE)/255), 1-((BLUE-" + colorValues[2] + ")/255)))";
 
                     string sampleTX = "((" + red + " + " + green + " + " + blue + ")/3)";
                     sampleTX = "(IIF(ISNULL(" + sampleTX + "), 0, " + sampleTX + "))";
