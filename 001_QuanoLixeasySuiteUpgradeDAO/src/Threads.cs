@@ -1528,14 +1528,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // Each minimum starts at 255 and each maximum at 0, so the first part sets both. A
                 // channel left empty in every part keeps min 255 and max 0, which gives a negative
                 // spread.
-                int RED = 255;
-                int RED1 = 0;
+                int redMin = 255;
+                int redMax = 0;
 
-                int green1 = 255;
-                int GREEN = 0;
+                int greenMin = 255;
+                int greenMax = 0;
 
-                int blue1 = 255;
-                int BLUE = 0;
+                int blueMin = 255;
+                int blueMax = 0;
 
                 for (int q = 0; q <= multipartColors.Length - 1; q++)
                 {
@@ -1548,18 +1548,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     // from Convert.ToInt32.
                     if (colorValues[0] != "")
                     {
-                        RED = Math.Min(RED, Convert.ToInt32(colorValues[0]));
-                        RED1 = Math.Max(RED1, Convert.ToInt32(colorValues[0]));
+                        redMin = Math.Min(redMin, Convert.ToInt32(colorValues[0]));
+                        redMax = Math.Max(redMax, Convert.ToInt32(colorValues[0]));
                     }
                     if (colorValues[1] != "")
                     {
-                        green1 = Math.Min(green1, Convert.ToInt32(colorValues[1]));
-                        GREEN = Math.Max(GREEN, Convert.ToInt32(colorValues[1]));
+                        greenMin = Math.Min(greenMin, Convert.ToInt32(colorValues[1]));
+                        greenMax = Math.Max(greenMax, Convert.ToInt32(colorValues[1]));
                     }
                     if (colorValues[2] != "")
                     {
-                        blue1 = Math.Min(blue1, Convert.ToInt32(colorValues[2]));
-                        BLUE = Math.Max(BLUE, Convert.ToInt32(colorValues[2]));
+                        blueMin = Math.Min(blueMin, Convert.ToInt32(colorValues[2]));
+                        blueMax = Math.Max(blueMax, Convert.ToInt32(colorValues[2]));
                     }
                 }
 
@@ -1568,16 +1568,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // Example: red values 100 and 140 give colorvalue (140-100)/2 = 20 and centre
                 // 140-20 = 120, so red must fall within 100..140. Integer division drops the half,
                 // so 100 and 141 also give 20, and 121 ± 20 gives 101..141.
-                colorvalue = (RED1 - RED) / 2;
-                red = RED1 - colorvalue;
+                colorvalue = (redMax - redMin) / 2;
+                red = redMax - colorvalue;
                 returnValue += getColorWhereClause(FIELD_RED, red, colorvalue);
 
-                colorvalue = (GREEN - green1) / 2;
-                green = GREEN - colorvalue;
+                colorvalue = (greenMax - greenMin) / 2;
+                green = greenMax - colorvalue;
                 returnValue += dao.SQLSCRIPT_OR + getColorWhereClause(FIELD_GREEN, green, colorvalue);
 
-                colorvalue = (BLUE - blue1) / 2;
-                blue = BLUE - colorvalue;
+                colorvalue = (blueMax - blueMin) / 2;
+                blue = blueMax - colorvalue;
                 returnValue += dao.SQLSCRIPT_OR + getColorWhereClause(FIELD_BLUE, blue, colorvalue);
 
                 // An OR is appended and then cut off again, so only the closing parenthesis is
