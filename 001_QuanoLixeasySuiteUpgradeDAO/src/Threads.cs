@@ -1765,21 +1765,21 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         private int getAverage(int[] colors)
         {
-            int Person = 0;
+            int average = 0;
 
-            foreach (int individual in colors)
+            foreach (int color in colors)
             {
-                if (Person == 0)
+                if (average == 0)
                 {
-                    Person = individual;
+                    average = color;
                 }
                 else
                 {
-                    Person = (Person + individual) / 2;
+                    average = (average + color) / 2;
                 }
             }
 
-            return Person;
+            return average;
         }
 
         /// <summary>
