@@ -180,7 +180,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // Swatch must be set before getDataTable, which calls SetForeignKeys.
             // getMainSelectScript, called just below, also reads it to build the score column.
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             // notThreadID always appears in the SQL. Passing 0 excludes nothing, assuming no
@@ -190,7 +190,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + " IN (" + allowedBrands + ")";
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             // The comma is replaced with a dot so that cultures with a decimal comma still produce
             // a valid SQL number. Example: "0,85" becomes "0.85".
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
@@ -212,7 +212,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             // Sorting by the score expression puts the closest matches first. This ordering is
             // what makes TOP n return the best n.
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             // getDataTable already runs SetForeignKeys, so addForeignValues only decides whether
             // it runs a second time after UserThreads.Load.
@@ -252,13 +252,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             //should we be creating colorsets for matching threads.  The brand must match, for the thread to be a good match.
@@ -282,7 +282,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -321,7 +321,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string brandWhereClause = getBrandWhereClause(brandID, brandTypeID, brandWeightID, brandSpoolID);
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
@@ -329,7 +329,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             sqlScript += systemDAOController.SQLSCRIPT_AND + brandWhereClause;
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             if (colorFamilyID != 0)
@@ -347,7 +347,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -381,7 +381,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
@@ -389,7 +389,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + " IN (" + allowedBrands + ")";
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             if (colorFamilyID != 0)
@@ -407,7 +407,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -450,7 +450,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
@@ -458,7 +458,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + " IN (" + allowedBrands + ")";
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             //limit matches
@@ -484,7 +484,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -521,14 +521,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + systemDAOController.SQLSCRIPT_EQUALS + brandID;
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             if (colorFamilyID != 0)
@@ -546,7 +546,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -583,14 +583,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             string colorWhereClause = getColorWhereClause(swatch, matchingPercentage);
             Swatch = swatch;
-            string matchingExcuted = getExpression(swatch);
+            string matchingExpression = getExpression(swatch);
 
             string sqlScript = getMainSelectScript();
             sqlScript += systemDAOController.SQLSCRIPT_WHERE + FIELD_THREADID + systemDAOController.SQLSCRIPT_ISNOTEQUALTO + notThreadID;
             sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADBRANDID + systemDAOController.SQLSCRIPT_EQUALS + brandID;
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             //limit matches
@@ -614,7 +614,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
@@ -671,8 +671,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
 
             sqlScript += systemDAOController.SQLSCRIPT_AND + colorWhereClause;
-            string matchingExcuted = getExpression(swatch);
-            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExcuted;
+            string matchingExpression = getExpression(swatch);
+            sqlScript += systemDAOController.SQLSCRIPT_AND + matchingExpression;
             sqlScript += systemDAOController.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             //limit matches
@@ -696,7 +696,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 sqlScript += systemDAOController.SQLSCRIPT_AND + FIELD_THREADID + systemDAOController.SQLSCRIPT_EQUALS + threadID;
             }
 
-            sqlScript += " ORDER BY " + matchingExcuted + " DESC";
+            sqlScript += " ORDER BY " + matchingExpression + " DESC";
 
             DataTable systemDataTable = getDataTable(sqlScript);
 
