@@ -1692,17 +1692,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     green = "(1-(ABS(GREEN - " + sanitizeColorPart(colorValues[1]) + ")/255))";
                     blue = "(1-(ABS(BLUE - " + sanitizeColorPart(colorValues[2]) + ")/255))";
 
-                    string sampleT = "((" + red + " + " + green + " + " + blue + ")/3)";
-                    sampleT = "(IIF(ISNULL(" + sampleT + "), 0, " + sampleT + "))";
-                    sampleT = "(CDbl(" + sampleT + "))";
+                    string partScore = "((" + red + " + " + green + " + " + blue + ")/3)";
+                    partScore = "(IIF(ISNULL(" + partScore + "), 0, " + partScore + "))";
+                    partScore = "(CDbl(" + partScore + "))";
 
                     if (q == 0)
                     {
-                        samples = sampleT;
+                        samples = partScore;
                     }
                     else
                     {
-                        samples = "(IIF(" + samples + " > " + sampleT + ", " + samples + ", " + sampleT + "))";
+                        samples = "(IIF(" + samples + " > " + partScore + ", " + samples + ", " + partScore + "))";
                     }
                 }
             }
@@ -1745,12 +1745,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     green = "(IIF(" + colorValues[1] + " > GREEN, 1-((" + colorValues[1] + "-GREEN)/255), 1-((GREEN-" + colorValues[1] + ")/255)))";
                     blue = "(IIF(" + colorValues[2] + " > BLUE, 1-((" + colorValues[2] + "-BLUE)/255), 1-((BLUE-" + colorValues[2] + ")/255)))";
 
-                    string sampleTX = "((" + red + " + " + green + " + " + blue + ")/3)";
-                    sampleTX = "(IIF(ISNULL(" + sampleTX + "), 0, " + sampleTX + "))";
-                    sampleTX = "(CDbl(" + sampleTX + "))";
-                    sampleTX = sampleTX + " AS SWATCHPART" + q + ", ";
+                    string partScore = "((" + red + " + " + green + " + " + blue + ")/3)";
+                    partScore = "(IIF(ISNULL(" + partScore + "), 0, " + partScore + "))";
+                    partScore = "(CDbl(" + partScore + "))";
+                    partScore = partScore + " AS SWATCHPART" + q + ", ";
 
-                    samples += sampleTX;
+                    samples += partScore;
                 }
             }
 
