@@ -172,8 +172,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public DataRow[] FindByModuleID(DataTable dataTable, int moduleid)
         {
             currentDataTable = (DataTable)dataTable;
-            DataRow[] stitchStyle = FindByModuleID(moduleid);
-            return stitchStyle;
+            DataRow[] rows = FindByModuleID(moduleid);
+            return rows;
         }
 
         /// <summary>
@@ -202,8 +202,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public DataRow FindByModuleID(DataTable dataTable, int moduleid, string keyname)
         {
             currentDataTable = (DataTable)dataTable;
-            DataRow stitchStyle = FindByModuleID(moduleid, keyname);
-            return stitchStyle;
+            DataRow row = FindByModuleID(moduleid, keyname);
+            return row;
         }
 
         public DataRow FindByModuleID(int moduleid, string keyname)
