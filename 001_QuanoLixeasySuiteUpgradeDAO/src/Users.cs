@@ -37,16 +37,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			
 			string script = getMainSelectScript();
 
-			DataTable ClusterDataTable = lclDAO_Handler.GetUserDataTable(script, TABLE_NAME);
-			ClusterDataTable.TableName = TABLE_NAME;
+			DataTable userDataTable = lclDAO_Handler.GetUserDataTable(script, TABLE_NAME);
+			userDataTable.TableName = TABLE_NAME;
 
-			currentDataTable = ClusterDataTable;
+			currentDataTable = userDataTable;
 			// AcceptChanges marks every loaded row Unchanged, so only later Add, Change and Remove
 			// edits show up as pending row changes.
 			currentDataTable.AcceptChanges();
 			
 			lclDAO_Handler = null;
-			return ClusterDataTable;
+			return userDataTable;
 		}
 
 		public DataTable Load(string name)
@@ -59,14 +59,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			// becomes 'O''Brien'. A null name matches USERNAME = ''.
 			script = script + lclDAO_Handler.SQLSCRIPT_WHERE + FIELD_USERNAME + " = '" + (name ?? string.Empty).Replace("'", "''") + "'";
 			
-			DataTable ClusterDataTable = lclDAO_Handler.GetUserDataTable(script, TABLE_NAME);
-			ClusterDataTable.TableName = TABLE_NAME;
+			DataTable userDataTable = lclDAO_Handler.GetUserDataTable(script, TABLE_NAME);
+			userDataTable.TableName = TABLE_NAME;
 
-			currentDataTable = ClusterDataTable;
+			currentDataTable = userDataTable;
 			currentDataTable.AcceptChanges();
 			
 			lclDAO_Handler = null;
-			return ClusterDataTable;
+			return userDataTable;
 		}
 
 		private string getMainSelectScript()
