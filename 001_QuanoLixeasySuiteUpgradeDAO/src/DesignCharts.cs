@@ -256,8 +256,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                     else
                     {
-                        DataTable linksDataTable = designCharts.Load();
-                        chartid = designCharts.GetNextID(linksDataTable);
+                        DataTable designChartsDataTable = designCharts.Load();
+                        chartid = designCharts.GetNextID(designChartsDataTable);
                     }
                     // A zero here means no existing row matched. The ID then comes from GetNextID
                     // against this instance's table, so it stays at 500001 or above.
