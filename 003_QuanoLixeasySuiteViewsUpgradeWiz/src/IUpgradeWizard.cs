@@ -282,7 +282,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 		{
             try
             {
-                int displace = 9;
+                int controlPadding = 9;
 
                 panelLeftSide.Height = upgradeWizardForm.ClientSize.Height;
 
@@ -292,22 +292,22 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
                 // The panel is never allowed to be shorter than the bottom separator plus two
                 // margins, so the buttons cannot overlap it.
-                int checkHeight = panelLine5.Top + panelLine5.Height + displace * 2;
+                int checkHeight = panelLine5.Top + panelLine5.Height + controlPadding * 2;
                 if (panelDetails.Height < checkHeight)
                 {
                     panelDetails.Height = checkHeight;
                 }
 
-                buttonNext.Top = panelDetails.Height - displace - buttonNext.Height - displace * 3;
-                buttonNext.Left = panelDetails.ClientSize.Width - displace - buttonNext.Width;
+                buttonNext.Top = panelDetails.Height - controlPadding - buttonNext.Height - controlPadding * 3;
+                buttonNext.Left = panelDetails.ClientSize.Width - controlPadding - buttonNext.Width;
 
                 buttonBack.Top = buttonNext.Top;
-                buttonBack.Left = buttonNext.Left - displace - buttonBack.Width;
+                buttonBack.Left = buttonNext.Left - controlPadding - buttonBack.Width;
 
-                panelLine1.Width = panelDetails.ClientSize.Width - displace - panelLine1.Left;
+                panelLine1.Width = panelDetails.ClientSize.Width - controlPadding - panelLine1.Left;
 
-                panelLine5.Top = buttonNext.Top - displace - panelLine5.Height;
-                panelLine5.Width = panelDetails.ClientSize.Width - displace - panelLine5.Left;
+                panelLine5.Top = buttonNext.Top - controlPadding - panelLine5.Height;
+                panelLine5.Width = panelDetails.ClientSize.Width - controlPadding - panelLine5.Left;
 
                 // The left strip is matched to the details panel after any height growth above.
                 panelLeftSide.Height = panelDetails.Height;
@@ -369,10 +369,10 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
         public virtual void panelDetails_Resize(object sender, EventArgs e)
         {
-            int displace = 9;
+            int controlPadding = 9;
 
-            labelCurrentProcess.Top = panelLine1.Top + panelLine1.Height + displace;
-            labelCurrentProcess.Width = panelDetails.ClientSize.Width - displace - labelCurrentProcess.Left;
+            labelCurrentProcess.Top = panelLine1.Top + panelLine1.Height + controlPadding;
+            labelCurrentProcess.Width = panelDetails.ClientSize.Width - controlPadding - labelCurrentProcess.Left;
 
             Refresh();
         }
