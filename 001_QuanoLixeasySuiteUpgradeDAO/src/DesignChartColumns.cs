@@ -645,8 +645,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			string spaceSign = " ";
 			string quoteMark = "'";
 			string fixedApostSign = "apos;";
-			string apostSign = "&amp;";
-			string fixedApostSign2 = "amp;";
+			string escapedAmpSign = "&amp;";
+			string fixedEscapedAmpSign = "amp;";
 			string ampSign = "&";
 			string fixedAmpSign = "amp;";
 			
@@ -664,9 +664,9 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				{
 					repairedChartXML = repairedChartXML.Replace(firstFieldName + equalsSign + quoteMark + fixText + quoteMark, firstFieldName + equalsSign + quoteMark + fixText.Replace(quoteMark, fixedApostSign) + quoteMark);
 				}
-				if(fixText.IndexOf(apostSign) != -1)
+				if(fixText.IndexOf(escapedAmpSign) != -1)
 				{
-					repairedChartXML = repairedChartXML.Replace(firstFieldName + equalsSign + quoteMark + fixText + quoteMark, firstFieldName + equalsSign + quoteMark + fixText.Replace(apostSign, fixedApostSign2) + quoteMark);
+					repairedChartXML = repairedChartXML.Replace(firstFieldName + equalsSign + quoteMark + fixText + quoteMark, firstFieldName + equalsSign + quoteMark + fixText.Replace(escapedAmpSign, fixedEscapedAmpSign) + quoteMark);
 				}
 				if(fixText.IndexOf(ampSign) != -1)
 				{
