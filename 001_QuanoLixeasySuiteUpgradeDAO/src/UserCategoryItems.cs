@@ -45,16 +45,16 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Load(DataTable systemDataTable)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             // The same column list is used by every load, save and find in this class, so the user
             // table always has the same shape.
             string selectScript = getMainSelectScript();
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
-            systemDataTable = dhDC.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
+            systemDataTable = handler.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
                 FIELD_CATEGORYITEMISDELETED);
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return systemDataTable;
@@ -62,17 +62,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataTable Load(DataTable systemDataTable, int id)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript = getMainSelectScript();
             // The id is appended as a bare number, so the WHERE clause compares numerically.
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
 
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
-            systemDataTable = dhDC.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
+            systemDataTable = handler.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
                 FIELD_CATEGORYITEMISDELETED, id);
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return systemDataTable;
@@ -80,23 +80,23 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataTable Load(DataTable systemDataTable, string name)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
             var ff = new CommonFormatFunctions();
 
             string selectScript = getMainSelectScript();
             // The name goes through FormatStringForSave before it is quoted, as every text value
             // in this class does.
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMNAME + " = '" +
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMNAME + " = '" +
                            ff.FormatStringForSave(name) + "'";
 
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
 
             // The name is passed as well as the id column, so the merge here is keyed by name.
-            systemDataTable = dhDC.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
+            systemDataTable = handler.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
                 FIELD_CATEGORYITEMNAME,
                 FIELD_CATEGORYITEMISDELETED, name);
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
             ff = null;
 
@@ -105,17 +105,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataTable LoadByCategory(DataTable systemDataTable, int categoryid)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript = getMainSelectScript();
             // This filters on the item's category column, not on the item id.
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMCATEGORYID + " = " + categoryid;
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMCATEGORYID + " = " + categoryid;
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
 
-            systemDataTable = dhDC.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
+            systemDataTable = handler.LoadUserData(systemDataTable, userCurrentDataTable, FIELD_CATEGORYITEMID,
                 FIELD_CATEGORYITEMISDELETED, FIELD_CATEGORYITEMCATEGORYID, categoryid);
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return systemDataTable;
@@ -124,24 +124,24 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         private string getMainSelectScript()
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             // CHANGECODE is qualified with the table name through the table delimiter, while the
             // other columns are left bare.
-            string selectScript = dhDC.SQLSCRIPT_SELECT + FIELD_CATEGORYITEMID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMCATEGORYID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMNAME + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMDESCRIPTION + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMPARENTID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMLASTUPDATED + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMIMAGEFILENAME + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMEMBEDDEDIMAGE + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  FIELD_CATEGORYITEMISDELETED + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                  TABLE_NAME + dhDC.SQLSCRIPT_TABLEDELIMITER + FIELD_CHANGECODE + " " +
-                                  dhDC.SQLSCRIPT_FROM +
+            string selectScript = handler.SQLSCRIPT_SELECT + FIELD_CATEGORYITEMID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMCATEGORYID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMPARENTID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMLASTUPDATED + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMIMAGEFILENAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMEMBEDDEDIMAGE + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  FIELD_CATEGORYITEMISDELETED + handler.SQLSCRIPT_FIELDDELIMITER +
+                                  TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CHANGECODE + " " +
+                                  handler.SQLSCRIPT_FROM +
                                   TABLE_NAME + " ";
 
-            dhDC = null;
+            handler = null;
             return selectScript;
         }
 
@@ -152,13 +152,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript = getMainSelectScript();
 
             // The rows are written by SQL scripts inside Create and Update. This table is only
             // passed along and returned by them.
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
             saveFailed = false;
 
             if (systemDataTable != null)
@@ -173,7 +173,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // can still see what changed.
             userCurrentDataTable.AcceptChanges();
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return !saveFailed;
@@ -185,11 +185,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Save(DataTable systemDataTable, int id)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript = getMainSelectScript();
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
 
             if (systemDataTable != null)
             {
@@ -205,7 +205,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
 
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return systemDataTable;
@@ -217,13 +217,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Save(DataTable systemDataTable, string name)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
             var ff = new CommonFormatFunctions();
 
             string selectScript = getMainSelectScript();
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMNAME + " = '" + ff.FormatStringForSave(name) + "'";
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMNAME + " = '" + ff.FormatStringForSave(name) + "'";
 
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
 
             if (systemDataTable != null)
             {
@@ -240,7 +240,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
 
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return systemDataTable;
@@ -285,7 +285,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID].ToString());
 
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
             var ff = new CommonFormatFunctions();
 
             // An add for an id that already exists in the user database becomes an update. The
@@ -299,46 +299,46 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 // The flag is written as the bare SQL literal true or false, not as a quoted
                 // string.
-                string isDeledStr = "false";
+                string isDeletedText = "false";
                 // Whatever string the system row holds is normalised to a boolean through the
                 // handler before it is written.
-                bool currentIsDeleted = dhDC.ConvertStringToBoolean((systemDataRow[FIELD_CATEGORYITEMISDELETED].ToString()));
+                bool currentIsDeleted = handler.ConvertStringToBoolean((systemDataRow[FIELD_CATEGORYITEMISDELETED].ToString()));
                 if (currentIsDeleted)
                 {
-                    isDeledStr = "true";
+                    isDeletedText = "true";
                 }
 
                 // The column list and the VALUES list must stay in the same order. Numeric fields
                 // go in unquoted; text fields are formatted and then quoted.
-                string createScript = dhDC.SQLSCRIPT_CREATE + TABLE_NAME + " (" +
-                                      FIELD_CATEGORYITEMID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMCATEGORYID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMNAME + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMDESCRIPTION + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMPARENTID + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMLASTUPDATED + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMIMAGEFILENAME + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMEMBEDDEDIMAGE + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      FIELD_CATEGORYITEMISDELETED + dhDC.SQLSCRIPT_FIELDDELIMITER +
+                string createScript = handler.SQLSCRIPT_CREATE + TABLE_NAME + " (" +
+                                      FIELD_CATEGORYITEMID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMCATEGORYID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMPARENTID + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMLASTUPDATED + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMIMAGEFILENAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMEMBEDDEDIMAGE + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      FIELD_CATEGORYITEMISDELETED + handler.SQLSCRIPT_FIELDDELIMITER +
                                       FIELD_CHANGECODE +
-                                      ") " + dhDC.SQLSCRIPT_VALUES + "(" +
-                                      systemDataRow[FIELD_CATEGORYITEMID].ToString() + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      systemDataRow[FIELD_CATEGORYITEMCATEGORYID].ToString() + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMNAME].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      " '" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMDESCRIPTION].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      " " + systemDataRow[FIELD_CATEGORYITEMPARENTID].ToString() + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMLASTUPDATED].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMIMAGEFILENAME].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      " '" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMEMBEDDEDIMAGE].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      " " + isDeledStr + dhDC.SQLSCRIPT_FIELDDELIMITER +
-                                      "'" + currentChangeCodeText + "') " + dhDC.SQLSCRIPT_END;
+                                      ") " + handler.SQLSCRIPT_VALUES + "(" +
+                                      systemDataRow[FIELD_CATEGORYITEMID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      systemDataRow[FIELD_CATEGORYITEMCATEGORYID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMNAME].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      " '" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMDESCRIPTION].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      " " + systemDataRow[FIELD_CATEGORYITEMPARENTID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMLASTUPDATED].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      "'" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMIMAGEFILENAME].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      " '" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMEMBEDDEDIMAGE].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      " " + isDeletedText + handler.SQLSCRIPT_FIELDDELIMITER +
+                                      "'" + currentChangeCodeText + "') " + handler.SQLSCRIPT_END;
 
-                bool success = dhDC.ExecuteScript(createScript, dhDC.UserConnectionString);
+                bool success = handler.ExecuteScript(createScript, handler.UserConnectionString);
                 if (!success) { saveFailed = true; }
             }
 
 
-            dhDC = null;
+            handler = null;
             ff = null;
 
             return userDataTable;
@@ -362,7 +362,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYITEMID].ToString());
 
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
             var ff = new CommonFormatFunctions();
 
             bool exists = Exists(id);
@@ -372,49 +372,49 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             else
             {
-                string isDeledStr = "false";
-                bool currentIsDeleted = dhDC.ConvertStringToBoolean((systemDataRow[FIELD_CATEGORYITEMISDELETED].ToString()));
+                string isDeletedText = "false";
+                bool currentIsDeleted = handler.ConvertStringToBoolean((systemDataRow[FIELD_CATEGORYITEMISDELETED].ToString()));
                 if (currentIsDeleted)
                 {
-                    isDeledStr = "true";
+                    isDeletedText = "true";
                     currentChangeCodeText = Enum.GetName(typeof (easySuiteUpgradeDAO_Handler.ChangeCode),
                         easySuiteUpgradeDAO_Handler.ChangeCode.CHANGE).ToString().ToUpper();
                 }
 
                 // The SET list rewrites every column, the id included. The WHERE clause uses the
                 // id parsed above.
-                string updateScript = dhDC.SQLSCRIPT_UPDATE + TABLE_NAME + " " + dhDC.SQLSCRIPT_SET +
+                string updateScript = handler.SQLSCRIPT_UPDATE + TABLE_NAME + " " + handler.SQLSCRIPT_SET +
                                       FIELD_CATEGORYITEMID + " = " + systemDataRow[FIELD_CATEGORYITEMID].ToString() +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMCATEGORYID + " = " +
                                       systemDataRow[FIELD_CATEGORYITEMCATEGORYID].ToString() +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMNAME + " = '" +
                                       ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMNAME].ToString()) + "'" +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMDESCRIPTION + " = '" +
                                       ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMDESCRIPTION].ToString()) + "'" +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMPARENTID + " = " +
                                       systemDataRow[FIELD_CATEGORYITEMPARENTID].ToString() +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMLASTUPDATED + " = '" + ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMLASTUPDATED].ToString()) +
-                                      "'" + dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      "'" + handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMIMAGEFILENAME + " = '" +
                                       ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMIMAGEFILENAME].ToString()) + "'" +
-                                      dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMEMBEDDEDIMAGE + " = '" +
-                                      ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMEMBEDDEDIMAGE].ToString()) + "'" + dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      ff.FormatStringForSave(systemDataRow[FIELD_CATEGORYITEMEMBEDDEDIMAGE].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CATEGORYITEMISDELETED + " = " +
-                                      isDeledStr + dhDC.SQLSCRIPT_FIELDDELIMITER + " " +
+                                      isDeletedText + handler.SQLSCRIPT_FIELDDELIMITER + " " +
                                       FIELD_CHANGECODE + " = '" + currentChangeCodeText + "' " +
-                                      dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id +
-                                      dhDC.SQLSCRIPT_END;
-                bool success = dhDC.ExecuteScript(updateScript, dhDC.UserConnectionString);
+                                      handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id +
+                                      handler.SQLSCRIPT_END;
+                bool success = handler.ExecuteScript(updateScript, handler.UserConnectionString);
                 if (!success) { saveFailed = true; }
             }
 
-            dhDC = null;
+            handler = null;
             ff = null;
 
             return userDataTable;            
@@ -467,11 +467,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataRow[] Find(int id)
         {
-            var dhDC = new easySuiteUpgradeDAO_Handler();
+            var handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript = getMainSelectScript();
-            selectScript = selectScript + dhDC.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
-            DataTable userCurrentDataTable = dhDC.GetUserDataTable(selectScript, TABLE_NAME);
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYITEMID + " = " + id;
+            DataTable userCurrentDataTable = handler.GetUserDataTable(selectScript, TABLE_NAME);
 
             DataRow[] allRows = null;
 
@@ -483,7 +483,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            dhDC = null;
+            handler = null;
             userCurrentDataTable = null;
 
             return allRows;
