@@ -170,7 +170,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             // Each call builds its own handler and drops it on return, so no connection or script
             // state is shared between loads.
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript;
             selectScript = get_mainSelectScript();
@@ -178,7 +178,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             DataTable loadTable;
             // The joined script is used here, so a brand with no matching manufacturer, type,
             // weight or spool row is not returned.
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             // The rows from the database are passed through UserBrands, and its result replaces
@@ -197,7 +197,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
+            handler = null;
             return loadTable;
         }
 
@@ -208,17 +208,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <returns>Returns a DataTable with loaded Brands details.</returns>
         public DataTable Load(int id)
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript;
             selectScript = get_mainSelectScript();
 
             // The id is an int, so it is put into the WHERE clause as digits, for example "BRANDID
             // = 12".
-            selectScript = selectScript + cs_common.SQLSCRIPT_WHERE + FIELD_BRANDID + " = " + id;
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_BRANDID + " = " + id;
 
             DataTable loadTable;
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             loadTable = userFunctions.Load(loadTable, id);
@@ -230,7 +230,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
+            handler = null;
             return loadTable;
         }
 
@@ -241,18 +241,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <returns>Returns a DataTable with loaded Brands details.</returns>
         public DataTable Load(string name)
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
-            CommonFormatFunctions cs_common_format = new CommonFormatFunctions();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
+            CommonFormatFunctions commonFormatFunctions = new CommonFormatFunctions();
 
             string selectScript;
             selectScript = get_mainSelectScript();
 
             // The display name goes through FormatStringForSave before it is placed in quotes, so
             // it matches the form in which names are saved.
-            selectScript = selectScript + cs_common.SQLSCRIPT_WHERE + FIELD_BRANDDISPLAYNAME + " = '" + cs_common_format.FormatStringForSave(name) + "'";
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_BRANDDISPLAYNAME + " = '" + commonFormatFunctions.FormatStringForSave(name) + "'";
 
             DataTable loadTable;
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             loadTable = userFunctions.Load(loadTable, name);
@@ -264,8 +264,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
-            cs_common_format = null;
+            handler = null;
+            commonFormatFunctions = null;
             return loadTable;
         }
 
@@ -276,17 +276,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <returns>Returns a DataTable with loaded Brands details.</returns>
         public DataTable Load(bool isIncluded)
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript;
             selectScript = get_mainSelectScript();
 
             // bool.ToString() gives "True" or "False", so the condition reads, for example,
             // "BRANDISINCLUDED = True".
-            selectScript = selectScript + cs_common.SQLSCRIPT_WHERE + FIELD_BRANDISINCLUDED + " = " + isIncluded.ToString();
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_BRANDISINCLUDED + " = " + isIncluded.ToString();
 
             DataTable loadTable;
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             loadTable = userFunctions.Load(loadTable, isIncluded);
@@ -298,7 +298,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
+            handler = null;
             return loadTable;
         }
 
@@ -312,34 +312,34 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <returns>Returns a DataTable with loaded Brands details.</returns>
         public DataTable Load(int brandTypeID, int brandWeightID, int brandSpoolID, bool isIncluded)
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript;
             selectScript = get_mainSelectScript();
 
             // The IsIncluded condition is always present, so each category filter can safely start
             // with AND.
-            selectScript = selectScript + cs_common.SQLSCRIPT_WHERE + FIELD_BRANDISINCLUDED + " = " + isIncluded.ToString();
+            selectScript = selectScript + handler.SQLSCRIPT_WHERE + FIELD_BRANDISINCLUDED + " = " + isIncluded.ToString();
 
             // A category ID of zero means no filter on that category, so Load(0, 0, 0, true)
             // returns every included brand.
             if (brandTypeID != 0)
             {
-                selectScript = selectScript + cs_common.SQLSCRIPT_AND + FIELD_BRANDTYPEID + " = " + brandTypeID;
+                selectScript = selectScript + handler.SQLSCRIPT_AND + FIELD_BRANDTYPEID + " = " + brandTypeID;
             }
 
             if (brandWeightID != 0)
             {
-                selectScript = selectScript + cs_common.SQLSCRIPT_AND + FIELD_BRANDWEIGHTID + " = " + brandWeightID;
+                selectScript = selectScript + handler.SQLSCRIPT_AND + FIELD_BRANDWEIGHTID + " = " + brandWeightID;
             }
 
             if (brandSpoolID != 0)
             {
-                selectScript = selectScript + cs_common.SQLSCRIPT_AND + FIELD_BRANDSPOOLID + " = " + brandSpoolID;
+                selectScript = selectScript + handler.SQLSCRIPT_AND + FIELD_BRANDSPOOLID + " = " + brandSpoolID;
             }
 
             DataTable loadTable;
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             loadTable = userFunctions.Load(loadTable, brandTypeID, brandWeightID, brandSpoolID, isIncluded);
@@ -351,7 +351,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
+            handler = null;
             return loadTable;
         }
 
@@ -363,13 +363,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             // This matches Load() except that SetForeignKeys is not called, so the key columns get
             // no lookup setup.
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string selectScript;
             selectScript = get_mainSelectScript();
 
             DataTable loadTable;
-            loadTable = cs_common.GetSystemDataTable(selectScript, TABLE_NAME);
+            loadTable = handler.GetSystemDataTable(selectScript, TABLE_NAME);
 
             UserBrands userFunctions = new UserBrands();
             loadTable = userFunctions.Load(loadTable);
@@ -380,7 +380,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userFunctions = null;
 
-            cs_common = null;
+            handler = null;
             return loadTable;
         }
 
@@ -390,44 +390,44 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         private string get_mainSelectScript()
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             // Build the SQL Script
             string selectScript;
             // Manufacturer and category names come back under the BRAND* and *NAME aliases that
             // SetForeignKeys and the Find methods expect.
             selectScript =
-                cs_common.SQLSCRIPT_SELECT +
-                    FIELD_BRANDID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDMANUFACTURERID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        MANUFACTURER_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER +
+                handler.SQLSCRIPT_SELECT +
+                    FIELD_BRANDID + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDMANUFACTURERID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        MANUFACTURER_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER +
                             FIELD_MANUFACTURERNAME +
-                        cs_common.SQLSCRIPT_AS + FIELD_BRANDMANUFACTURERNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDDISPLAYNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDTYPEID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        TYPE_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER +
+                        handler.SQLSCRIPT_AS + FIELD_BRANDMANUFACTURERNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDDISPLAYNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDTYPEID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        TYPE_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER +
                             FIELD_CATEGORYITEMNAME +
-                        cs_common.SQLSCRIPT_AS + FIELD_TYPENAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDWEIGHTID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        WEIGHT_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER +
+                        handler.SQLSCRIPT_AS + FIELD_TYPENAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDWEIGHTID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        WEIGHT_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER +
                             FIELD_CATEGORYITEMNAME +
-                        cs_common.SQLSCRIPT_AS + FIELD_WEIGHTNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDSPOOLID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        SPOOL_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER +
+                        handler.SQLSCRIPT_AS + FIELD_WEIGHTNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDSPOOLID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        SPOOL_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER +
                             FIELD_CATEGORYITEMNAME +
-                        cs_common.SQLSCRIPT_AS + FIELD_SPOOLNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDDESCRIPTION + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDISINCLUDED + cs_common.SQLSCRIPT_FIELDDELIMITER +
+                        handler.SQLSCRIPT_AS + FIELD_SPOOLNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDISINCLUDED + handler.SQLSCRIPT_FIELDDELIMITER +
                     FIELD_BRANDISDELETED + " " +
-                cs_common.SQLSCRIPT_FROM +
+                handler.SQLSCRIPT_FROM +
                     "((((" +
-                        TABLE_NAME + " " + cs_common.SQLSCRIPT_INNERJOIN + MANUFACTURER_TABLE_NAME + cs_common.SQLSCRIPT_ON + "(" + TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDMANUFACTURERID + cs_common.SQLSCRIPT_EQUALS + MANUFACTURER_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_MANUFACTURERID + ")) " +
-                        cs_common.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + TYPE_TABLE_NAME + " " + cs_common.SQLSCRIPT_ON + "(" + TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDTYPEID + cs_common.SQLSCRIPT_EQUALS + TYPE_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) " +
-                    cs_common.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + WEIGHT_TABLE_NAME + " " + cs_common.SQLSCRIPT_ON + "(" + TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDWEIGHTID + cs_common.SQLSCRIPT_EQUALS + WEIGHT_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) " +
-                cs_common.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + SPOOL_TABLE_NAME + " " + cs_common.SQLSCRIPT_ON + "(" + TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDSPOOLID + cs_common.SQLSCRIPT_EQUALS + SPOOL_TABLE_NAME + cs_common.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) ";
+                        TABLE_NAME + " " + handler.SQLSCRIPT_INNERJOIN + MANUFACTURER_TABLE_NAME + handler.SQLSCRIPT_ON + "(" + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDMANUFACTURERID + handler.SQLSCRIPT_EQUALS + MANUFACTURER_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_MANUFACTURERID + ")) " +
+                        handler.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + TYPE_TABLE_NAME + " " + handler.SQLSCRIPT_ON + "(" + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDTYPEID + handler.SQLSCRIPT_EQUALS + TYPE_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) " +
+                    handler.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + WEIGHT_TABLE_NAME + " " + handler.SQLSCRIPT_ON + "(" + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDWEIGHTID + handler.SQLSCRIPT_EQUALS + WEIGHT_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) " +
+                handler.SQLSCRIPT_INNERJOIN + CATEGORYITEM_TABLE_NAME + " " + SPOOL_TABLE_NAME + " " + handler.SQLSCRIPT_ON + "(" + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_BRANDSPOOLID + handler.SQLSCRIPT_EQUALS + SPOOL_TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYITEMID + ")) ";
 
-            cs_common = null;
+            handler = null;
             return selectScript;
         }
 
@@ -437,31 +437,31 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         private string get_mainSelectScript_Basic()
         {
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             // Build the SQL Script
             string selectScript;
             selectScript =
-                cs_common.SQLSCRIPT_SELECT +
-                    FIELD_BRANDID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDMANUFACTURERID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        "''" + cs_common.SQLSCRIPT_AS + FIELD_MANUFACTURERNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDDISPLAYNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDTYPEID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        "''" + cs_common.SQLSCRIPT_AS + FIELD_TYPENAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDWEIGHTID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        "''" + cs_common.SQLSCRIPT_AS + FIELD_WEIGHTNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDSPOOLID + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                        "''" + cs_common.SQLSCRIPT_AS + FIELD_SPOOLNAME + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDDESCRIPTION + cs_common.SQLSCRIPT_FIELDDELIMITER +
-                    FIELD_BRANDISINCLUDED + cs_common.SQLSCRIPT_FIELDDELIMITER +
+                handler.SQLSCRIPT_SELECT +
+                    FIELD_BRANDID + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDMANUFACTURERID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        "''" + handler.SQLSCRIPT_AS + FIELD_MANUFACTURERNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDDISPLAYNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDTYPEID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        "''" + handler.SQLSCRIPT_AS + FIELD_TYPENAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDWEIGHTID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        "''" + handler.SQLSCRIPT_AS + FIELD_WEIGHTNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDSPOOLID + handler.SQLSCRIPT_FIELDDELIMITER +
+                        "''" + handler.SQLSCRIPT_AS + FIELD_SPOOLNAME + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER +
+                    FIELD_BRANDISINCLUDED + handler.SQLSCRIPT_FIELDDELIMITER +
                     FIELD_BRANDISDELETED + " " +
-                cs_common.SQLSCRIPT_FROM +
+                handler.SQLSCRIPT_FROM +
                     "(" +
                         TABLE_NAME + ") ";
             
-            cs_common = null;
+            handler = null;
             return selectScript;
         }
 
@@ -473,17 +473,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             // All four lookups work on currentDataTable, so it must already be loaded or assigned
             // when this is called.
-            easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             // Set the Manufacturer
-            cs_common.SetForeignKeys_Manufacturer(currentDataTable, FIELD_BRANDMANUFACTURERID, FIELD_BRANDMANUFACTURERNAME);
+            handler.SetForeignKeys_Manufacturer(currentDataTable, FIELD_BRANDMANUFACTURERID, FIELD_BRANDMANUFACTURERNAME);
             // The type, weight and spool lookups each point at the same kind of category item, but
             // each pair uses its own ID and name columns.
-            cs_common.SetForeignKeys_CategoryItem_BrandType(currentDataTable, FIELD_BRANDTYPEID, FIELD_TYPENAME);
-            cs_common.SetForeignKeys_CategoryItem_BrandWeight(currentDataTable, FIELD_BRANDWEIGHTID, FIELD_WEIGHTNAME);
-            cs_common.SetForeignKeys_CategoryItem_BrandSpool(currentDataTable, FIELD_BRANDSPOOLID, FIELD_SPOOLNAME);
+            handler.SetForeignKeys_CategoryItem_BrandType(currentDataTable, FIELD_BRANDTYPEID, FIELD_TYPENAME);
+            handler.SetForeignKeys_CategoryItem_BrandWeight(currentDataTable, FIELD_BRANDWEIGHTID, FIELD_WEIGHTNAME);
+            handler.SetForeignKeys_CategoryItem_BrandSpool(currentDataTable, FIELD_BRANDSPOOLID, FIELD_SPOOLNAME);
 
-            cs_common = null;
+            handler = null;
         }
         #endregion
 
@@ -599,7 +599,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow targetRow = null;
 
-            CommonFormatFunctions cs_common_format = new CommonFormatFunctions();
+            CommonFormatFunctions commonFormatFunctions = new CommonFormatFunctions();
 
             if (currentDataTable == null)
             {
@@ -611,7 +611,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 DataRow[] foundRecords;
                 // The first attempt uses the name formatted as it is saved.
-                foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + cs_common_format.FormatStringForSave(name) + "'");
+                foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + commonFormatFunctions.FormatStringForSave(name) + "'");
 
                 if (foundRecords.Length > 0)
                 {
@@ -643,7 +643,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            cs_common_format = null;
+            commonFormatFunctions = null;
             return targetRow;
         }
 
@@ -673,7 +673,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             DataRow targetRow = null;
 
-            CommonFormatFunctions cs_common_format = new CommonFormatFunctions();
+            CommonFormatFunctions commonFormatFunctions = new CommonFormatFunctions();
 
             if (currentDataTable == null)
             {
@@ -685,7 +685,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 DataRow[] foundRecords;
                 // The first attempt also requires IsIncluded to match; Convert to System.Boolean
                 // handles the flag whether it is held as a bool or as text.
-                foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + cs_common_format.FormatStringForSave(name) + "' And Convert(" + FIELD_BRANDISINCLUDED + ", 'System.Boolean') = " + isIncluded.ToString());
+                foundRecords = currentDataTable.Select(FIELD_BRANDDISPLAYNAME + " = '" + commonFormatFunctions.FormatStringForSave(name) + "' And Convert(" + FIELD_BRANDISINCLUDED + ", 'System.Boolean') = " + isIncluded.ToString());
 
                 if (foundRecords.Length > 0)
                 {
@@ -705,7 +705,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            cs_common_format = null;
+            commonFormatFunctions = null;
             return targetRow;
         }
 
@@ -989,41 +989,41 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (targetRow != null)
             {
-                easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+                easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
                 // Fields are set in order, and the first failure stops the rest; fields that were
                 // set before the failure stay changed.
-                isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDMANUFACTURERID, manufacturerid);
+                isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDMANUFACTURERID, manufacturerid);
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDNAME, name);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDNAME, name);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDDISPLAYNAME, displayname);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDDISPLAYNAME, displayname);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDTYPEID, typeid);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDTYPEID, typeid);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDWEIGHTID, weightid);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDWEIGHTID, weightid);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDSPOOLID, spoolid);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDSPOOLID, spoolid);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDDESCRIPTION, description);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDDESCRIPTION, description);
                 }
                 if (isChanged == true)
                 {
-                    isChanged = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDISINCLUDED, isincluded);
+                    isChanged = handler.SetField(currentDataTable, targetRow, FIELD_BRANDISINCLUDED, isincluded);
                 }
             
-                cs_common = null;
+                handler = null;
             }
 
             return isChanged;
@@ -1061,13 +1061,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (targetRow != null)
             {
-                easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+                easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
                 // Removal is a soft delete: the row stays in the table with BRANDISDELETED set to
                 // true, so Find still returns it.
-                isRemoved = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDISDELETED, true);
+                isRemoved = handler.SetField(currentDataTable, targetRow, FIELD_BRANDISDELETED, true);
 
-                cs_common = null;
+                handler = null;
             }
 
             return isRemoved;
@@ -1105,11 +1105,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (targetRow != null)
             {
-                easySuiteUpgradeDAO_Handler cs_common = new easySuiteUpgradeDAO_Handler();
+                easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
-                isRemoved = cs_common.SetField(currentDataTable, targetRow, FIELD_BRANDISDELETED, true);
+                isRemoved = handler.SetField(currentDataTable, targetRow, FIELD_BRANDISDELETED, true);
 
-                cs_common = null;
+                handler = null;
             }
 
             return isRemoved;
