@@ -33,14 +33,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Load(DataTable systemDataTable)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             string sql = getMainSelectScript();
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
-            systemDataTable = custom.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYISDELETED);
+            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYISDELETED);
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return systemDataTable;
@@ -52,15 +52,15 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Load(DataTable systemDataTable, int id)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
+            sql = sql + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
-            systemDataTable = custom.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYISDELETED, id);
+            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYISDELETED, id);
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return systemDataTable;
@@ -72,17 +72,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Load(DataTable systemDataTable, string name)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions common = new QuanoLix.easySuite.Controllers.CommonFunctions.CommonFormatFunctions();
 
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_WHERE + FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(name) + "'" ;
+            sql = sql + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(name) + "'" ;
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
-            systemDataTable = custom.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYNAME, FIELD_CATEGORYISDELETED, name);
+            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYNAME, FIELD_CATEGORYISDELETED, name);
 
-            custom = null;
+            handler = null;
             userDataTable = null;
             common = null;
 
@@ -95,17 +95,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable LoadByModule(DataTable systemDataTable, int moduleid)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_INNERJOIN + "MODULECATEGORY" + custom.SQLSCRIPT_ON + "MODULECATEGORY.MODULECATEGORYCATEGORYID" + custom.SQLSCRIPT_EQUALS + TABLE_NAME + "." + FIELD_CATEGORYID ;
-            sql = sql + custom.SQLSCRIPT_WHERE + "MODULECATEGORY.MODULECATEGORYMODULEID" + custom.SQLSCRIPT_EQUALS + moduleid;
+            sql = sql + handler.SQLSCRIPT_INNERJOIN + "MODULECATEGORY" + handler.SQLSCRIPT_ON + "MODULECATEGORY.MODULECATEGORYCATEGORYID" + handler.SQLSCRIPT_EQUALS + TABLE_NAME + "." + FIELD_CATEGORYID ;
+            sql = sql + handler.SQLSCRIPT_WHERE + "MODULECATEGORY.MODULECATEGORYMODULEID" + handler.SQLSCRIPT_EQUALS + moduleid;
 
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
-            systemDataTable = custom.LoadUserData(systemDataTable, userDataTable, "MODULECATEGORY.MODULECATEGORYMODULEID", FIELD_CATEGORYISDELETED, moduleid);
+            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, "MODULECATEGORY.MODULECATEGORYMODULEID", FIELD_CATEGORYISDELETED, moduleid);
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return systemDataTable;
@@ -117,19 +117,19 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         private string getMainSelectScript()
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
-            string sql = custom.SQLSCRIPT_SELECT;
+            string sql = handler.SQLSCRIPT_SELECT;
 
-            sql = sql + FIELD_CATEGORYID + custom.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + custom.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYNAME + custom.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + custom.SQLSCRIPT_TABLEDELIMITER 
-                + FIELD_CATEGORYDESCRIPTION + custom.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + custom.SQLSCRIPT_TABLEDELIMITER 
-                + FIELD_CATEGORYPARENTID + custom.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + custom.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYISDELETED + custom.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + custom.SQLSCRIPT_TABLEDELIMITER 
+            sql = sql + FIELD_CATEGORYID + handler.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYNAME + handler.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER 
+                + FIELD_CATEGORYDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER 
+                + FIELD_CATEGORYPARENTID + handler.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER + FIELD_CATEGORYISDELETED + handler.SQLSCRIPT_FIELDDELIMITER + TABLE_NAME + handler.SQLSCRIPT_TABLEDELIMITER 
                 + FIELD_CHANGECODE + " ";
             // The table name is bracketed so the query still runs if CATEGORY collides with a
             // reserved word.
-            sql = sql + custom.SQLSCRIPT_FROM + custom.SQLSCRIPT_LEFT_BRACKET + TABLE_NAME +custom.SQLSCRIPT_RIGHT_BRACKET + " ";
+            sql = sql + handler.SQLSCRIPT_FROM + handler.SQLSCRIPT_LEFT_BRACKET + TABLE_NAME +handler.SQLSCRIPT_RIGHT_BRACKET + " ";
 
-            custom = null;
+            handler = null;
 
             return sql;
         }
@@ -142,11 +142,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string sql = getMainSelectScript();
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
             saveFailed = false;
 
             if (systemDataTable != null)
@@ -162,7 +162,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             userDataTable.AcceptChanges();
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return !saveFailed;
@@ -174,11 +174,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Save(DataTable systemDataTable, int id)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
+            sql = sql + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
             if (systemDataTable != null)
             {
@@ -189,7 +189,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return systemDataTable;
@@ -200,13 +200,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataTable Save(DataTable systemDataTable, string name)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             CommonFormatFunctions common = new CommonFormatFunctions();
 
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_WHERE + FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(name) + "'";
+            sql = sql + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(name) + "'";
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
             if (systemDataTable != null)
             {
@@ -219,7 +219,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            custom = null;
+            handler = null;
             userDataTable = null;
             common = null;
 
@@ -268,7 +268,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // value, which stops the whole Save loop.
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYID].ToString());
 
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             CommonFormatFunctions common = new CommonFormatFunctions();
 
             // Existence is checked against the user database by id, not against userDataTable, so
@@ -283,18 +283,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // The flag is written as the unquoted literal true or false rather than the source
                 // value, so any text that ConvertStringToBoolean reads as true becomes true.
                 string dataIsDeleted = "false";
-                bool boolValue = custom.ConvertStringToBoolean(systemDataRow[FIELD_CATEGORYISDELETED].ToString());
+                bool boolValue = handler.ConvertStringToBoolean(systemDataRow[FIELD_CATEGORYISDELETED].ToString());
                 if (boolValue == true) { dataIsDeleted = "true"; }
 
                 // Name and description are quoted and passed through FormatStringForSave; id and
                 // parent id are written unquoted, so an empty parent id leaves a gap in the VALUES
                 // list.
-                string sql = custom.SQLSCRIPT_CREATE + TABLE_NAME + " (" + FIELD_CATEGORYID + custom.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYNAME + custom.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYDESCRIPTION + custom.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYPARENTID + custom.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYISDELETED + custom.SQLSCRIPT_FIELDDELIMITER + FIELD_CHANGECODE + ") " 
-                    + custom.SQLSCRIPT_VALUES + "(" +
-                    systemDataRow[FIELD_CATEGORYID].ToString() + custom.SQLSCRIPT_FIELDDELIMITER + "'" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYNAME].ToString()) + "'" + custom.SQLSCRIPT_FIELDDELIMITER +  " '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYDESCRIPTION].ToString()) + "'" + custom.SQLSCRIPT_FIELDDELIMITER +  " " + systemDataRow[FIELD_CATEGORYPARENTID].ToString() + custom.SQLSCRIPT_FIELDDELIMITER + dataIsDeleted + custom.SQLSCRIPT_FIELDDELIMITER + "'" + currentChangeCodeText + "') "
-                    + custom.SQLSCRIPT_END;
+                string sql = handler.SQLSCRIPT_CREATE + TABLE_NAME + " (" + FIELD_CATEGORYID + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYNAME + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYDESCRIPTION + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYPARENTID + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_CATEGORYISDELETED + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_CHANGECODE + ") " 
+                    + handler.SQLSCRIPT_VALUES + "(" +
+                    systemDataRow[FIELD_CATEGORYID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER + "'" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYNAME].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +  " '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYDESCRIPTION].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER +  " " + systemDataRow[FIELD_CATEGORYPARENTID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER + dataIsDeleted + handler.SQLSCRIPT_FIELDDELIMITER + "'" + currentChangeCodeText + "') "
+                    + handler.SQLSCRIPT_END;
 
-                bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                bool scriptExecuted = handler.ExecuteScript(sql, handler.UserConnectionString);
                 if (!scriptExecuted) { saveFailed = true; }
             }
 
@@ -314,7 +314,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYID].ToString());
 
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             CommonFormatFunctions common = new CommonFormatFunctions();
 
             // Update and Create each hand over to the other depending on Exists, so a row marked
@@ -328,7 +328,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             else
             {
                 string dataIsDeleted = "false";
-                bool boolValue = custom.ConvertStringToBoolean(systemDataRow[FIELD_CATEGORYISDELETED].ToString());
+                bool boolValue = handler.ConvertStringToBoolean(systemDataRow[FIELD_CATEGORYISDELETED].ToString());
                 if (boolValue == true)
                 {
                     dataIsDeleted = "true";
@@ -337,18 +337,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 // The SET clause rewrites every column, including the id, with the system values;
                 // the WHERE clause matches on the same id, so the key itself does not change.
-                string sql = custom.SQLSCRIPT_UPDATE + TABLE_NAME + " " + custom.SQLSCRIPT_SET +
-                    FIELD_CATEGORYID + " = " + systemDataRow[FIELD_CATEGORYID].ToString() + custom.SQLSCRIPT_FIELDDELIMITER + " " + 
-                    FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYNAME].ToString()) + "'" + custom.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_CATEGORYDESCRIPTION + " = '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYDESCRIPTION].ToString()) + "'" + custom.SQLSCRIPT_FIELDDELIMITER + " " +
-                    FIELD_CATEGORYPARENTID + " = " + systemDataRow[FIELD_CATEGORYPARENTID].ToString() + custom.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_CATEGORYISDELETED + " = " + dataIsDeleted + custom.SQLSCRIPT_FIELDDELIMITER + " " +
+                string sql = handler.SQLSCRIPT_UPDATE + TABLE_NAME + " " + handler.SQLSCRIPT_SET +
+                    FIELD_CATEGORYID + " = " + systemDataRow[FIELD_CATEGORYID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER + " " + 
+                    FIELD_CATEGORYNAME + " = '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYNAME].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_CATEGORYDESCRIPTION + " = '" + common.FormatStringForSave(systemDataRow[FIELD_CATEGORYDESCRIPTION].ToString()) + "'" + handler.SQLSCRIPT_FIELDDELIMITER + " " +
+                    FIELD_CATEGORYPARENTID + " = " + systemDataRow[FIELD_CATEGORYPARENTID].ToString() + handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_CATEGORYISDELETED + " = " + dataIsDeleted + handler.SQLSCRIPT_FIELDDELIMITER + " " +
                     FIELD_CHANGECODE + " = '" + currentChangeCodeText + "' " +
-                    custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id + custom.SQLSCRIPT_END;
+                    handler.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id + handler.SQLSCRIPT_END;
 
-                bool scriptExecuted = custom.ExecuteScript(sql, custom.UserConnectionString);
+                bool scriptExecuted = handler.ExecuteScript(sql, handler.UserConnectionString);
                 if (!scriptExecuted) { saveFailed = true; }
             }
 
-            custom = null;
+            handler = null;
             common = null;
 
             return userDataTable;
@@ -388,12 +388,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// </summary>
         public DataRow[] Find(int id)
         {
-            easySuiteUpgradeDAO_Handler custom = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
             string sql = getMainSelectScript();
-            sql = sql + custom.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
+            sql = sql + handler.SQLSCRIPT_WHERE + FIELD_CATEGORYID + " = " + id;
 
 
-            DataTable userDataTable = custom.GetUserDataTable(sql, TABLE_NAME);
+            DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
             DataRow[] currentDataRowArray = null;
             if (userDataTable != null)
@@ -404,7 +404,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
             }
 
-            custom = null;
+            handler = null;
             userDataTable = null;
 
             return currentDataRowArray;
