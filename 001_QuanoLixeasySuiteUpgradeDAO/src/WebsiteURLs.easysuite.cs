@@ -20,12 +20,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataTable Load()
         {
-            easySuiteUpgradeDAO_Handler aeasySuiteUpgradeDAO = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string SQLScript = "";
-            SQLScript += aeasySuiteUpgradeDAO.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + aeasySuiteUpgradeDAO.SQLSCRIPT_FROM + TABLE_NAME;
+            SQLScript += handler.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + handler.SQLSCRIPT_FROM + TABLE_NAME;
 
-            DataTable dataTable = aeasySuiteUpgradeDAO.GetSystemDataTable(SQLScript, TABLE_NAME);
+            DataTable dataTable = handler.GetSystemDataTable(SQLScript, TABLE_NAME);
             // Only this overload renames the returned table. The ID and name overloads leave the
             // name as GetSystemDataTable set it.
             dataTable.TableName = TABLE_NAME;
@@ -33,23 +33,23 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // Marks every fetched row as unchanged, so later edits are the only pending changes.
             currentDataTable.AcceptChanges();
 
-            aeasySuiteUpgradeDAO = null;
+            handler = null;
 
             return dataTable;
         }
 
         public DataTable Load(int id)
         {
-            easySuiteUpgradeDAO_Handler aeasySuiteUpgradeDAO = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string SQLScript = "";
-            SQLScript += aeasySuiteUpgradeDAO.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + aeasySuiteUpgradeDAO.SQLSCRIPT_FROM + TABLE_NAME + " " + aeasySuiteUpgradeDAO.SQLSCRIPT_WHERE + FIELD_WEBSITEURLID + " = " + id;
+            SQLScript += handler.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + handler.SQLSCRIPT_FROM + TABLE_NAME + " " + handler.SQLSCRIPT_WHERE + FIELD_WEBSITEURLID + " = " + id;
 
-            DataTable dataTable = aeasySuiteUpgradeDAO.GetSystemDataTable(SQLScript, TABLE_NAME);
+            DataTable dataTable = handler.GetSystemDataTable(SQLScript, TABLE_NAME);
             currentDataTable = dataTable;
             currentDataTable.AcceptChanges();
 
-            aeasySuiteUpgradeDAO = null;
+            handler = null;
 
             return dataTable;
         }
@@ -57,18 +57,18 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataTable Load(string name)
         {
-            easySuiteUpgradeDAO_Handler aeasySuiteUpgradeDAO = new easySuiteUpgradeDAO_Handler();
+            easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 
             string SQLScript = "";
             // Single quotes in the name are doubled so the value stays inside the SQL string
             // literal. A null name becomes an empty string rather than failing.
-            SQLScript += aeasySuiteUpgradeDAO.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + aeasySuiteUpgradeDAO.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + aeasySuiteUpgradeDAO.SQLSCRIPT_FROM + TABLE_NAME + " " + aeasySuiteUpgradeDAO.SQLSCRIPT_WHERE + FIELD_WEBSITEURLNAME + " = '" + (name ?? "").Replace("'", "''") + "'";
+            SQLScript += handler.SQLSCRIPT_SELECT + FIELD_WEBSITEURLID + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLNAME + handler.SQLSCRIPT_FIELDDELIMITER + FIELD_WEBSITEURLVALUE + " " + handler.SQLSCRIPT_FROM + TABLE_NAME + " " + handler.SQLSCRIPT_WHERE + FIELD_WEBSITEURLNAME + " = '" + (name ?? "").Replace("'", "''") + "'";
 
-            DataTable dataTable = aeasySuiteUpgradeDAO.GetSystemDataTable(SQLScript, TABLE_NAME);
+            DataTable dataTable = handler.GetSystemDataTable(SQLScript, TABLE_NAME);
             currentDataTable = dataTable;
             currentDataTable.AcceptChanges();
 
-            aeasySuiteUpgradeDAO = null;
+            handler = null;
 
             return dataTable;
         }
