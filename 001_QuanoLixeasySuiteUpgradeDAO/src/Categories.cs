@@ -351,7 +351,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 // The id is written back with the same value, which also checks that SetField
                 // succeeds before the other fields are changed.
-                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYID, (object)id);
+                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYID, id);
                 if (success)
                 {
                     success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYNAME, name);
@@ -364,7 +364,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
                 if (success)
                 {
-                    success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYPARENTID, (object)parentid);
+                    success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYPARENTID, parentid);
                 }
 
                 handler = null;
@@ -394,7 +394,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (dataRow != null)
             {
                 easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
-                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYISDELETED, (object)true);
+                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYISDELETED, true);
                 handler = null;
             }
 
@@ -422,7 +422,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             if (dataRow != null)
             {
                 easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
-                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYISDELETED, (object)true);
+                success = handler.SetField(this.currentDataTable, dataRow, this.FIELD_CATEGORYISDELETED, true);
                 handler = null;
             }
 

@@ -493,11 +493,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 // handled.
                 if (inventoryThreadDataRows.Length == 0)
                 {
-                    handler.SetField(dataRow.Table, dataRow, FIELD_ISININVENTORY, (object)false);
+                    handler.SetField(dataRow.Table, dataRow, FIELD_ISININVENTORY, false);
                 }
                 else
                 {
-                    handler.SetField(dataRow.Table, dataRow, FIELD_ISININVENTORY, (object)true);
+                    handler.SetField(dataRow.Table, dataRow, FIELD_ISININVENTORY, true);
                     // Amount, location and notes are only joined when the amount column exists.
                     // Location and notes are then read without checking that their columns exist.
                     if (dataRow.Table.Columns.Contains(FIELD_INVENTORYAMOUNT))

@@ -41,7 +41,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             newDataTable.TableName = TABLE_NAME;
 
             dao = null;
-            currentDataTable = (DataTable)newDataTable;
+            currentDataTable = newDataTable;
             return newDataTable;
         }
 
@@ -58,7 +58,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             DataTable newDataTable = dao.GetUserDataTable(sqlText, TABLE_NAME);
 
             dao = null;
-            currentDataTable = (DataTable)newDataTable;
+            currentDataTable = newDataTable;
             return newDataTable;
         }
 
@@ -72,7 +72,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             DataTable newDataTable = dao.GetUserDataTable(sqlText, TABLE_NAME);
 
             dao = null;
-            currentDataTable = (DataTable)newDataTable;
+            currentDataTable = newDataTable;
             return newDataTable;
         }
 
@@ -84,7 +84,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             DataTable newDataTable = dao.GetUserDataTable(sqlText, TABLE_NAME);
 
             dao = null;
-            currentDataTable = (DataTable)newDataTable;
+            currentDataTable = newDataTable;
             return newDataTable;
         }
 
@@ -116,7 +116,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataRow Find(DataTable dataTable, int id)
         {
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             DataRow row = Find(id);
             return row;
         }
@@ -146,7 +146,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataRow Find(DataTable dataTable, string name)
         {
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             DataRow row = Find(name);
             return row;
         }
@@ -171,7 +171,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataRow[] FindByModuleID(DataTable dataTable, int moduleid)
         {
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             DataRow[] rows = FindByModuleID(moduleid);
             return rows;
         }
@@ -201,7 +201,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         public DataRow FindByModuleID(DataTable dataTable, int moduleid, string keyname)
         {
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             DataRow row = FindByModuleID(moduleid, keyname);
             return row;
         }
@@ -247,7 +247,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Save(DataTable dataTable)
         {
             bool saveSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             saveSuccessful = Save();
             return saveSuccessful;
         }
@@ -257,7 +257,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Add(DataTable dataTable, int moduleid, string keyname, string keyvalue)
         {
             bool addSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             addSuccessful = Add(moduleid, keyname, keyvalue);
             return addSuccessful;
         }
@@ -298,7 +298,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Change(DataTable dataTable, int keyid, int moduleid, string keyname, string keyvalue)
         {
             bool changeSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             changeSuccessful = Change(keyid, moduleid, keyname, keyvalue);
             return changeSuccessful;
         }
@@ -338,7 +338,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Remove(DataTable dataTable, int keyid)
         {
             bool removeSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             removeSuccessful = Remove(keyid);
             return removeSuccessful;
         }
@@ -359,7 +359,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Remove(DataTable dataTable, string keyname)
         {
             bool removeSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             removeSuccessful = Remove(keyname);
             return removeSuccessful;
         }
@@ -376,7 +376,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         public bool Remove(DataTable dataTable, int moduleid, string keyname)
         {
             bool removeSuccessful = false;
-            currentDataTable = (DataTable)dataTable;
+            currentDataTable = dataTable;
             removeSuccessful = Remove(moduleid, keyname);
             return removeSuccessful;
         }

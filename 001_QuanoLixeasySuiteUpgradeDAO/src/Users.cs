@@ -426,7 +426,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				easySuiteUpgradeDAO_Handler lclDAO_Handler = new easySuiteUpgradeDAO_Handler();
 				// The deletion is recorded as a flag through SetField, and the row stays in the
 				// table.
-				changed = lclDAO_Handler.SetField(currentDataTable, lclDataRow, FIELD_USERISDELETED,  (object)true);
+				changed = lclDAO_Handler.SetField(currentDataTable, lclDataRow, FIELD_USERISDELETED,  true);
 				lclDAO_Handler = null;
 			}
 			return changed;

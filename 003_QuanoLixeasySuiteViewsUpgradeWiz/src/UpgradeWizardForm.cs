@@ -714,7 +714,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
             }
             catch (Exception ex)
             {
-                LastChanceHandler(new object(), new UnhandledExceptionEventArgs((object)ex, true));
+                LastChanceHandler(new object(), new UnhandledExceptionEventArgs(ex, true));
             }
 
 		}
