@@ -1,6 +1,6 @@
 -- EOSSystem: SQLite stand-in for the Access system database (EOSSystem.accdb).
--- Tables and columns are those read by 001_QuanoLixeasySuiteUpgradeDAO (GetSystemDataTable)
--- and 002_QuanoLixeasySuiteSystemDAO (easySuiteSQLDAO_Handler.GetSystemDataTable).
+-- Tables and columns are those read by UpgradeDAO (GetSystemDataTable)
+-- and SystemDAO (easySuiteSQLDAO_Handler.GetSystemDataTable).
 -- Types: ids/numbers INTEGER, Access Yes/No BIT (0/1, read back as System.Boolean),
 -- dates TEXT, memo TEXT. Shipped ids stay below 500000 (user-added rows use ids above 500000).
 -- Numeric columns are never NULL: the User* save scripts write them unquoted, so NULL would
@@ -21,7 +21,7 @@ CREATE TABLE MODULEPACK (
     MODULEPACKISACTIVE        BIT
 );
 
--- 001 Modules reads FROM [MODULE] without MODULEPACKID; 002 Modules also reads MODULEPACKID.
+-- UpgradeDAO Modules reads FROM [MODULE] without MODULEPACKID; SystemDAO Modules also reads MODULEPACKID.
 CREATE TABLE [MODULE] (
     MODULEID              INTEGER PRIMARY KEY,
     MODULEPACKID          INTEGER,
@@ -38,7 +38,7 @@ CREATE TABLE [MODULE] (
     MODULEISACTIVE        BIT
 );
 
--- 002 BundlePacks reads the first five columns and ISACTIVE; 001 BundlePacks reads all twelve.
+-- SystemDAO BundlePacks reads the first five columns and ISACTIVE; UpgradeDAO BundlePacks reads all twelve.
 CREATE TABLE BUNDLEPACK (
     BUNDLEPACKID                                    INTEGER PRIMARY KEY,
     BUNDLEPACKNAME                                  TEXT,

@@ -1,5 +1,5 @@
 -- EOSUser: SQLite stand-in for the Access user database (EOSUser.accdb). Schema only, no rows.
--- Tables and columns are those read and written by the 001 User* classes (GetUserDataTable,
+-- Tables and columns are those read and written by the UpgradeDAO User* classes (GetUserDataTable,
 -- ExecuteScript/SaveTable on the user connection) and by Favorites, Inventories, DesignCharts,
 -- Preferences, Trials and Users.
 -- Types: ids/numbers INTEGER, Access Yes/No BIT (0/1, read back as System.Boolean),

@@ -12,7 +12,7 @@ using Xunit;
 namespace UpgradeTests
 {
 	/// <summary>
-	/// One test per job of the upgrade data layer (001), on a suite installed by the installer
+	/// One test per job of the upgrade data layer (UpgradeDAO), on a suite installed by the installer
 	/// stand-in; its user database holds a brand and a thread added, changed and deleted.
 	/// </summary>
 	public class UpgradeDataTests
