@@ -357,9 +357,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = System.Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            DataRow deletedDataRow = systemDataRow;
-            systemDataRow = deletedDataRow.Table.NewRow();
-            foreach (DataColumn currentColumn in deletedDataRow.Table.Columns) { systemDataRow[currentColumn] = deletedDataRow[currentColumn, DataRowVersion.Original]; }
+            systemDataRow = easySuiteUpgradeDAO_Handler.CopyOriginalIfDeleted(systemDataRow);
             int id = Convert.ToInt32(systemDataRow[FIELD_CATEGORYID].ToString());
             // The deleted flag is set on a detached copy of the system row, so Create or Update below write
             // CATEGORYISDELETED as true whichever path runs.

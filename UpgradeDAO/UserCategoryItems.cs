@@ -434,7 +434,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             // The flag is set on a detached copy of the original values before writing, so the
             // insert or update stores it as deleted.
-            systemDataRow = getOriginalRowCopy(systemDataRow);
+            systemDataRow = easySuiteUpgradeDAO_Handler.CopyOriginalIfDeleted(systemDataRow);
             systemDataRow[FIELD_CATEGORYITEMISDELETED] = true;
 
             bool exists = Exists(id);
@@ -450,16 +450,6 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return userDataTable;
         }
 
-
-        private DataRow getOriginalRowCopy(DataRow deletedRow)
-        {
-            DataRow copyRow = deletedRow.Table.NewRow();
-            foreach (DataColumn column in deletedRow.Table.Columns)
-            {
-                if (column.Expression == "") { copyRow[column] = deletedRow[column, DataRowVersion.Original]; }
-            }
-            return copyRow;
-        }
 
         /// <summary>
         /// Returns the user rows with this id. It returns null when no table comes back or the

@@ -360,15 +360,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             string currentChangeCodeText = System.Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
 
-            if (systemDataRow.RowState == System.Data.DataRowState.Deleted)
-            {
-                System.Data.DataRow originalDataRow = systemDataRow.Table.NewRow();
-                foreach (System.Data.DataColumn column in systemDataRow.Table.Columns)
-                {
-                    originalDataRow[column] = systemDataRow[column, System.Data.DataRowVersion.Original];
-                }
-                systemDataRow = originalDataRow;
-            }
+            systemDataRow = easySuiteUpgradeDAO_Handler.CopyOriginalIfDeleted(systemDataRow);
 
             int currentId = System.Convert.ToInt32(systemDataRow[FIELD_COLUMNID].ToString());
 

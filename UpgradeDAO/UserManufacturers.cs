@@ -315,27 +315,19 @@ namespace QuanoLix.easySuite.UpgradeDAO
         private DataTable Delete(DataTable userDataTable, DataRow systemDataRow)
         {
             string currentChangeCodeText = Enum.GetName(typeof(easySuiteUpgradeDAO_Handler.ChangeCode), easySuiteUpgradeDAO_Handler.ChangeCode.DELETE).ToString().ToUpper();
-            // A row in the Deleted state has no readable or writable current values, so its
-            // original values are copied into a detached row that carries the deleted flag.
-            DataRow workingDataRow = systemDataRow;
-            if (systemDataRow.RowState == DataRowState.Deleted)
-            {
-                workingDataRow = systemDataRow.Table.NewRow();
-                foreach (DataColumn column in systemDataRow.Table.Columns)
-                {
-                    workingDataRow[column] = systemDataRow[column, DataRowVersion.Original];
-                }
-            }
-            int id = Convert.ToInt32(workingDataRow[FIELD_MANUFACTURERID].ToString());
-            workingDataRow[FIELD_MANUFACTURERISDELETED] = true;
+            // A row in the Deleted state is replaced by a detached copy of its original values, which
+            // carries the deleted flag.
+            systemDataRow = easySuiteUpgradeDAO_Handler.CopyOriginalIfDeleted(systemDataRow);
+            int id = Convert.ToInt32(systemDataRow[FIELD_MANUFACTURERID].ToString());
+            systemDataRow[FIELD_MANUFACTURERISDELETED] = true;
             bool dataExists = Exists(id);
             if (dataExists == false)
             {
-                userDataTable = Create(userDataTable, workingDataRow, currentChangeCodeText);
+                userDataTable = Create(userDataTable, systemDataRow, currentChangeCodeText);
             }
             else
             {
-                userDataTable = Update(userDataTable, workingDataRow, currentChangeCodeText);
+                userDataTable = Update(userDataTable, systemDataRow, currentChangeCodeText);
             }
             return userDataTable;
         }

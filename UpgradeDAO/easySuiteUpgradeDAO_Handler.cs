@@ -846,6 +846,26 @@ namespace QuanoLix.easySuite.UpgradeDAO
             return retBool;
         }
         #endregion
+        #region CopyOriginalIfDeleted
+        /// <summary>
+        /// A row in the Deleted state has no current values to read or write, so this gives a
+        /// detached row of its table holding its original values (expression columns compute their
+        /// own). Any other row is returned as it is.
+        /// </summary>
+        public static DataRow CopyOriginalIfDeleted(DataRow dataRow)
+        {
+            if (dataRow.RowState != DataRowState.Deleted)
+            {
+                return dataRow;
+            }
+            DataRow originalDataRow = dataRow.Table.NewRow();
+            foreach (DataColumn column in dataRow.Table.Columns)
+            {
+                if (column.Expression == "") { originalDataRow[column] = dataRow[column, DataRowVersion.Original]; }
+            }
+            return originalDataRow;
+        }
+        #endregion
         #region LoadUserData
         /// <summary>
         /// This applies every user row in order, so later rows for the same id override earlier
