@@ -260,38 +260,6 @@ namespace QuanoLix.easySuite.UpgradeDAO
                                 dataTable.Columns[threads.FIELD_INVENTORYNOTES].Expression = "Child." + inventoryThreads.FIELD_INVENTORYTHREADNOTES + "";
                             }
                         }
-                        catch (EvaluateException)
-                        {
-                            try
-                            {
-                                #region Sums
-                                if (dataTable.Columns[threads.FIELD_ISININVENTORY] != null)
-                                {
-                                    // Min() is one of the standard DataColumn.Expression
-                                    // aggregates. If assignment fails, the exception is caught
-                                    // below and the columns are left without expressions.
-                                    dataTable.Columns[threads.FIELD_ISININVENTORY].Expression = "IIF(ISNULL(Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADTHREADID + "), 0) = 0, 0, 1)";
-                                }
-                                if (dataTable.Columns[threads.FIELD_INVENTORYAMOUNT] != null)
-                                {
-                                    dataTable.Columns[threads.FIELD_INVENTORYAMOUNT].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADAMOUNT + ")";
-                                }
-                                if (dataTable.Columns[threads.FIELD_INVENTORYLOCATION] != null)
-                                {
-                                    dataTable.Columns[threads.FIELD_INVENTORYLOCATION].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADLOCATION + ")";
-                                }
-                                if (dataTable.Columns[threads.FIELD_INVENTORYNOTES] != null)
-                                {
-                                    dataTable.Columns[threads.FIELD_INVENTORYNOTES].Expression = "Min(Child(" + relationName + ")." + inventoryThreads.FIELD_INVENTORYTHREADNOTES + ")";
-                                }
-                                #endregion
-                            }
-                            catch (Exception ex)
-                            {
-                                string msg = ex.Message;
-                                string stackTrace = ex.StackTrace;
-                            }
-                        }
                         catch (DataException)
                         {
                             try
