@@ -120,7 +120,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <summary>
         /// Saves the whole working table in one pass using the insert, update and delete commands.
         /// AcceptChanges then clears the row states so the same rows are not sent again on a later
-        /// save. The result is true whatever happens.
+        /// save. The result is false when the handler reports a failed save.
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
@@ -139,6 +139,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 systemDataTable.AcceptChanges();
             }
 
+            blnAnswer = systemDataTable != null;
             easySuite = null;
 
             return blnAnswer;

@@ -100,8 +100,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 		/// <summary>
 		/// Bulk save: the handler applies the insert, update and delete commands to every changed
-		/// row, then AcceptChanges resets row states so the same edits are not sent twice. Always
-		/// returns true, even when the handler returns null.
+		/// row, then AcceptChanges resets row states so the same edits are not sent twice. Returns
+		/// false when the handler returns null, which it does when the save failed.
 		/// </summary>
 		public Boolean Save(DataTable systemDataTable)
 		{
@@ -117,7 +117,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 systemDataTable.AcceptChanges();
             }
 			databaseHandler = null;
-			return true;
+			return systemDataTable != null;
 		}
 
 		public DataTable Save(DataTable systemDataTable, int id)

@@ -159,7 +159,7 @@ namespace QuanoLix.easySuite.UpgradeDAO {
             }
 
             handler = null;
-            return true;
+            return systemDataTable != null;
         }
 
         /// <summary>

@@ -135,8 +135,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         /// <summary>
         /// Saves the whole table in one pass through the handler, using the three column-mapped
-        /// commands below. It returns true whenever no exception escapes, whatever the handler
-        /// reports.
+        /// commands below. It returns false when the handler reports a failed save.
         /// </summary>
         public bool Save(DataTable systemDataTable)
         {
@@ -158,7 +157,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             handler = null;
 
-            return true;
+            return systemDataTable != null;
         }
         #endregion
 

@@ -1178,8 +1178,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         #endregion
         #region SaveTable
         /// <summary>
-        /// All three commands must be non-null, or assigning their connections throws. That is
-        /// caught below, and the table is returned without saving.
+        /// All three commands must be non-null, or assigning their connections throws. When the
+        /// connection or any command fails, null is returned, so the caller can tell the save failed.
         /// </summary>
         public DataTable SaveTable(DataTable dataTable, string connectionString, OleDbCommand insertCommand, OleDbCommand updateCommand, OleDbCommand deleteCommand)
         {
@@ -1206,10 +1206,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                     catch (Exception e)
                     {
-                        // A failed update is swallowed. Rows that were saved before the failure
-                        // may already have been accepted while later ones stay pending.
+                        // Rows that were saved before the failure may already have been accepted
+                        // while later ones stay pending.
                         string errorMessage = e.Message;
                         string errorStackTrace = e.StackTrace;
+                        dataTable = null;
                     }
                     adapter = null;
                     connection.Close();
@@ -1217,6 +1218,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             }
             catch (Exception)
             {
+                dataTable = null;
             }
 
             return dataTable;

@@ -204,6 +204,13 @@ namespace UpgradeTests
 			Assert.True(favorites.Remove(500001) && favorites.Remove(700) && favorites.Save());
 			Assert.Empty(UserRows("SELECT * FROM FAVORITE"));
 			Assert.Empty(UserRows("SELECT * FROM FAVORITETHREAD"));
+
+			// A favourite whose id was taken in the meantime is not saved, and Save says so.
+			favorites = new Favorites();
+			DataTable table = favorites.Load();
+			Assert.True(favorites.Add("Winter", "", "", DateTime.Now, "", "1"));
+			UserRows("INSERT INTO FAVORITE (FAVORITEID, FAVORITENAME) VALUES (" + table.Rows[0]["FAVORITEID"] + ", 'Spring')");
+			Assert.False(favorites.Save());
 		}
 
 		/// <summary>A chart file as the older program writes it: no FILEPATH on its chart.</summary>
