@@ -617,8 +617,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_GREEN + " = " + systemDataRow[FIELD_GREEN].ToString()
                         + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_BLUE + " = " + systemDataRow[FIELD_BLUE].ToString()
                         + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_THREADISVARIEGATED + " = " + isVariegated
-                        + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_THREADSWATCH + " = '" + systemDataRow[FIELD_THREADSWATCH].ToString().Replace("'", "''") + "'"
-                        + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + upgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_THREADID + " = " + id + upgradeDAO_Handler.SQLSCRIPT_END;
+                        + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + " " + FIELD_THREADSWATCH + " = '" + systemDataRow[FIELD_THREADSWATCH].ToString().Replace("'", "''") + "' "
+                        + upgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_THREADID + " = " + id + upgradeDAO_Handler.SQLSCRIPT_END;
                 }
                 else
                 {

@@ -79,6 +79,12 @@ namespace UpgradeTests
 			Assert.Equal(true, new CategoryItems().Find(110)["CATEGORYITEMISDELETED"]);
 			Assert.Equal(true, new Columns().Find(20)["COLUMNISDELETED"]);
 			Assert.Equal("Wine", new Threads().Find(500002)["THREADCOLOR"]);
+
+			// With saveSystemThreads, a thread the user database holds is updated in the system database.
+			threads = new Threads { saveSystemThreads = true };
+			threads.Load();
+			Assert.True(threads.Change(1002, 1, 104, "1002", "Moss", 30, 110, 50, false, "30,110,50") && threads.Save());
+			Assert.Equal(new[] { "Moss" }, Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "SELECT THREADCOLOR FROM THREAD WHERE THREADID = 1002"));
 		}
 
 		[Fact]
