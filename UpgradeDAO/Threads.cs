@@ -1630,7 +1630,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// list as PERCENTAGEMATCH and in the WHERE and ORDER BY clauses, so all three must stay
         /// the same text.
         /// </summary>
-        private string getExpression(string swatch)
+        internal string getExpression(string swatch)
         {
             // An empty swatch is treated as black, so the expression always has three terms.
             if (swatch == "")

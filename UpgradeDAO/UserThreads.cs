@@ -759,8 +759,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                 }
 
-                // The three channel ranges are joined with OR, so a thread matches when any one of
-                // its red, green or blue values is within range, not all three.
+                // The three channel ranges are joined with OR, so a thread passes this part when any
+                // one of its channels is within range; the match score added below filters further.
                 clause += getColorWhereClause( FIELD_RED, red, colorRange );
                 clause += upgradeDAO_Handler.SQLSCRIPT_OR + getColorWhereClause( FIELD_GREEN, green, colorRange );
                 clause += upgradeDAO_Handler.SQLSCRIPT_OR + getColorWhereClause( FIELD_BLUE, blue, colorRange );
@@ -791,6 +791,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
             // The whole clause is wrapped so that the callers' AND terms apply to all of its OR
             // terms together.
             clause = upgradeDAO_Handler.SQLSCRIPT_LEFT_PARENTHESIS + clause + upgradeDAO_Handler.SQLSCRIPT_RIGHT_PARENTHESIS;
+            // As for the system rows, a user row must also reach the match percentage.
+            clause += upgradeDAO_Handler.SQLSCRIPT_AND + new Threads().getExpression(swatch) + upgradeDAO_Handler.SQLSCRIPT_GREATERTHANOREQUALTO + matchingPercentage.ToString().Replace(",", ".");
 
             upgradeDAO_Handler = null;
 

@@ -102,6 +102,8 @@ namespace UpgradeTests
 			Assert.Equal((1 - 20 / 255.0 + 1 - 10 / 255.0 + 1 - 10 / 255.0) / 3, (double)matches.Rows[0]["PERCENTAGEMATCH"], 6);
 			Assert.Contains(500001, Ids(matches, "THREADID"));
 			Assert.DoesNotContain(1001, Ids(matches, "THREADID"));
+			// The user's Forest Green (30,110,50) is within range on blue alone and scores below 80%.
+			Assert.DoesNotContain(1002, Ids(matches, "THREADID"));
 			DataTable best = new Threads().Load(0, "200,20,40", 80, 0, true, 1001, false, "", 2, true);
 			Assert.Equal(new[] { 2001, 4001 }, Ids(best, "THREADID").Take(2));
 			Assert.Equal(2, best.Select("PERCENTAGEMATCH IS NOT NULL").Length);
