@@ -90,8 +90,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// Joins through MODULECATEGORY so only categories linked to the module are read; the merge
-        /// key here is the module id column, not the category id.
+        /// Joins through MODULECATEGORY so only categories linked to the module are read; they are
+        /// merged by category id.
         /// </summary>
         public DataTable LoadByModule(DataTable systemDataTable, int moduleid)
         {
@@ -103,7 +103,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             DataTable userDataTable = handler.GetUserDataTable(sql, TABLE_NAME);
 
-            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, "MODULECATEGORY.MODULECATEGORYMODULEID", FIELD_CATEGORYISDELETED, moduleid);
+            systemDataTable = handler.LoadUserData(systemDataTable, userDataTable, FIELD_CATEGORYID, FIELD_CATEGORYISDELETED);
 
             handler = null;
             userDataTable = null;

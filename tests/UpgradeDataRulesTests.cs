@@ -73,6 +73,8 @@ namespace UpgradeTests
 			UpgradeDataTests.UserRows("INSERT INTO CATEGORYITEM VALUES (500001, 1, 'Teal', 'Teals', 0, '', '', '', 0, 'ADD')");
 
 			Assert.Equal("Fibre", new Categories().Find("THREADTYPE")["CATEGORYDESCRIPTION"]);
+			UpgradeDataTests.UserRows("INSERT INTO MODULECATEGORY VALUES (2, 2)");
+			Assert.Equal("Fibre", new Categories().LoadByModule(2).Select("CATEGORYID = 2")[0]["CATEGORYDESCRIPTION"]);
 			Assert.Contains(500001, UpgradeDataTests.Ids(new CategoryItems().LoadByCategory(1), "CATEGORYITEMID"));
 			Assert.DoesNotContain(500001, UpgradeDataTests.Ids(new CategoryItems().LoadByCategory(2), "CATEGORYITEMID"));
 			Assert.Equal(new[] { 2 }, UpgradeDataTests.Ids(new Brands().Load("Northwind Rayon Classic"), "BRANDID"));
