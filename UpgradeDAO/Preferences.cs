@@ -393,13 +393,13 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         /// <summary>
         /// One more than the highest KEYID; for ids 3, 7 and 5 it returns 8, and for an empty table
-        /// 1. Deleted rows are still in Rows, and reading their value throws.
+        /// 1. Deleted rows still count, through their original values.
         /// </summary>
         public int GetNextID(DataTable currentDataTable)
         {
             int theHighestID = 0;
             foreach (DataRow dr in currentDataTable.Rows)
-            { theHighestID = System.Math.Max(theHighestID, Convert.ToInt32(dr[FIELD_KEYID].ToString())); }
+            { theHighestID = System.Math.Max(theHighestID, Convert.ToInt32(dr[FIELD_KEYID, dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString())); }
             int retVal = theHighestID + 1;
             return retVal;
         }

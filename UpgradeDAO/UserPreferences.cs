@@ -273,11 +273,6 @@ namespace QuanoLix.easySuite.UpgradeDAO
             myDAOHandler = null;
             return dRow;
         }
-        /// <summary>
-        /// The name query is run, but matching is done against currentDataTable, not the query
-        /// result. The method returns null unless currentDataTable has been assigned and contains
-        /// the key name.
-        /// </summary>
         public DataRow Find(string name)
         {
             DataRow dRow = null;
@@ -285,11 +280,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string selectScript = getMainSelectScript();
             selectScript = selectScript + myDAOHandler.SQLSCRIPT_WHERE + FIELD_KEYNAME + " = '" + (name ?? "").Replace("'", "''") + "'";
             DataTable userDataTable = myDAOHandler.GetUserDataTable(selectScript, TABLE_NAME);
-            if (currentDataTable != null)
+            if (userDataTable != null)
             {
-                if (currentDataTable.Columns.Contains(FIELD_KEYNAME))
+                if (userDataTable.Columns.Contains(FIELD_KEYNAME))
                 {
-                    DataRow[] matchingDataRowArray = currentDataTable.Select(FIELD_KEYNAME + " = '" + (name ?? "").Replace("'", "''") + "'");
+                    DataRow[] matchingDataRowArray = userDataTable.Select(FIELD_KEYNAME + " = '" + (name ?? "").Replace("'", "''") + "'");
                     if (matchingDataRowArray != null)
                     {
                         if (matchingDataRowArray.Length > 0)

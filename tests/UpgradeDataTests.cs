@@ -275,8 +275,9 @@ namespace UpgradeTests
 			Assert.Equal("70", new Preferences().FindByModuleID(3).Single()["KEYVALUE"]);
 			preferences = new Preferences();
 			preferences.Load();
-			Assert.True(preferences.Remove(2) && preferences.Save());
-			Assert.Equal(new[] { "1 2 MATCHPERCENT 90" }, UserRows("SELECT KEYID, MODULEID, KEYNAME, KEYVALUE FROM PREFERENCE"));
+			Assert.True(preferences.Remove(2) && preferences.Add(3, "MATCHPERCENT", "75") && preferences.Save());
+			Assert.Equal(new[] { "1 2 MATCHPERCENT 90", "3 3 MATCHPERCENT 75" }, UserRows("SELECT KEYID, MODULEID, KEYNAME, KEYVALUE FROM PREFERENCE"));
+			Assert.True(new UserPreferences().Exists("MATCHPERCENT"));
 
 			Trials trials = new Trials();
 			trials.Load();
