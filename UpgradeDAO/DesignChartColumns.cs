@@ -656,8 +656,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			int startingIndex = (repairedChartXML.IndexOf(firstFieldName) + firstFieldName.Length + equalsSign.Length + quoteMark.Length);
 			int endingIndex = (repairedChartXML.IndexOf(secondFieldName) - spaceSign.Length - quoteMark.Length);
 			// The value is rewritten only where the exact name='value' text occurs, and each
-			// replacement uses the text taken before it.
-			if (startingIndex < repairedChartXML.Length)
+			// replacement uses the text taken before it. A missing next name leaves it as it is.
+			if (startingIndex < repairedChartXML.Length && endingIndex >= startingIndex)
 			{
 				string fixText = repairedChartXML.Substring(startingIndex, (endingIndex - startingIndex));
 				if(fixText.IndexOf(quoteMark) != -1)

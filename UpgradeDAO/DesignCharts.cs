@@ -952,11 +952,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
             string AMPERSEMI_SEARCH_STRING = "amp;";
 
             // IndexOf finds the first occurrence, so a field name that also appears inside an
-            // earlier value shifts both indexes.
+            // earlier value shifts both indexes. A missing second name leaves the value as it is.
             int startIndex = repairedXML.IndexOf(firstFieldName) + firstFieldName.Length + FIELDEQUAL_STRING.Length + QUOTE_STRING.Length;
             int endIndex = repairedXML.IndexOf(secondFieldName) - SPACE_STRING.Length - QUOTE_STRING.Length;
             
-            if (startIndex < repairedXML.Length)
+            if (startIndex < repairedXML.Length && endIndex >= startIndex)
             {
                 string fieldString = repairedXML.Substring(startIndex, endIndex - startIndex);
                 // A bare quote inside the value ends the attribute early, so it becomes "apos;".

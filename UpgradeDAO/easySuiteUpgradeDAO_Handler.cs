@@ -794,6 +794,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     try
                     {
                         retVal = command.ExecuteNonQuery();
+                        // True once the command has run, whatever number of rows it affected.
+                        returnBool = true;
                     }
                     catch (Exception e)
                     {
@@ -805,10 +807,6 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         connection.Close();
                     }
                     command = null;
-
-                    // This is true whenever the connection opened, whatever the command did. An
-                    // error inside ExecuteNonQuery is swallowed and still reports true.
-                    returnBool = true;
                 }
             }
             catch (Exception)

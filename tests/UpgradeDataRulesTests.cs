@@ -94,6 +94,13 @@ namespace UpgradeTests
 			File.WriteAllText(path, "not an encrypted chart");
 			Assert.Equal("", new easySuiteUpgradeDAO_Handler().GetChartXML(path, false));
 			Assert.Equal(new[] { 1001, 2002 }, UpgradeDataTests.Ids(new DesignChartThreads().Load(500001, 0, path, false), "THREADID"));
+
+			// Markup with a bare apostrophe is repaired even without the optional image attributes.
+			new FileFunctions().SaveFile(path, UpgradeDataTests.CHART_XML.Replace("'Rose'", "'Rose's'").Replace("IMAGEFILENAME='' EMBEDDEDIMAGE='' ", ""), true);
+			Assert.Equal(1, new DesignCharts().Load(0, path).Rows.Count);
+			// A statement that fails is reported as failed.
+			easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
+			Assert.False(handler.ExecuteQueryScript("UPDATE NOSUCHTABLE SET X = 1", handler.UserConnectionString));
 		}
 	}
 }
