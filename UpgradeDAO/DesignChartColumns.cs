@@ -143,8 +143,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			string chartXML = easySuiteUpgradeDAO_Handler.GetChartXML(currentFilePath, false);
 			if (chartXML != "")
 			{
-				// Columns from the chart file are appended after the user database rows, so both
-				// sources end up in one table. This returns null when the markup stays unreadable.
+				// Columns from the chart file take the place of the user database rows, as chart
+				// threads do. This returns null when the markup stays unreadable.
 				dataTable = getChartDataTable(dataTable, chartXML);
 			}
 			if (dataTable != null)
@@ -176,6 +176,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		{
 			if (chartXML != "")
 			{
+				dataTable.Rows.Clear();
 				XmlDocument xmlDocument = new XmlDocument();
 				try
 				{
@@ -311,8 +312,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 		/// <summary>
 		/// Builds the COLUMNS block from currentDataTable. It skips rows flagged as deleted and
-		/// rows whose id is 0. Values go into single-quoted attributes as they stand, and the
-		/// finished string is passed through UpdateChartXML.
+		/// rows whose id is 0. Values go into single-quoted attributes, the two names escaped, and
+		/// the finished string is passed through UpdateChartXML.
 		/// </summary>
 		private string getXML()
 		{
@@ -328,8 +329,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						xmlString += ("<" + NODE_NAME + " ");
 
 						xmlString += (FIELD_COLUMNID + "='" + dataRow[FIELD_COLUMNID].ToString() + "' ");
-						xmlString += (FIELD_COLUMNMAPPINGNAME + "='" + dataRow[FIELD_COLUMNMAPPINGNAME].ToString() + "' ");
-						xmlString += (FIELD_COLUMNNAME + "='" + dataRow[FIELD_COLUMNNAME].ToString() + "' ");
+						xmlString += (FIELD_COLUMNMAPPINGNAME + "='" + System.Security.SecurityElement.Escape(dataRow[FIELD_COLUMNMAPPINGNAME].ToString()) + "' ");
+						xmlString += (FIELD_COLUMNNAME + "='" + System.Security.SecurityElement.Escape(dataRow[FIELD_COLUMNNAME].ToString()) + "' ");
 						xmlString += (FIELD_COLUMNWIDTH + "='" + dataRow[FIELD_COLUMNWIDTH].ToString() + "' ");
 						xmlString += (FIELD_COLUMNALIGNMENT + "='" + dataRow[FIELD_COLUMNALIGNMENT].ToString() + "' ");
 						xmlString += " />";
@@ -576,6 +577,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				// Delete only marks an existing row for deletion, but a row added since the last
 				// AcceptChanges leaves the table at once.
 				dataRow.Delete();
+				isRemoved = true;
 			}
 			return isRemoved; 
 		}
@@ -595,6 +597,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			if (dataRow != null)
 			{
 				dataRow.Delete();
+				isRemoved = true;
 			}
 			return isRemoved; 
 		}
@@ -608,7 +611,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			int tempChartID = 0;
 			foreach (DataRow dataRow in currentDataTable.Rows)
 			{
-				tempChartID = Math.Max(tempChartID, Convert.ToInt32(dataRow[FIELD_COLUMNID].ToString()));
+				tempChartID = Math.Max(tempChartID, Convert.ToInt32(dataRow[FIELD_COLUMNID, dataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString()));
 			}
 			if (tempChartID < 500000)	// set a minimum key size which is greater than 65,535
 			{

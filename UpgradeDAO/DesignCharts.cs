@@ -339,8 +339,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
         /// <summary>
         /// Writes the charts back into the pattern file. If the file already has chart markup, each
-        /// CHART node is updated in place from the row at the same position. Otherwise a new
-        /// single-chart block is built from the first row.
+        /// CHART node is updated in place from the file's own rows, which a load puts after any
+        /// database rows. Otherwise a new single-chart block is built from the first row.
         /// </summary>
         public bool SaveFile()
         {
@@ -366,17 +366,17 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     doc.LoadXml(chartXML);
                 }
                 XmlNodeList nodeList = doc.SelectNodes("//" + NODE_NAME);
+                int firstFileRow = Math.Max(0, currentDataTable.Rows.Count - nodeList.Count);
 
                 // Space stores in the .ptn file
                 for (int i = 0; i < nodeList.Count; i++)
                 {
                     XmlNode node = nodeList[i];
-                    // Nodes and rows are paired by index only, so the table's row order must match
-                    // the node order in the file. A table with fewer rows than nodes throws at the
-                    // first missing index.
-                    if (currentDataTable.Rows.Count > 0)
+                    // Nodes and the file's rows are paired by index, so their order must match the
+                    // node order in the file. Nodes past the last row are left as they are.
+                    if (firstFileRow + i < currentDataTable.Rows.Count)
                     {
-                        row = currentDataTable.Rows[i];
+                        row = currentDataTable.Rows[firstFileRow + i];
                         node.Attributes[FIELD_DESIGNCHARTNAME].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTNAME].ToString());
                         node.Attributes[FIELD_DESIGNCHARTPATTERNNAME].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTPATTERNNAME].ToString());
                         node.Attributes[FIELD_DESIGNCHARTDESIGNEDBY].Value = commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTDESIGNEDBY].ToString());

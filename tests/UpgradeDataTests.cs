@@ -246,7 +246,7 @@ namespace UpgradeTests
 			Assert.True(threads.Save(chartThreads, true));
 			DesignChartColumns columns = new DesignChartColumns();
 			DataTable chartColumns = columns.Load(chartID, 0, path);
-			Assert.True(columns.Change(2, "THREADCOLOR", "Colour", 90, "Left") && columns.Save(chartColumns, true, false));
+			Assert.True(columns.Change(2, "THREADCOLOR", "Colour & Tone's", 90, "Left") && columns.Save(chartColumns, true, false));
 
 			Assert.Equal(new[] { "500001 Rose " + path }, UserRows("SELECT CHARTID, CHARTNAME, FILEPATH FROM DESIGNCHART"));
 			Assert.Equal(new[] { "1 500001 1 1001 2 2001", "2 500001 1 1003 1 1004" }, UserRows("SELECT * FROM DESIGNCHARTTHREAD"));
@@ -257,9 +257,28 @@ namespace UpgradeTests
 			Assert.Equal(path, file.SelectSingleNode("/CHARTS/CHART/@FILEPATH").Value);
 			Assert.Null(file.SelectSingleNode("/CHARTS/@FILEPATH"));
 			Assert.Equal("1003", file.SelectNodes("//THREAD")[1].Attributes["THREADID"].Value);
+			Assert.Equal("Colour & Tone's", file.SelectNodes("/CHARTS/COLUMNS/COLUMN/@COLUMNNAME")[1].Value);
+			// The stored columns, read again with the file's and saved, are not doubled in the file.
+			columns = new DesignChartColumns();
+			Assert.True(columns.Save(columns.Load(chartID, 0, path), true, false));
+			file.LoadXml(new FileFunctions().OpenFile(path, true, false));
 			Assert.Equal(new[] { "BRANDDISPLAYNAME", "THREADCOLOR" }, file.SelectNodes("/CHARTS/COLUMNS/COLUMN/@COLUMNMAPPINGNAME").Cast<XmlNode>().Select(node => node.Value));
 			// Read again, the chart is known by its file path and keeps its id.
 			Assert.Equal(chartID, new DesignCharts().Load(0, path).Rows[0]["CHARTID"]);
+
+			// A removed stored column is reported and makes room for another.
+			columns = new DesignChartColumns();
+			columns.Load(chartID);
+			Assert.True(columns.Remove(1) && columns.Add("THREADNAME", "Number", 70, "Left"));
+
+			// Loaded with the database's charts ahead of its own, another chart file keeps its chart when saved.
+			string tulipPath = Suite.UserDataDirectory + "Tulip.ptn";
+			new FileFunctions().SaveFile(tulipPath, CHART_XML.Replace("Rose", "Tulip"), true);
+			DesignCharts tulips = new DesignCharts();
+			DataTable tulip = tulips.Load(0, tulipPath, false);
+			Assert.True(tulips.Save(tulip, true));
+			file.LoadXml(new FileFunctions().OpenFile(tulipPath, true, false));
+			Assert.Equal("Tulip", file.SelectSingleNode("/CHARTS/CHART/@CHARTNAME").Value);
 		}
 
 		[Fact]
