@@ -385,7 +385,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             {
                 Threads threads = new Threads();
                 // The thread row is looked up by ID with its foreign values. When none is found,
-                // the unprefixed columns are blanked in the else branch.
+                // the pair's columns are blanked in the else branch.
                 DataRow threadDataRow = threads.Find(threadid);
                 easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
                 string columnPrefix = "";
@@ -424,14 +424,12 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
                 else
                 {
-                    // The prefix is not applied here, so for a match pair with no thread the
-                    // primary columns are blanked, not the MATCH ones.
-                    handler.SetField(dataRow.Table, dataRow, FIELD_BRANDNAME, "");
-                    handler.SetField(dataRow.Table, dataRow, FIELD_THREADSWATCH, "");
-                    handler.SetField(dataRow.Table, dataRow, FIELD_THREADCOLOR, "");
-                    handler.SetField(dataRow.Table, dataRow, FIELD_THREADNAME, "");
-                    handler.SetField(dataRow.Table, dataRow, FIELD_THREADCOLORFAMILYID, "");
-                    handler.SetField(dataRow.Table, dataRow, FIELD_THREADCOLORFAMILYNAME, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_BRANDNAME, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_THREADSWATCH, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_THREADCOLOR, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_THREADNAME, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_THREADCOLORFAMILYID, "");
+                    handler.SetField(dataRow.Table, dataRow, columnPrefix + FIELD_THREADCOLORFAMILYNAME, "");
                 }
 
                 threads = null;
