@@ -116,6 +116,11 @@ namespace UpgradeTests
 				Assert.Contains("100% complete", Download(run));
 				Assert.False(File.Exists(DownloadFolder + "marker.txt"));
 				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Unzip, run.Page.currentFormType);
+
+				// Opened on its own, the Unzip page goes back to the page it was opened from.
+				run.Do(f => f.upgradeWizard.OpenDownload());
+				run.Do(f => f.upgradeWizard.OpenUnzipFile());
+				Assert.Equal(IUpgradeWizard.UpgradeWizardFormType.Download, run.Page.formType_From);
 			}
 		}
 

@@ -501,7 +501,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
 
         public void OpenUnzipFile()
         {
-            UpgradeWizardFormType currentfrom = formType_To;
+            UpgradeWizardFormType currentfrom = currentFormType;
             UpgradeWizardFormType formtype_to = UpgradeWizardFormType.Unzip;
 
             OpenUnzipFile(currentfrom, formtype_to);
