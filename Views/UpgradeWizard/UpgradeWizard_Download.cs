@@ -60,7 +60,7 @@ namespace QuanoLix.easySuite.Views.UpgradeWizard
                         String downloadUpgradeWebsitePage = GetWebsite_DownloadUpgrade();
                         if (String.IsNullOrEmpty(downloadUpgradeWebsitePage))
                         {
-                            downloadUpgradeWebsitePage = "http://www.product-site.example/downloads/upgrade/upgrade.zip";
+                            downloadUpgradeWebsitePage = "https://www.product-site.example/downloads/upgrade/upgrade.zip";
                         }
                         String fileName = downloadUpgradeWebsitePage.Substring(downloadUpgradeWebsitePage.LastIndexOf("/") + 1);
 
