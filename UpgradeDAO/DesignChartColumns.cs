@@ -611,7 +611,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 			int tempChartID = 0;
 			foreach (DataRow dataRow in currentDataTable.Rows)
 			{
-				tempChartID = Math.Max(tempChartID, Convert.ToInt32(dataRow[FIELD_COLUMNID, dataRow.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString()));
+				tempChartID = Math.Max(tempChartID, Convert.ToInt32(easySuiteUpgradeDAO_Handler.CopyOriginalIfDeleted(dataRow)[FIELD_COLUMNID].ToString()));
 			}
 			if (tempChartID < 500000)	// set a minimum key size which is greater than 65,535
 			{

@@ -399,7 +399,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         {
             int theHighestID = 0;
             foreach (DataRow dr in currentDataTable.Rows)
-            { theHighestID = System.Math.Max(theHighestID, Convert.ToInt32(dr[FIELD_KEYID, dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current].ToString())); }
+            { theHighestID = System.Math.Max(theHighestID, Convert.ToInt32(easySuiteUpgradeDAO.CopyOriginalIfDeleted(dr)[FIELD_KEYID].ToString())); }
             int retVal = theHighestID + 1;
             return retVal;
         }
