@@ -234,7 +234,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		/// <summary>
 		/// The file is written first, and the user database is saved only if that succeeds. With
 		/// saveFile false the file step counts as done and only the database is written. When the
-		/// chart file yields no markup, nothing is saved and the result is false.
+		/// chart file yields no markup, or markup that cannot be read even after repair, nothing is
+		/// saved and the result is false.
 		/// </summary>
 		public bool Save(bool saveFile, bool alertOfCorruptedFile)
 		{
@@ -251,7 +252,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				catch (Exception)
 				{
 					chartXML = repairXML(chartXML);
-					xmlDocument.LoadXml(chartXML);
+					try
+					{
+						xmlDocument.LoadXml(chartXML);
+					}
+					catch (Exception)
+					{
+						return false;
+					}
 				}
 				XmlNodeList xmlNodeList = xmlDocument.SelectNodes("//" + NODE_NAME);	// all children
 				string newChartColumns = getXML();

@@ -412,8 +412,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 					string chartXML = dataFunction.GetChartXML(currentFilePath);
 
-					// An empty file text means nothing is saved and false is returned, and the
-					// database is not written either.
+					// An empty file text, or one that cannot be read even after repair, means
+					// nothing is saved and false is returned, and the database is not written either.
 					if (chartXML != "")
 					{
 						System.Xml.XmlDocument chartXmlDocument = new System.Xml.XmlDocument();
@@ -425,7 +425,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						catch (Exception) // Illegal set operation in LSE with the design chart name having a ' in it.
 						{
 							chartXML = repairXML(chartXML);
-							chartXmlDocument.LoadXml(chartXML);
+							try
+							{
+								chartXmlDocument.LoadXml(chartXML);
+							}
+							catch (Exception)
+							{
+								return false;
+							}
 						}
 
 						System.Xml.XmlNodeList chartNodes = chartXmlDocument.SelectNodes("//" + NODE_NAME);

@@ -260,10 +260,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
                         chartid = designCharts.GetNextID(designChartsDataTable);
                     }
                     // A zero here means no existing row matched. The ID then comes from GetNextID
-                    // against this instance's table, so it stays at 500001 or above.
+                    // against the table being filled, so it stays at 500001 or above and past the
+                    // charts this loop has already added.
                     if (chartid == 0)
                     {
-                        chartid = GetNextID(currentDataTable);
+                        chartid = GetNextID(dataTable);
                     }
                     row[FIELD_DESIGNCHARTID] = chartid;
 
@@ -340,7 +341,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         /// <summary>
         /// Writes the charts back into the pattern file. If the file already has chart markup, each
         /// CHART node is updated in place from the file's own rows, which a load puts after any
-        /// database rows. Otherwise a new single-chart block is built from the first row.
+        /// database rows. Otherwise a new single-chart block is built from the first row. Markup
+        /// that cannot be read even after repair leaves the file as it is and gives false.
         /// </summary>
         public bool SaveFile()
         {
@@ -363,7 +365,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 catch (Exception)
                 {
                     chartXML = repairXML(chartXML);
-                    doc.LoadXml(chartXML);
+                    try
+                    {
+                        doc.LoadXml(chartXML);
+                    }
+                    catch (Exception)
+                    {
+                        return (false);
+                    }
                 }
                 XmlNodeList nodeList = doc.SelectNodes("//" + NODE_NAME);
                 int firstFileRow = Math.Max(0, currentDataTable.Rows.Count - nodeList.Count);
@@ -469,11 +478,11 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     {
                         xmlText += FIELD_DESIGNCHARTNOTES + "='" + commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTNOTES].ToString()) + "' ";
                     }
-                    // The image name, embedded image, sort order and file path are written without
-                    // FormatStringForSave, unlike the text fields above.
+                    // The embedded image and sort order are written without FormatStringForSave,
+                    // unlike the text fields, the image name and the file path.
                     if (currentDataTable.Columns.Contains(FIELD_DESIGNCHARTIMAGEFILENAME))
                     {
-                        xmlText += FIELD_DESIGNCHARTIMAGEFILENAME + "='" + row[FIELD_DESIGNCHARTIMAGEFILENAME].ToString() + "' ";
+                        xmlText += FIELD_DESIGNCHARTIMAGEFILENAME + "='" + commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTIMAGEFILENAME].ToString()) + "' ";
                     }
                     if (currentDataTable.Columns.Contains(FIELD_DESIGNCHARTEMBEDDEDIMAGE))
                     {
@@ -485,7 +494,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     }
                     if (currentDataTable.Columns.Contains(FIELD_DESIGNCHARTFILEPATH))
                     {
-                        xmlText += FIELD_DESIGNCHARTFILEPATH + "='" + row[FIELD_DESIGNCHARTFILEPATH].ToString() + "' ";
+                        xmlText += FIELD_DESIGNCHARTFILEPATH + "='" + commonFormatFunctions.FormatStringForSave(row[FIELD_DESIGNCHARTFILEPATH].ToString()) + "' ";
                     }
                     xmlText += " />";
 

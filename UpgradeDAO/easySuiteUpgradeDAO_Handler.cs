@@ -335,9 +335,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             if (extraFormatting && tempText != null)
             {
-                // The extra step turns the XML-style "&apos;" back into an apostrophe. Save
-                // without the extra flag writes "apos;" without the ampersand.
-                tempText = tempText.Replace("&apos;", "'");
+                // The extra step turns the "apos;" that save writes back into an apostrophe.
+                tempText = tempText.Replace("apos;", "'");
             }
 
             return tempText;

@@ -98,9 +98,17 @@ namespace UpgradeTests
 			// Markup with a bare apostrophe is repaired even without the optional image attributes.
 			new FileFunctions().SaveFile(path, UpgradeDataTests.CHART_XML.Replace("'Rose'", "'Rose's'").Replace("IMAGEFILENAME='' EMBEDDEDIMAGE='' ", ""), true);
 			Assert.Equal(1, new DesignCharts().Load(0, path).Rows.Count);
+			// Markup the repair can't mend is not saved.
+			new FileFunctions().SaveFile(path, UpgradeDataTests.CHART_XML.Replace("'Rose'", "'Rose's & Co'"), true);
+			charts = new DesignCharts();
+			threads = new DesignChartThreads();
+			DesignChartColumns columns = new DesignChartColumns();
+			Assert.False(charts.Save(charts.Load(0, path), true) || threads.Save(threads.Load(500001, 0, path, false), true) || columns.Save(columns.Load(500001, 0, path), true, false));
 			// A statement that fails is reported as failed.
 			easySuiteUpgradeDAO_Handler handler = new easySuiteUpgradeDAO_Handler();
 			Assert.False(handler.ExecuteQueryScript("UPDATE NOSUCHTABLE SET X = 1", handler.UserConnectionString));
+			// Text the handler saves shows its apostrophe again.
+			Assert.Equal("Rose's", handler.FormatStringForDisplay(handler.FormatStringForSave("Rose's"), true));
 		}
 	}
 }

@@ -279,6 +279,18 @@ namespace UpgradeTests
 			Assert.True(tulips.Save(tulip, true));
 			file.LoadXml(new FileFunctions().OpenFile(tulipPath, true, false));
 			Assert.Equal("Tulip", file.SelectSingleNode("/CHARTS/CHART/@CHARTNAME").Value);
+
+			// Each chart of a file that holds two gets its own id.
+			string pairPath = Suite.UserDataDirectory + "Pair.ptn";
+			new FileFunctions().SaveFile(pairPath, CHART_XML.Replace("<THREADS>", "<CHART CHARTNAME='Lily' PATTERNNAME='' DESIGNEDBY='' COMPANY='' COPYRIGHT='' NOTES='' /><THREADS>"), true);
+			Assert.Equal(2, Ids(new DesignCharts().Load(0, pairPath), "CHARTID").Distinct().Count());
+			// A chart whose file holds no markup yet is written to it with its image name and path intact.
+			string lilyPath = Suite.UserDataDirectory + "Lily's & Co.ptn";
+			DesignCharts lilies = new DesignCharts();
+			lilies.Load(0, lilyPath);
+			Assert.True(lilies.Add("Lily", "", "", "", "", "Lily's & Co.jpg", "", DateTime.Now, "", "1", lilyPath) && lilies.Save());
+			file.LoadXml(new FileFunctions().OpenFile(lilyPath, true, false));
+			Assert.Equal(new[] { "Lily's & Co.jpg", lilyPath }, new[] { "IMAGEFILENAME", "FILEPATH" }.Select(name => file.SelectSingleNode("/CHARTS/CHART/@" + name).Value));
 		}
 
 		[Fact]
