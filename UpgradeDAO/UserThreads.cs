@@ -46,6 +46,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		/// construction.
 		/// </summary>
 		public bool saveSystemThreads = false;
+		private bool saveFailed;
 
 		public UserThreads()
 		{
@@ -322,6 +323,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string selectScript = getMainSelectScript();
             DataTable userDataTable = upgradeDAO_Handler.GetUserDataTable(selectScript, TABLE_NAME);
+            saveFailed = false;
 
 			if (systemDataTable != null)
 			{
@@ -341,7 +343,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             upgradeDAO_Handler = null;
             userDataTable = null;
 
-			return true;
+			return !saveFailed;
 		}
 
         /// <summary>
@@ -554,9 +556,10 @@ namespace QuanoLix.easySuite.UpgradeDAO
                             + upgradeDAO_Handler.SQLSCRIPT_FIELDDELIMITER + "'" + currentChangeCodeText + "') " + upgradeDAO_Handler.SQLSCRIPT_END;
                 }
 
-                // The result of the write is not passed back. userDataTable is returned unchanged,
-                // and the SQL has already run against the database.
+                // userDataTable is returned unchanged, and the SQL has already run against the
+                // database. A failed write is reported through Save.
                 bool success = SaveData(sqlScript);
+                if (!success) { saveFailed = true; }
             }
 
             upgradeDAO_Handler = null;
@@ -639,6 +642,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 }
 
                 bool success = SaveData(sqlScript);
+                if (!success) { saveFailed = true; }
             }
 
             upgradeDAO_Handler = null;
@@ -698,13 +702,23 @@ namespace QuanoLix.easySuite.UpgradeDAO
 		}
 
 		/// <summary>
-		/// True when at least one user row has this id. This decides between insert and update.
+		/// True when at least one row of the database written to has this id. This decides
+		/// between insert and update.
 		/// </summary>
 		public bool Exists( int id )
 		{
 			bool exists = false;
 
-            DataRow[] rows = Find(id);
+            DataRow[] rows = null;
+            if (saveSystemThreads)
+            {
+                easySuiteUpgradeDAO_Handler upgradeDAO_Handler = new easySuiteUpgradeDAO_Handler();
+                rows = upgradeDAO_Handler.GetSystemDataTable(upgradeDAO_Handler.SQLSCRIPT_SELECT + FIELD_THREADID + upgradeDAO_Handler.SQLSCRIPT_FROM + TABLE_NAME + upgradeDAO_Handler.SQLSCRIPT_WHERE + FIELD_THREADID + " = " + id, TABLE_NAME).Select();
+            }
+            else
+            {
+                rows = Find(id);
+            }
 
             if (rows.Length > 0) exists = true;
 

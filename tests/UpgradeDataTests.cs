@@ -85,6 +85,11 @@ namespace UpgradeTests
 			threads.Load();
 			Assert.True(threads.Change(1002, 1, 104, "1002", "Moss", 30, 110, 50, false, "30,110,50") && threads.Save());
 			Assert.Equal(new[] { "Moss" }, Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "SELECT THREADCOLOR FROM THREAD WHERE THREADID = 1002"));
+			// So is one the user database doesn't hold.
+			threads = new Threads { saveSystemThreads = true };
+			threads.Load();
+			Assert.True(threads.Change(1004, 1, 109, "1004", "Ivory", 250, 250, 240, false, "250,250,240") && threads.Save());
+			Assert.Equal(new[] { "Ivory" }, Suite.Sql(Suite.ProgramDirectory + "EOSSystem.accdb", "SELECT THREADCOLOR FROM THREAD WHERE THREADID = 1004"));
 		}
 
 		[Fact]
