@@ -321,9 +321,8 @@ namespace QuanoLix.easySuite.UpgradeDAO
         }
 
         /// <summary>
-        /// The database is saved first. When saveFile is true, the result of the file write
-        /// replaces the database result, so a database failure followed by a successful file write
-        /// still returns true.
+        /// The database is saved first. When saveFile is true, the file is written as well, and
+        /// the result is true only when both succeed.
         /// </summary>
         public bool Save(bool saveFile)
         {
@@ -332,7 +331,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             validStatus = userDesignCharts.Save(currentDataTable);
             if (saveFile)
             {
-                validStatus = SaveFile();
+                validStatus &= SaveFile();
             }
             userDesignCharts = null;
             return (validStatus);

@@ -8,6 +8,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
         #region Class Variables
 
         public System.Data.DataTable currentDataTable;
+        private bool saveFailed;
 
         public readonly string TABLE_NAME = "DESIGNCHARTCOLUMN";
         public readonly string PLURAL_TABLE_NAME = "DESIGNCHARTCOLUMNS";
@@ -128,6 +129,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
             string sqlScript = getMainSelectScript();
             System.Data.DataTable userDataTable = easySuiteUpgradeDAO_Handler.GetUserDataTable(sqlScript, TABLE_NAME);
+            saveFailed = false;
 
             foreach(System.Data.DataRow systemDataRow in systemDataTable.Rows)
             {
@@ -139,7 +141,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
             easySuiteUpgradeDAO_Handler = null;
             userDataTable = null;
 
-            return true;
+            return !saveFailed;
         }
 
         public System.Data.DataTable Save(System.Data.DataTable systemDataTable, int id)
@@ -289,6 +291,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                     ") " + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
 
                 bool scriptSuccess = easySuiteUpgradeDAO_Handler.ExecuteScript(sqlScript, easySuiteUpgradeDAO_Handler.UserConnectionString);
+                if (!scriptSuccess) { saveFailed = true; }
             }
 
 
@@ -340,6 +343,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
                 easySuiteUpgradeDAO_Handler.SQLSCRIPT_WHERE  + FIELD_COLUMNID + " = " + currentId + easySuiteUpgradeDAO_Handler.SQLSCRIPT_AND + FIELD_COLUMNCHARTINDEX + " = " + systemDataRow[FIELD_COLUMNCHARTINDEX].ToString() + easySuiteUpgradeDAO_Handler.SQLSCRIPT_END;
 
                 bool scriptSuccess = easySuiteUpgradeDAO_Handler.ExecuteScript(sqlScript, easySuiteUpgradeDAO_Handler.UserConnectionString);
+                if (!scriptSuccess) { saveFailed = true; }
             }
 
 

@@ -7,6 +7,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 	public class UserDesignChartThreads
 	{
 		public DataTable currentDataTable;
+		private bool saveFailed;
 
 		public readonly string TABLE_NAME = "DESIGNCHARTTHREAD";
 		public readonly string PLURAL_TABLE_NAME = "DESIGNCHARTTHREADS";
@@ -123,13 +124,14 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 		public bool Save(DataTable systemDataTable)
 		{ 	
+			saveFailed = false;
 			foreach (DataRow systemDataRow in systemDataTable.Rows) 
 			{
 				systemDataTable = SaveData(systemDataTable, systemDataRow);
 			} 
 			systemDataTable.AcceptChanges();
 
-			return true;
+			return !saveFailed;
 		}
 
 		public DataTable Save(DataTable systemDataTable, int id)
@@ -214,6 +216,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 					+ dal.SQLSCRIPT_END;
 
 				bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+				if (!success) { saveFailed = true; }
 			}
 
 			dal = null;
@@ -269,6 +272,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						+ FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID].ToString() + dal.SQLSCRIPT_END;
 
 					bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+					if (!success) { saveFailed = true; }
 				}
 				else
 				{
@@ -297,6 +301,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				//delete from the user table
 				string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTTHREADID + " = " + int_id + dal.SQLSCRIPT_AND + FIELD_DESIGNCHARTTHREADDESIGNCHARTID + " = " + systemDataRow[FIELD_DESIGNCHARTTHREADDESIGNCHARTID, idVersion].ToString() + dal.SQLSCRIPT_END;
 				bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+				if (!success) { saveFailed = true; }
 
 			} 
  			return userDataTable;

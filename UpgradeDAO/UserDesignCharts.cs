@@ -7,6 +7,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 	public class UserDesignCharts
 	{
 		public DataTable currentDataTable;
+		private bool saveFailed;
 
 		public readonly string TABLE_NAME = "DESIGNCHART";
 		public readonly string PLURAL_TABLE_NAME = "DESIGNCHARTS";
@@ -146,6 +147,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 
 		public bool Save(DataTable systemDataTable)
 		{
+			saveFailed = false;
 			if(systemDataTable!=null)
 			{
 				foreach (DataRow systemDataRow in systemDataTable.Rows) 
@@ -155,7 +157,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 				systemDataTable.AcceptChanges();
 			} 
 
-			return true;
+			return !saveFailed;
 		}
 
 		public DataTable Save(DataTable systemDataTable, int id)
@@ -285,6 +287,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 					+ ") " + dal.SQLSCRIPT_END;
 				
 				bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+				if (!success) { saveFailed = true; }
 			}
 			
 			commonFormatFunctions = null;
@@ -349,6 +352,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
 						+ dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTID + " = " + int_id + dal.SQLSCRIPT_END;
 
 					bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+					if (!success) { saveFailed = true; }
 				}
 				else
 				{
@@ -373,6 +377,7 @@ namespace QuanoLix.easySuite.UpgradeDAO
  			//delete from the user table
 			string sql = dal.SQLSCRIPT_DELETE + TABLE_NAME + " " + dal.SQLSCRIPT_WHERE + FIELD_DESIGNCHARTID + " = " + int_id + dal.SQLSCRIPT_END;
 			bool success = dal.ExecuteScript(sql, dal.UserConnectionString);
+			if (!success) { saveFailed = true; }
 
 			return userDataTable;
 		}
